@@ -1,0 +1,85 @@
+using Obvono.Shared.ComponentInterface;
+
+namespace Obvono.PlatformComponent
+{
+    /// <summary>
+    /// Higher LogLevel values let more through: a message is written when the configured level is
+    /// at least its own level, so Debug output needs a level at or above Debug.
+    /// </summary>
+    public class AndroidLogger : ILogger
+    {
+        LogLevel _logLevel;
+        public AndroidLogger(LogLevel logLevel)
+        {
+            _logLevel = logLevel;
+        }
+
+        /// <summary>
+        /// This overload passes the text unformatted, so braces in it are not treated as
+        /// placeholders.
+        /// </summary>
+        public void Info(string tag, string format)
+        {
+            if (_logLevel >= LogLevel.Info)
+            {
+                Android.Util.Log.Info(tag, format);
+            }
+        }
+
+        public void Info(string tag, string format, params object[] args)
+        {
+            if (_logLevel >= LogLevel.Info)
+            {
+                Android.Util.Log.Info(tag, format, args);
+            }
+        }
+
+        public void Debug(string tag, string format)
+        {
+            if (_logLevel >= LogLevel.Debug)
+            {
+                Android.Util.Log.Debug(tag, format);
+            }
+        }
+
+        public void Debug(string tag, string format, params object[] args)
+        {
+            if (_logLevel >= LogLevel.Debug)
+            {
+                Android.Util.Log.Debug(tag, format, args);
+            }
+        }
+
+        public void Warn(string tag, string format)
+        {
+            if (_logLevel >= LogLevel.Warning)
+            {
+                Android.Util.Log.Warn(tag, format);
+            }
+        }
+
+        public void Warn(string tag, string format, params object[] args)
+        {
+            if (_logLevel >= LogLevel.Warning)
+            {
+                Android.Util.Log.Warn(tag, format, args);
+            }
+        }
+
+        public void Error(string tag, string format)
+        {
+            if (_logLevel >= LogLevel.Error)
+            {
+                Android.Util.Log.Error(tag, format);
+            }
+        }
+
+        public void Error(string tag, string format, params object[] args)
+        {
+            if (_logLevel >= LogLevel.Error)
+            {
+                Android.Util.Log.Error(tag, format, args);
+            }
+        }
+    }
+}

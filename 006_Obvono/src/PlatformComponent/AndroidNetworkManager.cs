@@ -1,0 +1,19 @@
+using Android.Content;
+using Android.Net.Wifi;
+using System.Net.NetworkInformation;
+using Obvono.Shared.ComponentInterface;
+
+namespace Obvono.PlatformComponent
+{
+    /// <summary>
+    /// Keeps the context it was given for network queries; it does not copy or own it.
+    /// </summary>
+    public class AndroidNetworkManager : INetworkManager
+    {
+        Context _context;
+        public AndroidNetworkManager(Context ct)
+        {
+            _context = ct;
+        }
+    }
+}

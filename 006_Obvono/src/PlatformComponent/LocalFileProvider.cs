@@ -1,0 +1,10 @@
+namespace Obvono.PlatformComponent
+{
+    class LocalFileProvider
+    {
+        public LocalFileProvider()
+        {
+
+        }
+    }
+}

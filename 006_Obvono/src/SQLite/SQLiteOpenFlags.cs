@@ -1,0 +1,21 @@
+using System;
+
+namespace SQLite
+{
+	[Flags]
+	
+	public enum SQLiteOpenFlags
+	{
+		ReadOnly = 1, ReadWrite = 2, Create = 4, 
+		NoMutex = 0x8000, FullMutex = 0x10000,
+        SharedCache = 0x00020000, PrivateCache = 0x00040000, 
+		ProtectionComplete = 0x00100000,
+		ProtectionCompleteUnlessOpen = 0x00200000,
+		/// <summary>
+		/// Equals ProtectionComplete | ProtectionCompleteUnlessOpen (0x100000 + 0x200000), so test
+		/// it with equality, not a bit check.
+		/// </summary>
+		ProtectionCompleteUntilFirstUserAuthentication = 0x00300000,
+		ProtectionNone = 0x00400000
+	}
+}
