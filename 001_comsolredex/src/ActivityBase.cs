@@ -163,7 +163,7 @@ namespace com.solredex
         /// Sets Ok or Canceled, attaching data only when given, then finishes; the caller sees the
         /// extras only with the matching result code.
         /// </summary>
-        public void XmFinish(bool isOk, Intent data = null)
+        public void XmFinish(bool isOk = false, Intent data = null)
         {
             if (isOk)
             {

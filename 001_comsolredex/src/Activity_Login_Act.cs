@@ -127,7 +127,7 @@ namespace com.solredex
 		void xieyi_Click(object sender, EventArgs e)
 		{
 			Intent data = new Intent();
-			data.PutExtra("redirectCode", (int)XmOperationCode.RegFlowRegister);
+			data.PutExtra("redirectCode", REGIST1_REQUEST);
 			XmFinish(false, data);
 		}
 
@@ -340,7 +340,7 @@ namespace com.solredex
 
 								// From now on the code field is shown and required. A later
 								// failure for another reason does not hide it again.
-								if (loginRet.ErrorCode == (int)XmResultCode.NeedValidationCode) {
+								if (loginRet.ErrorCode == Obvono.Shared.Core.ErrorCode.LoginRequireCode) {
 									needValiCode	= true;
 									layoutcode.Visibility	= ViewStates.Visible;
 								}

@@ -17,7 +17,7 @@ namespace com.solredex
     public class Activity_Register_Frist_Act : ActivityBase
     {
         /// <summary>
-        /// Request code for the invitation page; must not equal Page_Register_Second_Act.Index_Page
+        /// Request code for the invitation page; must not equal REGIST2_REQUEST
         /// or the switch in OnActivityResult cannot tell them apart.
         /// </summary>
         private const int InviteCodeRequest  = 999;
@@ -263,8 +263,8 @@ namespace com.solredex
                           intent.PutExtra ( "etphone" , this.etphone );
                           intent.PutExtra ( "icode" , inviteCode );
                           // The second step's result comes back through OnActivityResult under
-                          // Page_Register_Second_Act.Index_Page.
-                          this.StartActivityForResult ( intent , Page_Register_Second_Act.Index_Page );
+                          // REGIST2_REQUEST.
+                          this.StartActivityForResult ( intent , REGIST2_REQUEST );
                           OverridePendingTransition ( Resource.Animation.left_slide_in , Resource.Animation.left_slide_out );
                       } );
                    }
@@ -388,7 +388,7 @@ namespace com.solredex
         {
             switch ( requestCode )
             {
-                case Page_Register_Second_Act.Index_Page:
+                case REGIST2_REQUEST:
 
                     if ( resultCode == Result.Ok )
                     {

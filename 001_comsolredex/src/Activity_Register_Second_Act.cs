@@ -272,7 +272,7 @@ namespace com.solredex
             }
             else if (layout_female.Selected)
             {
-                this.registration.Sex = ESex.Female;
+                this.registration.Sex = ESex.Famale;
             }
 
           

@@ -240,18 +240,18 @@ namespace com.solredex
         public event EventHandler<ChatAudioEventArgs> RecordeCompleted;
         public event Action<bool> BeginRecord;
         /// <summary>
-        /// Callback from the recorder. sateValue carries a level for Refresh and the length in
-        /// seconds for FileComplete. For other states it is not read.
+        /// Callback from the recorder. sateValue carries a level for RecrodingVUE and the length in
+        /// seconds for RecordCompleted. For other states it is not read.
         /// </summary>
         public void ReportState(FileAttribute file, RecordState state,object sateValue)
         {
             switch (state)
             {
-                case RecordState.Complete:
+                case RecordState.Stop:
                     if (mCurState != STATE_NORMAL)
                         Reset();
                     break;
-                case RecordState.Start:
+                case RecordState.StartRecord:
                     ComponentManager.Logger.Info("RecorderButton", "StartRecord" + mCurState);
 
 
@@ -277,7 +277,7 @@ namespace com.solredex
                         }
                     });
                     break;
-                case RecordState.Refresh:
+                case RecordState.RecrodingVUE:
                     XmRunOnUiThread(() =>
                     {
                         if (mCurState == STATE_WANT_TO_CANCEL) return;
@@ -287,7 +287,7 @@ namespace com.solredex
 
                     });
                     break;
-                case RecordState.FileComplete:
+                case RecordState.RecordCompleted:
                     // The cast needs sateValue to be a boxed double; any other type throws here.
                     totalseconds = (double) sateValue;
                     fileattribute = file;
@@ -305,10 +305,10 @@ namespace com.solredex
                         BeginRecord(false);
                     }
                     break;
-                case RecordState.RecordCanceled:
+                case RecordState.Cancel:
                     Reset();
                     break;
-                case RecordState.RecordPermissionError:
+                case RecordState.NoRight:
                     Reset();
                     XmRunOnUiThread(() =>
                     {
@@ -343,7 +343,7 @@ namespace com.solredex
         /// </summary>
         public void CheckAndDispose()
         {
-            if (mAudioRecorder.RecordState == RecordState.Recording || mAudioRecorder.RecordState==RecordState.Refresh)
+            if (mAudioRecorder.RecordState == RecordState.Recording || mAudioRecorder.RecordState==RecordState.RecrodingVUE)
             {
                 mAudioRecorder.CancelRecord();
             }

@@ -62,13 +62,13 @@ namespace com.solredex
 		{			
 			switch (state)
 			{
-				case RecordState.Ready:
+				case RecordState.Prepare:
 					if (mCurState != STATE_NORMAL)
 					{
 						Reset();
 					}
 					break;
-				case RecordState.Start:
+				case RecordState.StartRecord:
 					ComponentManager.Logger.Info("RecorderButton", string.Format("StartRecord{0}", mCurState));
 					var m = (DateTime.Now - _startDt).TotalMilliseconds;
 					ComponentManager.Logger.Info("RecordState", "开始用时" + m);
@@ -92,17 +92,17 @@ namespace com.solredex
 					}
 
 					break;
-				case RecordState.Stream:
+				case RecordState.Recording:
 					RecordeTimes?.Invoke((long)sateValue);
 					break;
-				case RecordState.AmplitudeMax:
+				case RecordState.RecrodingVUE:
 					XmRunOnUiThread(() => {
 					});
 					
 					break;
 				// sateValue carries the duration in seconds as a double; the button is reset
 				// before listeners are told.
-				case RecordState.Stop:
+				case RecordState.RecordCompleted:
 					_totalseconds = (double)sateValue;
 					_fileattribute = p0;
 					Reset();
@@ -114,14 +114,14 @@ namespace com.solredex
 					BeginRecord?.Invoke(false);
 
 					break;
-				case RecordState.Complete:
+				case RecordState.Stop:
 					
 					break;
 				case RecordState.Cancel:
 					RecordeCanceled?.Invoke(true);
 					Reset();
 					break;
-				case RecordState.NoPermission:
+				case RecordState.NoRight:
 					Reset();
 					XmRunOnUiThread(()=> {
 
@@ -181,7 +181,7 @@ namespace com.solredex
 				case MotionEventActions.Move:
 					// Cancel tracking only applies once the recorder is streaming, so moves during
 					// start-up never change state.
-					if (mAudioRecorder.RecordState == RecordState.Stream)
+					if (mAudioRecorder.RecordState == RecordState.Recording)
 					{
 						if (WantToCancel(x, y))
 						{
@@ -204,7 +204,7 @@ namespace com.solredex
 					// was.
 					var totalms = (DateTime.Now - _startDt).TotalMilliseconds;
 					totalDownMs = totalms;
-					if (mAudioRecorder.RecordState == RecordState.Stream)
+					if (mAudioRecorder.RecordState == RecordState.Recording)
 					{
 						if (mCurState == STATE_WANT_TO_CANCEL)
 						{
@@ -227,7 +227,7 @@ namespace com.solredex
 					}
 					else
 					{
-						// Released before the recorder reached Stream: under one second, StopToken
+						// Released before the recorder reached Recording: under one second, StopToken
 						// is set before cancelling so the pending start is abandoned and the
 						// button returns to normal.
 						if (totalms < 1000)

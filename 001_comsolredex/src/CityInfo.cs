@@ -879,7 +879,7 @@ namespace com.solredex
                 tvacountdes.Text = "充值方式";
                 // Only Zhifubao and Weixin set the method text. Any other PayType, including the
                 // default 0 when the extra is missing, leaves the layout's own text in tvacount.
-                if (paytype == PayType.Zhifubao)
+                if (paytype == PayType.Alipay)
                 {
                     tvacount.Text = "支付宝";
                 }
@@ -1076,7 +1076,7 @@ namespace com.solredex
             // marker. Every other type is incoming: red amount, up arrow and the marker removed.
             // Both branches set all three views because a recycled row still carries the previous
             // row's state.
-            if (item.CType == AccountCType.Cash || item.CType == AccountCType.Consume)
+            if (item.CType == AccountCType.GetCash || item.CType == AccountCType.PubTask)
             {
                 holder.dealamount.SetTextColor(context.Resources.GetColor(Resource.Color.lan));
                 holder.increase.SetImageResource(Resource.Drawable.account_arrow_colddown);
@@ -1092,11 +1092,11 @@ namespace com.solredex
             // Only Dispatch rows load a remote icon through the image loader, sized to the square
             // dealiconwidth. ConsumeBack uses a fixed local drawable, and all other types pick a
             // logo by PayType.
-            if (item.CType == AccountCType.Dispatch)
+            if (item.CType == AccountCType.GetTask)
             {
                 XmImageLoader.XmInstance.DisplayHeader(item.DealIcon, holder.dealicon, option, dealiconwidth, dealiconwidth);
             }
-            else if (item.CType == AccountCType.ConsumeBack)
+            else if (item.CType == AccountCType.CancelTask)
             {
                 holder.dealicon.SetImageResource(Resource.Drawable.paycenter);
             }
@@ -1104,13 +1104,13 @@ namespace com.solredex
             {
                 switch (item.PayType)
                 {
-                    case PayType.Zhifubao:
+                    case PayType.Alipay:
                         holder.dealicon.SetImageResource(Resource.Drawable.zhifubaologo);
                         break;
                     case PayType.Weixin:
                         holder.dealicon.SetImageResource(Resource.Drawable.weixinlogo);
                         break;
-                    case PayType.Yue:
+                    case PayType.ObvoNo:
                         holder.dealicon.SetImageResource(Resource.Drawable.yuclogo);
                         break;
                 }

@@ -158,7 +158,7 @@ namespace com.solredex
                 // Text and dot are always reset so recycled rows do not keep an old label.
                 holder.notice.Text = "";
             }
-            if (item.Sex == ESex.女)
+            if (item.Sex == ESex.Male)
             {
                 holder.sex.SetImageResource(Resource.Drawable.sex_boy_icon);
                 holder.layoutsex.SetBackgroundResource(Resource.Drawable.boy_checkek);

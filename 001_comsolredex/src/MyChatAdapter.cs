@@ -316,15 +316,15 @@ namespace com.solredex
                     holder.transtate = item.TransState;
                     switch (item.TransState)
                     {
-                        case TransState.Fail:
+                        case TransState.Error:
                             holder.resending.Visibility = ViewStates.Visible;
                             holder.progress.Visibility = ViewStates.Gone;
                             break;
-                        case TransState.Waiting:
+                        case TransState.Transing:
                             holder.progress.Visibility = ViewStates.Visible;
                             holder.resending.Visibility = ViewStates.Gone;
                             break;
-                        case TransState.Finished:
+                        case TransState.Done:
                             holder.progress.Visibility = ViewStates.Gone;
                             holder.resending.Visibility = ViewStates.Gone;
                             break;
@@ -437,9 +437,9 @@ namespace com.solredex
                 // show the previous row's picture until the transfer finishes.
                 switch (item.TransState)
                 {
-                    case TransState.Waiting:
+                    case TransState.Transing:
                         break;
-                    case TransState.Finished:
+                    case TransState.Done:
                         if (holder.sendimgurl != message.Url)
                         {
                             holder.sendimgurl = message.Url;
@@ -447,7 +447,7 @@ namespace com.solredex
                             XmImageLoader.XmInstance.DisplayLocalChatPhoto(holder.sendimgurl, message.TaskId, holder.sendimage, optionsendmsg);
                         }
                         break;
-                    case TransState.Fail:
+                    case TransState.Error:
                         break;
                 }
                 var imagelistholder = new ImageListHolder();
@@ -533,12 +533,12 @@ namespace com.solredex
                 if (holder.transtate != item.TransState)
                 {
                     holder.transtate = item.TransState;
-                    if (holder.transtate == TransState.Fail)
+                    if (holder.transtate == TransState.Error)
                     {
                         holder.resending.Visibility = ViewStates.Visible;
                         holder.progress.Visibility = ViewStates.Gone;
                     }
-                    else if (holder.transtate == TransState.Waiting)
+                    else if (holder.transtate == TransState.Transing)
                     {
                         holder.progress.Visibility = ViewStates.Visible;
                         holder.resending.Visibility = ViewStates.Gone;
@@ -770,7 +770,7 @@ namespace com.solredex
             }
             description.SetText(Html.FromHtml(param.reason), TextView.BufferType.Spannable);
 
-                if (param.isnanswered == false && param.voteresult == VoteResualt.Pending)
+                if (param.isnanswered == false && param.voteresult == VoteResualt.Voting)
                 {
                     btnagainst.Visibility = ViewStates.Visible;
                     btnagree.Visibility = ViewStates.Visible;
@@ -850,13 +850,13 @@ namespace com.solredex
                 description.Text = "";
             }
             
-            if (param.voteresult == VoteResualt.Pending)
+            if (param.voteresult == VoteResualt.Voting)
             {
                 vote_again.Visibility = ViewStates.Visible;
                 btnforced.Visibility = ViewStates.Visible;
                 bottodescription.Visibility = ViewStates.Visible;
             }
-            else if (param.voteresult == VoteResualt.Refuse)
+            else if (param.voteresult == VoteResualt.No)
             {
                 vote_again.Visibility = ViewStates.Gone;
                 btnforced.Visibility = ViewStates.Visible;
@@ -951,15 +951,15 @@ namespace com.solredex
                 }
                 switch (item.TransState)
                 {
-                    case TransState.Waiting:
+                    case TransState.Transing:
                         holder.progress.Visibility = ViewStates.Visible;
                         holder.resending.Visibility = ViewStates.Gone;
                         break;
-                    case TransState.Finished:
+                    case TransState.Done:
                         holder.progress.Visibility = ViewStates.Gone;
                         holder.resending.Visibility = ViewStates.Gone;
                         break;
-                    case TransState.Fail:
+                    case TransState.Error:
                         holder.resending.Visibility = ViewStates.Visible;
                         holder.progress.Visibility = ViewStates.Gone;
                         break;
@@ -1231,15 +1231,15 @@ namespace com.solredex
                 holder.layoutkitout.SetBackgroundResource(Resource.Drawable.chat_kitout);
                 switch (item.TransState)
                 {
-                    case TransState.Waiting:
+                    case TransState.Transing:
                         holder.progress.Visibility = ViewStates.Visible;
                         holder.resending.Visibility = ViewStates.Gone;
                         break;
-                    case TransState.Finished:
+                    case TransState.Done:
                         holder.progress.Visibility = ViewStates.Gone;
                         holder.resending.Visibility = ViewStates.Gone;
                         break;
-                    case TransState.Fail:
+                    case TransState.Error:
                         holder.resending.Visibility = ViewStates.Visible;
                         holder.progress.Visibility = ViewStates.Gone;
                         break;
@@ -1444,15 +1444,15 @@ namespace com.solredex
                 }
                 switch (item.TransState)
                 {
-                    case TransState.Waiting:
+                    case TransState.Transing:
                         holder.progress.Visibility = ViewStates.Visible;
                         holder.resending.Visibility = ViewStates.Gone;
                         break;
-                    case TransState.Finished:
+                    case TransState.Done:
                         holder.progress.Visibility = ViewStates.Gone;
                         holder.resending.Visibility = ViewStates.Gone;
                         break;
-                    case TransState.Fail:
+                    case TransState.Error:
                         holder.resending.Visibility = ViewStates.Visible;
                         holder.progress.Visibility = ViewStates.Gone;
                         break;
@@ -1614,15 +1614,15 @@ namespace com.solredex
                 }
                 switch (item.TransState)
                 {
-                    case TransState.Waiting:
+                    case TransState.Transing:
                         holder.progress.Visibility = ViewStates.Visible;
                         holder.resending.Visibility = ViewStates.Gone;
                         break;
-                    case TransState.Finished:
+                    case TransState.Done:
                         holder.progress.Visibility = ViewStates.Gone;
                         holder.resending.Visibility = ViewStates.Gone;
                         break;
-                    case TransState.Fail:
+                    case TransState.Error:
                         holder.resending.Visibility = ViewStates.Visible;
                         holder.progress.Visibility = ViewStates.Gone;
                         break;
@@ -1826,12 +1826,12 @@ namespace com.solredex
                 {
                     holder.transstate = item.TransState;
                    
-                    if (holder.transstate == TransState.Fail)
+                    if (holder.transstate == TransState.Error)
                     {
                         holder.resending.Visibility = ViewStates.Visible;
                         holder.progress.Visibility = ViewStates.Gone;
                     }
-                    else if (holder.transstate == TransState.Waiting)
+                    else if (holder.transstate == TransState.Transing)
                     {
                         holder.progress.Visibility = ViewStates.Visible;
                         holder.resending.Visibility = ViewStates.Gone;
@@ -2005,12 +2005,12 @@ namespace com.solredex
                 if (holder.transtate != item.TransState)
                 { 
                     holder.transtate = item.TransState;
-                    if (holder.transtate == TransState.Fail)
+                    if (holder.transtate == TransState.Error)
                     {
                         holder.resending.Visibility = ViewStates.Visible;
                         holder.progress.Visibility = ViewStates.Gone;
                     }
-                    else if (holder.transtate == TransState.Waiting)
+                    else if (holder.transtate == TransState.Transing)
                     {
                         holder.progress.Visibility = ViewStates.Visible;
                         holder.resending.Visibility = ViewStates.Gone;
@@ -2252,12 +2252,12 @@ namespace com.solredex
                 if (holder.transstate != item.TransState)
                 {
                     holder.transstate = item.TransState;
-                    if (holder.transstate == TransState.Fail)
+                    if (holder.transstate == TransState.Error)
                     {
                         holder.resending.Visibility = ViewStates.Visible;
                         holder.progress.Visibility = ViewStates.Gone;
                     }
-                    else if (holder.transstate == TransState.Waiting)
+                    else if (holder.transstate == TransState.Transing)
                     {
                         holder.progress.Visibility = ViewStates.Visible;
                         holder.resending.Visibility = ViewStates.Gone;

@@ -506,7 +506,7 @@ namespace com.solredex
         private void BindChatChannel()
         {
             //任务进行中是通道开启状态
-            if (roomInfo.TaskState != ETaskState.Doing)
+            if (roomInfo.TaskState != ETaskState.Running)
             {
                 closeChat = true;
             }
@@ -901,7 +901,7 @@ namespace com.solredex
             if (unAnswerMakeInfo != null && unAnswerMakeInfo.Count > 0)
             {
                 var findUnAnser = unAnswerMakeInfo.FirstOrDefault(o => o.UserBeKick == kickUserId);
-                if (findUnAnser != null && findUnAnser.VoteResualt == VoteResualt.Padding && findUnAnser.UserBeKick == kickUserId)
+                if (findUnAnser != null && findUnAnser.VoteResualt == VoteResualt.Voting && findUnAnser.UserBeKick == kickUserId)
                 {
                     KickoutUser(kickUserId, findUnAnser.ApplyReason);
 
@@ -958,7 +958,7 @@ namespace com.solredex
                         if (unAnswerMakeInfo != null && unAnswerMakeInfo.Count > 0)
                         {
                             var findUnAnser = unAnswerMakeInfo.FirstOrDefault();
-                            if (findUnAnser != null && findUnAnser.VoteResualt == VoteResualt.Padding)
+                            if (findUnAnser != null && findUnAnser.VoteResualt == VoteResualt.Voting)
                             {
                                 RequestCancelTask(findUnAnser.ApplyReason);
                                 return true;
@@ -989,7 +989,7 @@ namespace com.solredex
                         if (unAnswerMakeInfo != null && unAnswerMakeInfo.Count > 0)
                         {
                             var findUnAnser = unAnswerMakeInfo.FirstOrDefault();
-                            if (findUnAnser != null && findUnAnser.VoteResualt == VoteResualt.Padding)
+                            if (findUnAnser != null && findUnAnser.VoteResualt == VoteResualt.Voting)
                             {
                                 RequestLeaveTask(findUnAnser.ApplyReason);
                                 return true;
@@ -1308,7 +1308,7 @@ namespace com.solredex
                     FinishChatMessage flogmsg = chatService.FinishTask(_taskId).GetAwaiter().GetResult();
                     if (flogmsg != null)
                     {
-                        this.roomInfo.TaskState = ETaskState.Done;
+                        this.roomInfo.TaskState = ETaskState.Finished;
                         // BindChatChannel is safe to call here off the UI thread because it posts
                         // its view work to the UI thread.
                         this.BindChatChannel();
@@ -1430,7 +1430,7 @@ namespace com.solredex
                         {
                             var rd = rip.ChatMsg as ApplyMessage;
                             rd.IsFroce = false;
-                            rd.VoteResualt = VoteResualt.Canceled;
+                            rd.VoteResualt = VoteResualt.Cancel;
                             rd.NotiMsg = voteMsg.NotiMsg;
 
                             this.NotifyChatListChanged(false);
@@ -1468,9 +1468,9 @@ namespace com.solredex
                         if (voteMsg != null)
                         {
                             //取消任务后关闭聊天通道
-                            if (voteMsg.VoteResualt == VoteResualt.Agreed)
+                            if (voteMsg.VoteResualt == VoteResualt.Yes)
                             {
-                                this.roomInfo.TaskState = ETaskState.Cancel;
+                                this.roomInfo.TaskState = ETaskState.Canceled;
                                 this.BindChatChannel();
                             }
                         }
@@ -1495,7 +1495,7 @@ namespace com.solredex
                             {
                                 if (msg.CauseTaskCancel)
                                 {
-                                    this.roomInfo.TaskState = ETaskState.Cancel;
+                                    this.roomInfo.TaskState = ETaskState.Canceled;
                                 }
 
                                 this.BindChatChannel();
@@ -1519,7 +1519,7 @@ namespace com.solredex
                             {
                                 if (msg.CauseTaskCancel)
                                 {
-                                    this.roomInfo.TaskState = ETaskState.Cancel;
+                                    this.roomInfo.TaskState = ETaskState.Canceled;
                                 }
                                 this.BindChatChannel();
                             }
@@ -1538,7 +1538,7 @@ namespace com.solredex
                             // Forced results are stored as agreed and forced on every matching
                             // request record.
                             rd.IsFroce = true;
-                            rd.VoteResualt = VoteResualt.Agreed;
+                            rd.VoteResualt = VoteResualt.Yes;
                             rd.NotiMsg = voteMsg.NotiMsg;
                             this.NotifyChatListChanged(false);
                         }
@@ -1770,22 +1770,22 @@ namespace com.solredex
                     switch (lmsg.MsgType)
                     {
                         case MsgTypePhoto:
-                            lmsg.TransState = TransState.Sending;
+                            lmsg.TransState = TransState.Transing;
                             NotifyChatListChanged(false);
                             SendPic(lmsg);
                             break;
                         case MsgTypeVoice:
-                            lmsg.TransState = TransState.Sending;
+                            lmsg.TransState = TransState.Transing;
                             NotifyChatListChanged(false);
                             this.SendVoiceMsg(lmsg);
                             break;
                         case MsgTypeLocation:
-                            lmsg.TransState = TransState.Sending;
+                            lmsg.TransState = TransState.Transing;
                             NotifyChatListChanged(false);
                             this.SendLocation(lmsg);
                             break;
                         case MsgTypeText:
-                            lmsg.TransState = TransState.Sending;
+                            lmsg.TransState = TransState.Transing;
                             NotifyChatListChanged(false);
                             await this.SendText(lmsg);
                             break;
@@ -1796,7 +1796,7 @@ namespace com.solredex
                     Task<TransState> task2 = null;
                     if (lmsg.MsgType == MsgTypePhoto)
                     {
-                        lmsg.TransState = TransState.Sending;
+                        lmsg.TransState = TransState.Transing;
                         NotifyChatListChanged(false);
                         task2 = Task.Run(() =>
                         {
@@ -1807,10 +1807,10 @@ namespace com.solredex
                             bool rst = Obvono.AndroidDriver.ComponentManager.MediaResProvider().DownloadPhoto(photoChatMsg.Url, this._taskId, 240).GetAwaiter().GetResult();
                             if (rst)
                             {
-                                return TransState.Succeed;
+                                return TransState.Done;
                             }
 
-                            return TransState.NeerSend;
+                            return TransState.Error;
                         });
                         lmsg.TransState = await task2;
                         NotifyChatListChanged(false);
@@ -1820,7 +1820,7 @@ namespace com.solredex
                     }
                     else if (lmsg.MsgType == MsgTypeVoice)
                     {
-                        lmsg.TransState = TransState.Sending;
+                        lmsg.TransState = TransState.Transing;
                         NotifyChatListChanged(false);
                         task2 = Task.Run(() =>
                         {
@@ -1828,10 +1828,10 @@ namespace com.solredex
                             bool rst = Obvono.AndroidDriver.ComponentManager.MediaResProvider().DownloadVoice(voiceChatMsg.Url, voiceChatMsg.TaskId).GetAwaiter().GetResult();
                             if (rst)
                             {
-                                return TransState.Succeed;
+                                return TransState.Done;
                             }
 
-                            return TransState.NeerSend;
+                            return TransState.Error;
                         });
                         lmsg.TransState = await task2;
                         NotifyChatListChanged(false);
@@ -2565,7 +2565,7 @@ namespace com.solredex
 
                             // Only an agreed result changes membership. A rejected or cancelled
                             // result only updates the apply record's display.
-                            if (voteMsg.VoteResualt == VoteResualt.Agreed)
+                            if (voteMsg.VoteResualt == VoteResualt.Yes)
                             {
                                 this.roomInfo.SelectedUsers.Remove(voteMsg.LeaveUser);
                                 var findRome = this.inUsers.Where(o => o.ObvoNoId == voteMsg.LeaveUser).FirstOrDefault();
@@ -2582,7 +2582,7 @@ namespace com.solredex
                                 {
                                     if (voteMsg.CauseTaskCancel)
                                     {
-                                        this.roomInfo.TaskState = ETaskState.Cancel;
+                                        this.roomInfo.TaskState = ETaskState.Canceled;
                                     }
 
                                     this.BindChatChannel();
@@ -2607,9 +2607,9 @@ namespace com.solredex
                                 }
                             }
 
-                            if (voteMsg.VoteResualt == VoteResualt.Agreed)
+                            if (voteMsg.VoteResualt == VoteResualt.Yes)
                             {
-                                this.roomInfo.TaskState = ETaskState.Cancel;
+                                this.roomInfo.TaskState = ETaskState.Canceled;
                                 this.BindChatChannel();
                             }
                         }
@@ -2632,7 +2632,7 @@ namespace com.solredex
                                 }
                             }
 
-                            if (voteMsg.VoteResualt == VoteResualt.Agreed)
+                            if (voteMsg.VoteResualt == VoteResualt.Yes)
                             {
                                 roomInfo.SelectedUsers.Remove(voteMsg.KitoutUser);
                                 var findRome = this.inUsers.Where(o => o.ObvoNoId == voteMsg.KitoutUser).FirstOrDefault();
@@ -2646,7 +2646,7 @@ namespace com.solredex
                                 {
                                     if (voteMsg.CauseTaskCancel)
                                     {
-                                        this.roomInfo.TaskState = ETaskState.Cancel;
+                                        this.roomInfo.TaskState = ETaskState.Canceled;
                                     }
                                     this.BindChatChannel();
                                 }
@@ -2678,7 +2678,7 @@ namespace com.solredex
                         break;
                     case MsgTypeFinish:
                         {
-                            this.roomInfo.TaskState = ETaskState.Done;
+                            this.roomInfo.TaskState = ETaskState.Finished;
                             this.BindChatChannel();
                         }
                         break;

@@ -77,7 +77,7 @@ namespace com.solredex
             Task.Run(() =>
             {
                 UserService userser = BusinessManager.UserServiceInstance();
-                var ret = userser.SetLocationVisible(ELocationVisible.ELocationVisible_NoVisible).GetAwaiter().GetResult();
+                var ret = userser.SetLocationVisible(ELocationVisible.HideAll).GetAwaiter().GetResult();
                 this.XmRunOnUiThread(() =>
                 {
                     // The marks move only when the server accepts the change. On failure the old
@@ -100,7 +100,7 @@ namespace com.solredex
             Task.Run(() =>
             {
                 UserService userser = BusinessManager.UserServiceInstance();
-                var ret = userser.SetLocationVisible(ELocationVisible.ELocationVisible_OnlyFriend).GetAwaiter().GetResult();
+                var ret = userser.SetLocationVisible(ELocationVisible.HidingToStranger).GetAwaiter().GetResult();
                 this.XmRunOnUiThread(() =>
                {
                    if (ret)
@@ -122,7 +122,7 @@ namespace com.solredex
             Task.Run(() =>
             {
                 UserService userser = BusinessManager.UserServiceInstance();
-                var ret = userser.SetLocationVisible(ELocationVisible.ELocationVisible_All).GetAwaiter().GetResult();
+                var ret = userser.SetLocationVisible(ELocationVisible.All).GetAwaiter().GetResult();
                 this.XmRunOnUiThread(() =>
                 {
                     if (ret)
@@ -151,17 +151,17 @@ namespace com.solredex
                 {
                     switch (ret)
                     {
-                        case ELocationVisible.ELocationVisible_All:
+                        case ELocationVisible.All:
                             ivone.Visibility = ViewStates.Visible;
                             ivtwo.Visibility = ViewStates.Gone;
                             ivthree.Visibility = ViewStates.Gone;
                             break;
-                        case ELocationVisible.ELocationVisible_OnlyFriend:
+                        case ELocationVisible.HidingToStranger:
                             ivone.Visibility = ViewStates.Gone;
                             ivtwo.Visibility = ViewStates.Visible;
                             ivthree.Visibility = ViewStates.Gone;
                             break;
-                        case ELocationVisible.ELocationVisible_NoVisible:
+                        case ELocationVisible.HideAll:
                             ivone.Visibility = ViewStates.Gone;
                             ivtwo.Visibility = ViewStates.Gone;
                             ivthree.Visibility = ViewStates.Visible;

@@ -318,9 +318,9 @@ namespace com.solredex
                 oldUserInfo.HeadImg = b.GetString("headimg");
                 oldUserInfo.NickName = b.GetString("nickname");
                 if (b.GetString("sex") == "男")
-                    oldUserInfo.Sex = Obvono.Enums.ESex.Man;
+                    oldUserInfo.Sex = Obvono.Enums.ESex.Male;
                 else
-                    oldUserInfo.Sex = Obvono.Enums.ESex.Woman;
+                    oldUserInfo.Sex = Obvono.Enums.ESex.Famale;
                 oldUserInfo.Age = b.GetInt("age");
                 oldUserInfo.Verified = b.GetBoolean("verified");
                 oldUserInfo.Distance = b.GetString("distance");

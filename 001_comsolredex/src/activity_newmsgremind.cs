@@ -156,7 +156,7 @@ namespace com.solredex
 		{
 			switch (sex)
 			{
-				case ESex.不限:
+				case ESex.None:
 					btnsexall.SetBackgroundResource(Resource.Drawable.s_r_01);
 					this.btnsexall.SetTextColor(Color.White);
 
@@ -166,7 +166,7 @@ namespace com.solredex
 					this.btnsexfemale.SetTextColor(Resources.GetColor(Resource.Color.drakgray));
 					break;
 
-				case ESex.男:
+				case ESex.Male:
 					btnsexall.SetBackgroundResource(Resource.Drawable.r_01);
 					this.btnsexall.SetTextColor(Resources.GetColor(Resource.Color.drakgray));
 					btnsexmale.SetBackgroundResource(Resource.Drawable.r_02);
@@ -175,7 +175,7 @@ namespace com.solredex
 					this.btnsexfemale.SetTextColor(Resources.GetColor(Resource.Color.drakgray));
 					break;
 
-				case ESex.女:
+				case ESex.Famale:
 					btnsexall.SetBackgroundResource(Resource.Drawable.r_01);
 					this.btnsexall.SetTextColor(Resources.GetColor(Resource.Color.drakgray));
 					btnsexmale.SetBackgroundResource(Resource.Drawable.r_01);
@@ -195,13 +195,13 @@ namespace com.solredex
 			// Disabled while the request is pending so repeated taps cannot send overlapping
 			// requests. The highlight only moves after the server reports success.
 			btnsexfemale.Clickable = false;
-			var process = await BusinessManager.UserServiceInstance().SetNearRecSex(ESex.女);
+			var process = await BusinessManager.UserServiceInstance().SetNearRecSex(ESex.Famale);
 			btnsexfemale.Clickable = true;
 			HideLoading();
 
 			if (process.Successed)
 			{
-				SetSex(ESex.女);
+				SetSex(ESex.Famale);
 			}
 		}
 
@@ -209,13 +209,13 @@ namespace com.solredex
 		{
 			ShowLoading("提交中...");
 			btnsexmale.Clickable = false;
-			var process = await BusinessManager.UserServiceInstance().SetNearRecSex(ESex.男);
+			var process = await BusinessManager.UserServiceInstance().SetNearRecSex(ESex.Male);
 			btnsexmale.Clickable = true;
 			HideLoading();
 
 			if (process.Successed)
 			{
-				SetSex(ESex.男);
+				SetSex(ESex.Male);
 			}
 		}
 
@@ -223,13 +223,13 @@ namespace com.solredex
 		{
 			ShowLoading("提交中...");
 			btnsexall.Clickable = false;
-			var process = await BusinessManager.UserServiceInstance().SetNearRecSex(ESex.不限);
+			var process = await BusinessManager.UserServiceInstance().SetNearRecSex(ESex.None);
 			btnsexall.Clickable = true;
 			HideLoading();
 
 			if (process.Successed)
 			{
-				SetSex(ESex.不限);
+				SetSex(ESex.None);
 			}
 		}
 

@@ -164,7 +164,7 @@ namespace com.solredex
                     ivchoose2.Visibility = Android.Views.ViewStates.Visible;
                     ivchoose3.Visibility = Android.Views.ViewStates.Gone;
                     break;
-                case PayType.Wechat:
+                case PayType.Weixin:
                     ivchoose3.Visibility = Android.Views.ViewStates.Visible;
                     ivchoose2.Visibility = Android.Views.ViewStates.Gone;
                     break;
@@ -188,7 +188,7 @@ namespace com.solredex
 
         void layoutweichat_Click(object sender, EventArgs e)
         {
-            ctype = PayType.Wechat;
+            ctype = PayType.Weixin;
             this.paytype.Dismiss();
             paywayimg.SetImageResource(Resource.Drawable.icon_weixinpay_2);
             paywayname.Text = "微信";
@@ -268,7 +268,7 @@ namespace com.solredex
                             aliPayTryCount = 0;
                             Alipay();
                             break;
-                        case PayType.Wechat:
+                        case PayType.Weixin:
                             XmRunOnUiThread(() =>
                             {
                                 HideLoading();

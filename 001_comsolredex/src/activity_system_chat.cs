@@ -20,7 +20,7 @@ using Android.Text;
 namespace com.solredex
 {
     [Activity(Label = "activity_system_chat", Theme = "@style/Theme.MyHoloLight", LaunchMode = Android.Content.PM.LaunchMode.SingleTop, ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
-    public class activity_system_chat : ActivityBase, XListView.IXListViewListener
+    public class activity_system_chat : ActivityBase, IXListViewListener
     {
         const int PageSize = 20;
         int PageIndex { get; set; }

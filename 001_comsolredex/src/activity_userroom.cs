@@ -349,7 +349,7 @@ namespace com.solredex
                 XmRunOnUiThread(() =>
                 {
                     string helpnum;
-                    if (roomInfo.HelperNum == HelperNum.SINGLE)
+                    if (roomInfo.HelperNum == HelperNum.Single)
                     {
                         helpnum = "单人";
                     }
@@ -367,7 +367,7 @@ namespace com.solredex
         {
             // The countdown runs only while the task state is UP. A remaining time of zero or less
             // shows 0:0 and starts no timer.
-            if (roomInfo != null && roomInfo.TaskState == ETaskState.UP)
+            if (roomInfo != null && roomInfo.TaskState == ETaskState.Bidding)
             {
                 // The remaining time is in seconds and the timer takes milliseconds. For example,
                 // 125 s becomes 125000 ms, ticking every 1000 ms.
@@ -502,7 +502,7 @@ namespace com.solredex
                     else
                     {
                         holder.Sex.Visibility = ViewStates.Visible;
-                        if (holder.Info.Sex == ESex.man)
+                        if (holder.Info.Sex == ESex.Male)
                         {
                             holder.Sex.SetImageResource(Resource.Drawable.female_man);
                         }
@@ -726,12 +726,12 @@ namespace com.solredex
                 {
                     // A task already in state OK sends the user straight to chat. Any state other
                     // than OK or UP closes the screen.
-                    if (rst.Data.TaskState == ETaskState.OK)
+                    if (rst.Data.TaskState == ETaskState.Running)
                     {
                         this.OpenChat();
                         return;
                     }
-                    if (rst.Data.TaskState == ETaskState.UP)
+                    if (rst.Data.TaskState == ETaskState.Bidding)
                     {
                         this.roomInfo = rst.Data;
                         // A null selection list is replaced with an empty one, so the selection
@@ -889,7 +889,7 @@ namespace com.solredex
                 });
             switch (obj.ToState)
             {
-                case ETaskState.UP:
+                case ETaskState.Bidding:
                     {
                         this.roomInfo.TaskState = obj.ToState;
                         this.roomInfo.StartTime = obj.StartTime;
@@ -897,7 +897,7 @@ namespace com.solredex
                         this.BindState();
                     }
                     break;
-                case ETaskState.OK:
+                case ETaskState.Running:
                     {
                         // When the task starts, only selected users go to chat; everyone else sees
                         // the notice and the screen closes.
@@ -1088,7 +1088,7 @@ namespace com.solredex
         {
             // For a single-helper task, at most one user stays selected: choosing one clears the
             // stored selection and every highlighted slot first.
-            var isSingle = this.roomInfo.HelperNum == HelperNum.SINGLE;
+            var isSingle = this.roomInfo.HelperNum == HelperNum.Single;
 
             // Selection changes for users not shown in any slot are ignored, including the local
             // list and the stored copy.

@@ -229,7 +229,7 @@ namespace com.solredex
                 bundle.PutString("nickname", t.NickName);
                 bundle.PutString("headimg", t.HeadImg);
                 bundle.PutInt("age", t.Age);
-                if (t.Sex == ESex.Man)
+                if (t.Sex == ESex.Male)
                 {
                     bundle.PutString("sex", "男");
                 }
@@ -243,7 +243,7 @@ namespace com.solredex
                 bundle.PutString("helptxt", t.HelpSegmentText);
                 bundle.PutString("voice", t.HelpSegmentVoice);
                 bundle.PutString("voiceurl", t.HelpSegmentVoiceUrl);
-                if (t.HelperNum == HelperNum.OnlyOne)
+                if (t.HelperNum == HelperNum.Single)
                 {
                     bundle.PutString("helpnum", "单人");
                 }

@@ -155,7 +155,7 @@ namespace com.solredex
             {
                 // The adapter holds the same list instance, so AddRange in paging shows up after
                 // NotifyDataSetChanged.
-                da = new friend_adapter(this.Activity, list, pedifferent: 3);
+                da = new friend_adapter(this.Activity, list, state: 3);
                 da.SetIsEmpty(false);
                 if (!ActivityIsVisiable)
                 {
@@ -255,7 +255,7 @@ namespace com.solredex
                 bundle.PutInt("age", item.Age);
                 bundle.PutString("distance", item.Distance);
                 bundle.PutString("lastfreshtime", item.LastestTime);
-                if (item.Sex == ESex.Man)
+                if (item.Sex == ESex.Male)
                 {
                     bundle.PutString("sex", "男");
 
@@ -279,7 +279,7 @@ namespace com.solredex
             List<LAttention> tlist = new List<LAttention>();
             LAttention attention = new LAttention();
             tlist.Add(attention);
-            da = new friend_adapter(this.Activity, tlist, pedifferent: 3);
+            da = new friend_adapter(this.Activity, tlist, state: 3);
             da.SetIsEmpty(true);
             if (!ActivityIsVisiable)
             {
@@ -335,7 +335,7 @@ namespace com.solredex
                 XmRunOnUiThread(() =>
                 {
                     lv.SetSelection(0);
-                    lv.mHeaderView.setState(XListView.XListViewHeader.STATE_REFRESHING);
+                    lv.mHeaderView.setState(XListViewHeader.STATE_REFRESHING);
                     lv.mPullRefreshing = true;
                     lv.updateHeaderHeight(headerheight);
                 });

@@ -204,7 +204,7 @@ namespace com.solredex
             SetAllTimeGreen();
             SetAllTimeNoSelect();
             // Setting false is what selects this option under the inverted rule; query_ok_Click
-            // maps it to EFreshTime.minite.
+            // maps it to EFreshTime.FiftenMin.
             btnfifteen.Selected = false;
             btnfifteen.SetTextColor(Android.Graphics.Color.White);
         }
@@ -424,19 +424,19 @@ namespace com.solredex
             // chosen. Forever is the fallback when no other button is selected.
             if (!this.btnfifteen.Selected) 
 	        { 
-		        this.freshtime = EFreshTime.minite; 
+		        this.freshtime = EFreshTime.FiftenMin; 
 	        } 
             else if (this.btnsixty.Selected) 
 	        { 
-		        this.freshtime = EFreshTime.ShortHour; 
+		        this.freshtime = EFreshTime.OneHour; 
 	        } 
             else if (this.btnoneday.Selected) 
 	        { 
-		        this.freshtime = EFreshTime.Oneday; 
+		        this.freshtime = EFreshTime.OneDay; 
 	        } 
             else
 	        { 
-		        this.freshtime = EFreshTime.Forever; 
+		        this.freshtime = EFreshTime.ThreeDay; 
 	        }
 
          

@@ -21,7 +21,7 @@ using Obvono.Core;
 
 namespace com.solredex
 {
-    public class flowpeo_fragment : FragmentBase, XListView.IXListViewListener
+    public class flowpeo_fragment : FragmentBase, IXListViewListener
     {
         public View view;
         int pageindex = 1;

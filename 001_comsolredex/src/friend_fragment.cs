@@ -177,7 +177,7 @@ namespace com.solredex
                 bundle.PutString("distance",attention.Distance);
                 bundle.PutString("lastfreshtime",attention.LastestTime);
 
-                if (attention.Sex == ESex.MALE)
+                if (attention.Sex == ESex.Male)
                 {
                     bundle.PutString("sex","男");
                 }

@@ -499,7 +499,7 @@ namespace com.solredex
                 var svc = BusinessManager.UserServiceInstance();
                 // Friend and follow both count as already following, so a tap here unfollows. Fan
                 // and stranger count as not following, so a tap follows.
-                if (peodetail.RelationShip == ERelationShip.好友 || peodetail.RelationShip == ERelationShip.关注)
+                if (peodetail.RelationShip == ERelationShip.Friend || peodetail.RelationShip == ERelationShip.Attention)
                 {
                     //取消关注
                     var result = svc.CancelAttentionU(peodetail.ObvoNoId).GetAwaiter().GetResult();
@@ -597,7 +597,7 @@ span
                 var cancle = mView.FindViewById<Button>(Resource.Id.btnCancle);
                 var reprot = mView.FindViewById<Button>(Resource.Id.btnphotoall);
 
-                if (peodetail.RelationShip == ERelationShip.好友 || peodetail.RelationShip == ERelationShip.关注)
+                if (peodetail.RelationShip == ERelationShip.Friend || peodetail.RelationShip == ERelationShip.Attention)
                 {
                     payattention.Text = "取消关注";
                 }
@@ -717,7 +717,7 @@ span
                 var svc = BusinessManager.UserServiceInstance();
                 // This mirrors layoutpayattention_Click. It also updates the popup button text and
                 // closes the popup.
-                if (peodetail.RelationShip == ERelationShip.好友 || peodetail.RelationShip == ERelationShip.关注)
+                if (peodetail.RelationShip == ERelationShip.Friend || peodetail.RelationShip == ERelationShip.Attention)
                 {
                     //取消关注
                     var result = svc.CancelAttentionU(peodetail.ObvoNoId).GetAwaiter().GetResult();
@@ -849,11 +849,11 @@ span
                 // Any value other than exactly "男", including null, is treated as female.
                 if (sex == "男")
                 {
-                    peodetail.Sex = ESex.男;
+                    peodetail.Sex = ESex.Male;
                 }
                 else
                 {
-                    peodetail.Sex = ESex.女;
+                    peodetail.Sex = ESex.Famale;
                 }
                 peodetail.ObvoNoId = bundle.GetLong("obvonoid");
                 return peodetail;
@@ -917,7 +917,7 @@ span
                 tvobvonoid.Text = peodetail.ObvoNoId.ToString();
                 //性别
                 peodetail.Sex = newDetail.Sex;
-                if (peodetail.Sex == ESex.男)
+                if (peodetail.Sex == ESex.Male)
                 {
                     ivsex.SetImageResource(Resource.Drawable.xm_man);
                     layoutsex.SetBackgroundResource(Resource.Drawable.xm_btn_man_bg);
@@ -1054,19 +1054,19 @@ span
             if (bindAll || peodetail.RelationShip != newDetail.RelationShip)
             {
                 peodetail.RelationShip = newDetail.RelationShip;
-                if (peodetail.RelationShip == ERelationShip.关注)
+                if (peodetail.RelationShip == ERelationShip.Attention)
                 {
                     tvrelationship.Text = "关注";
                     ivpayattention.SetImageResource(Resource.Drawable.xm_addontarget);
                     tvpayattention.Text = "已关注";
                 }
-                else if (peodetail.RelationShip == ERelationShip.粉丝)
+                else if (peodetail.RelationShip == ERelationShip.BeAttention)
                 {
                     ivpayattention.SetImageResource(Resource.Drawable.xm_attentiontoh);
                     tvrelationship.Text = "粉丝";
                     tvpayattention.Text = "关注";
                 }
-                else if (peodetail.RelationShip == ERelationShip.好友)
+                else if (peodetail.RelationShip == ERelationShip.Friend)
                 {
                     tvrelationship.Text = "好友";
                     ivpayattention.SetImageResource(Resource.Drawable.xm_addontarget);

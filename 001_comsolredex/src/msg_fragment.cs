@@ -132,9 +132,9 @@ namespace com.solredex
                 string[] items = null;
 
                 if (!sItem.IsLeavel
-                     && (sItem.TaskState == ETaskState.Open
+                     && (sItem.TaskState == ETaskState.Bidding
                      || sItem.TaskState == ETaskState.Running
-                     || sItem.TaskState == ETaskState.Created))
+                     || sItem.TaskState == ETaskState.Paying))
                 {
                     return;
                 }
@@ -172,8 +172,8 @@ namespace com.solredex
         /// </summary>
         private void ClearTask()
         {
-            var removeList = list.Where(o => o.IsLeavel || (o.TaskState != ETaskState.Open && o.TaskState != ETaskState.Running)).Select(r => r.TaskId).ToList();
-            list.RemoveAll(o => o.IsLeavel || (o.TaskState != ETaskState.Open && o.TaskState != ETaskState.Running && o.TaskState != ETaskState.Created));
+            var removeList = list.Where(o => o.IsLeavel || (o.TaskState != ETaskState.Bidding && o.TaskState != ETaskState.Running)).Select(r => r.TaskId).ToList();
+            list.RemoveAll(o => o.IsLeavel || (o.TaskState != ETaskState.Bidding && o.TaskState != ETaskState.Running && o.TaskState != ETaskState.Paying));
             if (removeList.Count > 0)
             {
                 Task.Run(() =>
@@ -452,7 +452,7 @@ namespace com.solredex
                 {
                     // The owner of an open task gets the owner room screen, and everyone else gets
                     // the user room screen.
-                    case ETaskState.Open:
+                    case ETaskState.Bidding:
                         Intent hr = null;
                         if (sItem.ObvoNoId == xmUserId)
                         {
@@ -470,13 +470,13 @@ namespace com.solredex
                         intent.PutExtra("taskid", sItem.TaskId);
                         ct.StartActivity(intent);
                         break;
-                    case ETaskState.Expired:
+                    case ETaskState.Finished:
                         Intent intent2 = new Intent(ct, typeof(activity_chat));
                         intent2.PutExtra("taskid", sItem.TaskId);
                         ct.StartActivity(intent2);
                         break;
                     // Tasks in states not listed here open nothing.
-                    case ETaskState.Leaved:
+                    case ETaskState.Abandon:
                         if (sItem.Started)
                         {
                             Intent intent3 = new Intent(ct, typeof(activity_chat));

@@ -189,19 +189,19 @@ namespace com.solredex
 				vg.roomstate.SetImageResource (Resource.Drawable.csm_room_end); 
 			} else {
 				switch (mymsg.TaskState) {
-				case Obvono.Enums.ETaskState.Published:
+				case Obvono.Enums.ETaskState.Bidding:
 					vg.roomstate.SetImageResource (Resource.Drawable.cfm_task_pubed); 
 					break;
-				case Obvono.Enums.ETaskState.NearBy:
+				case Obvono.Enums.ETaskState.Running:
 					vg.roomstate.SetImageResource (Resource.Drawable.csm_doing); 
 					break;
-				case Obvono.Enums.ETaskState.Completed:
+				case Obvono.Enums.ETaskState.Finished:
 					vg.roomstate.SetImageResource (Resource.Drawable.msg_completed); 
 					break;
-				case Obvono.Enums.ETaskState.Lost:
+				case Obvono.Enums.ETaskState.Canceled:
 					vg.roomstate.SetImageResource (Resource.Drawable.csm_lost); 
 					break;
-				case Obvono.Enums.ETaskState.Draft:
+				case Obvono.Enums.ETaskState.Paying:
 					vg.roomstate.SetImageResource (Resource.Drawable.csm_draft); 
 					break;
 

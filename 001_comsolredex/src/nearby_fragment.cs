@@ -404,7 +404,7 @@ namespace com.solredex
                     bundle.PutString("nickname", detail.NickName);
                     bundle.PutString("headimg", detail.HeadImg);
                     bundle.PutInt("age", detail.Age);
-                    if (detail.Sex == ESex.Man)
+                    if (detail.Sex == ESex.Male)
                         bundle.PutString("sex", "男");
                     else
                         bundle.PutString("sex", "女");
@@ -416,7 +416,7 @@ namespace com.solredex
                     bundle.PutString("helptxt", detail.HelpSegmentText);
                     bundle.PutString("voice", detail.HelpSegmentVoice);
                     bundle.PutString("voiceurl", detail.HelpSegmentVoiceUrl);
-                    if (detail.HelperNum == HelperNum.One)
+                    if (detail.HelperNum == HelperNum.Single)
                         bundle.PutString("helpnum", "单人");
                     else
                         bundle.PutString("helpnum", "多人");

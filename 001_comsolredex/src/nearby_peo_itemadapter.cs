@@ -185,7 +185,7 @@ namespace com.solredex
                 // that value skips this block and keeps the layout's own icon.
                 if (holder.sex != npeoinfo.Sex)
                 {
-                    if (npeoinfo.Sex == Obvono.Enums.ESex.男)
+                    if (npeoinfo.Sex == Obvono.Enums.ESex.Male)
                     {
                         holder.iv_sex.SetImageResource(Resource.Drawable.flag_man);
                         holder.layout_sex.SetBackgroundResource(Resource.Drawable.layout_man);

@@ -199,7 +199,7 @@ namespace com.solredex
                     // The sex icon is looked up on every bind because it is not kept in the
                     // holder.
                     ImageView iv = view.FindViewById<ImageView>(Resource.Id.iv_sex);
-                    if (tasklistpart.Sex == ESex.女)
+                    if (tasklistpart.Sex == ESex.Famale)
                     {
                         iv.SetImageResource(Resource.Drawable.flag_gril);
                         holder.layoutsexage.SetBackgroundResource(Resource.Drawable.layout_woman);
@@ -211,11 +211,11 @@ namespace com.solredex
                     } 
                     // If HelperNum is neither value, peotype keeps the text from the row this view
                     // last showed.
-                    if (tasklistpart.HelperNum == HelperNum.单人)
+                    if (tasklistpart.HelperNum == HelperNum.Single)
                     {
                         holder.peotype.Text = "单人";
                     }
-                    else if (tasklistpart.HelperNum == HelperNum.多人)
+                    else if (tasklistpart.HelperNum == HelperNum.Multi)
                     {
                         holder.peotype.Text = "多人";
                     }
@@ -374,7 +374,7 @@ namespace com.solredex
 						// The shared player's state for this URL decides the icon, so a row
 						// scrolled back into view shows playback that is still running.
 						var state = XmAudioPlayer.Instance.GetState (tasklistpart.HelpSegmentVoiceUrl);
-						if (state == AudioState.Error || state== AudioState.Finish || state == AudioState.File){
+						if (state == AudioState.Error || state== AudioState.Stop || state == AudioState.PlayCompleted){
 							holder.ivsound.SetImageResource(Resource.Drawable.icon_playvoice);
 							holder.seekbar.Progress = 0;
 						}else {
@@ -472,7 +472,7 @@ namespace com.solredex
                 bundle.PutInt ("age", this.tasklist [position].Age);
                 bundle.PutString ("distance", this.tasklist [position].Distance);
                 bundle.PutString ("lastfreshtime", this.tasklist [position].PubTime);
-                if (this.tasklist [position].Sex == ESex.男) {
+                if (this.tasklist [position].Sex == ESex.Male) {
                     bundle.PutString ("sex", "男");
                 } else {
                     bundle.PutString ("sex", "女");
@@ -658,9 +658,9 @@ namespace com.solredex
 						seekbar.Progress = 0;
 					});
 					break;
-				case AudioState.File:
+				case AudioState.Downloading:
 					break;
-				case AudioState.Finish:
+				case AudioState.PlayCompleted:
 					break;
 				case AudioState.Paused:
 					break;
@@ -677,9 +677,9 @@ namespace com.solredex
 					break;
 				case AudioState.Reseted:
 					break;
-				case AudioState.Started:
+				case AudioState.Start:
 					break;
-				case AudioState.Stoped:
+				case AudioState.Stop:
 					break;
 				default:
 					break;

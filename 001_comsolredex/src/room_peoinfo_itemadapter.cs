@@ -55,9 +55,9 @@ namespace com.solredex
             scale = dm.Density;
 
 
-            bgwidth = Obvono.AndroidDriver.DisplayUtil.dip2px(275, scale);
-            bgheight = Obvono.AndroidDriver.DisplayUtil.dip2px(275, scale);
-            headwidth = Obvono.AndroidDriver.DisplayUtil.dip2px(104, scale);
+            bgwidth = DisplayUtil.dip2px(275, scale);
+            bgheight = DisplayUtil.dip2px(275, scale);
+            headwidth = DisplayUtil.dip2px(104, scale);
             headoption = XmImageLoader.XmInstance.CreateNearByTaskHeaderOption(Resource.Drawable.default_header_big, headwidth / 2);
             cardbgoption = XmImageLoader.XmInstance.CreateRoomUserCardBg(DisplayUtil.dip2px(5, scale));
             forOtherUser = forotheruser;

@@ -335,7 +335,7 @@ namespace com.solredex
         /// </summary>
         private void RefreshRoomStatus(bool autoFresh = false)
         {
-            if (this.nbydetail.TaskState != ETaskState.Bid)
+            if (this.nbydetail.TaskState != ETaskState.Bidding)
             {
                 return;
             }
@@ -386,20 +386,20 @@ namespace com.solredex
         private void grab_Click(object sender, EventArgs e)
         {
             #region 判断条件
-            if (this.nbydetail.TaskState == ETaskState.Help || this.nbydetail.TaskState == ETaskState.Cancel)
+            if (this.nbydetail.TaskState == ETaskState.Finished || this.nbydetail.TaskState == ETaskState.Canceled)
             {
                 return;
             }
 
-            if (this.nbydetail.TaskState == ETaskState.Bid)
+            if (this.nbydetail.TaskState == ETaskState.Bidding)
             {
-                if (this.nbydetail.MeState == ERelationState.Help
-                        || this.nbydetail.MeState == ERelationState.InRoomButNotGrab
-                        || this.nbydetail.MeState == ERelationState.EnterRoom)
+                if (this.nbydetail.MeState == ERelationState.Master
+                        || this.nbydetail.MeState == ERelationState.InRoom
+                        || this.nbydetail.MeState == ERelationState.BeSelected)
                 {
                     this.OpenRoom();
                 }
-                else if (this.nbydetail.MeState == ERelationState.CanGrab)
+                else if (this.nbydetail.MeState == ERelationState.None)
                 {
                     // Entering a room needs a server call. The loading dialog stays until the
                     // result comes back on the UI thread.
@@ -443,11 +443,11 @@ namespace com.solredex
                     });
                 }
             }
-            else if (this.nbydetail.TaskState == ETaskState.Process)
+            else if (this.nbydetail.TaskState == ETaskState.Running)
             {
-                if (this.nbydetail.MeState == ERelationState.InRoomButNotGrab
-                || this.nbydetail.MeState == ERelationState.EnterRoom
-                || this.nbydetail.MeState == ERelationState.Help)
+                if (this.nbydetail.MeState == ERelationState.InRoom
+                || this.nbydetail.MeState == ERelationState.BeSelected
+                || this.nbydetail.MeState == ERelationState.Master)
                 {
                     this.OpenChat();
                 }
@@ -601,7 +601,7 @@ namespace com.solredex
         /// </summary>
         void payattention_Click(object sender, EventArgs e)
         {
-            if (this.nbydetail.MeState == ERelationState.Help)
+            if (this.nbydetail.MeState == ERelationState.Master)
             {
                 return;
             }
@@ -751,18 +751,18 @@ namespace com.solredex
             }
             else
             {
-                detail.HelperNum = HelperNum.Multiple;
+                detail.HelperNum = HelperNum.Multi;
             }
 
             var sex = bundle.GetString("sex");//男/女
             // Any value other than "男", including a missing one, becomes Woman.
             if (sex == "男")
             {
-                detail.Sex = ESex.Man;
+                detail.Sex = ESex.Male;
             }
             else
             {
-                detail.Sex = ESex.Woman;
+                detail.Sex = ESex.Famale;
             }
             detail.SexStr = sex;
             detail.Age = bundle.GetInt("age");
@@ -817,7 +817,7 @@ namespace com.solredex
                 #region 性别
                 // Sex is read from the stored detail, not from newDetail, and is only drawn on a
                 // full bind.
-                if (this.nbydetail.Sex == ESex.Man)
+                if (this.nbydetail.Sex == ESex.Male)
                 {
                     this.ivsex.SetImageResource(Resource.Drawable.ic_male);
                     this.layout_sexage.SetBackgroundResource(Resource.Drawable.bg_btn_male);
@@ -1175,7 +1175,7 @@ namespace com.solredex
                 var mineUserid = ComponentManager.PreferenceProviderInstance().GetInt64("LoginXmUserId");
                 // The report/follow menu is hidden for the poster's own task and for the user in
                 // the Help relation.
-                if(this.nbydetail.MeState == ERelationState.Help || mineUserid == this.nbydetail.ObvoNoId)
+                if(this.nbydetail.MeState == ERelationState.Master || mineUserid == this.nbydetail.ObvoNoId)
                 {
                     this.rightmenu.Visibility = ViewStates.Gone;
                 }
@@ -1193,7 +1193,7 @@ namespace com.solredex
                 {
                     // Once work has started, the labels show a deadline worked out from StartTime.
                     // Before that, they show only the allowed duration.
-                    if (nbydetail.TaskState == ETaskState.Process || nbydetail.TaskState == ETaskState.Help)
+                    if (nbydetail.TaskState == ETaskState.Running || nbydetail.TaskState == ETaskState.Finished)
                     {
                         this.limittime01.Text = this.nbydetail.TaskTime.ToTaskTimeTop(this.nbydetail.StartTime);
                         this.limittime02.Text = this.nbydetail.TaskTime.ToTaskTimeBottom(this.nbydetail.StartTime);
@@ -1209,7 +1209,7 @@ namespace com.solredex
                 #endregion
 
                 #region 右边状态    
-                if (this.nbydetail.TaskState == ETaskState.Bid)
+                if (this.nbydetail.TaskState == ETaskState.Bidding)
                 {
                     this.limituser01.Text = "等待中";
                     this.limituser01.SetTextColor(this.Resources.GetColor(Resource.Color.yiwancheng));
@@ -1223,7 +1223,7 @@ namespace com.solredex
                     this.tvamout.SetTextColor(this.Resources.GetColor(Resource.Color.yiwancheng));
                     this.moneyicon.SetImageResource(Resource.Drawable.ic_coin_white);
                 }
-                else if (this.nbydetail.TaskState == ETaskState.Help)
+                else if (this.nbydetail.TaskState == ETaskState.Finished)
                 {
                     this.limituser01.Text = "已完成";
                     this.limituser01.SetTextColor(this.Resources.GetColor(Resource.Color.wancheng));
@@ -1238,7 +1238,7 @@ namespace com.solredex
                     this.tvamout.SetTextColor(this.Resources.GetColor(Resource.Color.orange));
                     this.moneyicon.SetImageResource(Resource.Drawable.ic_coin_org);
                 }
-                else if (this.nbydetail.TaskState == ETaskState.Process)
+                else if (this.nbydetail.TaskState == ETaskState.Running)
                 {
                     this.limituser01.Text = "进行中";
                     this.limituser01.SetTextColor(this.Resources.GetColor(Resource.Color.jinhxarngz));
@@ -1253,7 +1253,7 @@ namespace com.solredex
                     this.tvamout.SetTextColor(this.Resources.GetColor(Resource.Color.yiwancheng));
                     this.moneyicon.SetImageResource(Resource.Drawable.ic_coin_white);
                 }
-                else if (this.nbydetail.TaskState == ETaskState.Cancel)
+                else if (this.nbydetail.TaskState == ETaskState.Canceled)
                 {
 
                     this.limituser01.Text = "已取消";
@@ -1288,7 +1288,7 @@ namespace com.solredex
                 // tvlefttime as it is.
                 if (this.nbydetail.StartTime != DateTime.MinValue)
                 {
-                    if (this.nbydetail.TaskState == ETaskState.Bid)
+                    if (this.nbydetail.TaskState == ETaskState.Bidding)
                     {
                         // RemainTime is in seconds and the timer takes milliseconds. For example,
                         // 90 becomes a 90000 ms timer with a 1000 ms tick.
@@ -1337,7 +1337,7 @@ namespace com.solredex
                 #region 底部抢按钮
                 // This return ends RebindStauts for finished or cancelled tasks. Any status step
                 // added after this point will not run in those states.
-                if (this.nbydetail.TaskState == ETaskState.Cancel || this.nbydetail.TaskState == ETaskState.Help)
+                if (this.nbydetail.TaskState == ETaskState.Canceled || this.nbydetail.TaskState == ETaskState.Finished)
                 {
                     this.grab.Visibility = ViewStates.Gone;
                     return;
@@ -1346,36 +1346,36 @@ namespace com.solredex
                 // The button text and enabled state must match what grab_Click does for the same
                 // TaskState and MeState pair. In Bid, other MeState values leave the button as it
                 // was.
-                if (this.nbydetail.TaskState == ETaskState.Bid)
+                if (this.nbydetail.TaskState == ETaskState.Bidding)
                 {
-                    if (this.nbydetail.MeState == ERelationState.Help
-                      || this.nbydetail.MeState == ERelationState.InRoomButNotGrab
-                      || this.nbydetail.MeState == ERelationState.EnterRoom)
+                    if (this.nbydetail.MeState == ERelationState.Master
+                      || this.nbydetail.MeState == ERelationState.InRoom
+                      || this.nbydetail.MeState == ERelationState.BeSelected)
                     {
                         this.grab.Enabled = true;
                         this.grab.Visibility = ViewStates.Visible;
                         this.grab.Text = "回到房间";
                     }
-                    else if (this.nbydetail.MeState == ERelationState.CanGrab)
+                    else if (this.nbydetail.MeState == ERelationState.None)
                     {
                         this.grab.Enabled = true;
                         this.grab.Visibility = ViewStates.Visible;
                         this.grab.Text = "去帮TA";
                     }
-                    else if (this.nbydetail.MeState == ERelationState.OutRoom)
+                    else if (this.nbydetail.MeState == ERelationState.BeKicked)
                     {
                         this.grab.Enabled = false;
                         this.grab.Visibility = ViewStates.Visible;
                         this.grab.Text = "被TA抛弃了";
                     }
                 }
-                else if (this.nbydetail.TaskState == ETaskState.Process)
+                else if (this.nbydetail.TaskState == ETaskState.Running)
                 {
                     // In Process the button reads "回到房间" only for Help and EnterRoom. grab_Click
                     // also opens the chat for InRoomButNotGrab, but this branch hides the button
                     // in that state.
-                    if (this.nbydetail.MeState == ERelationState.Help
-                    || this.nbydetail.MeState == ERelationState.EnterRoom)
+                    if (this.nbydetail.MeState == ERelationState.Master
+                    || this.nbydetail.MeState == ERelationState.BeSelected)
                     {
                         this.grab.Enabled = true;
                         this.grab.Visibility = ViewStates.Visible;
@@ -1475,21 +1475,21 @@ namespace com.solredex
         }
 
         /// <summary>
-        /// Audio callbacks reset the icon and progress on Stopped and Error, and move the seekbar
+        /// Audio callbacks reset the icon and progress on Stop and Error, and move the seekbar
         /// on Playing, as described at the seekbar setup.
         /// </summary>
         public void ReportState(string p0, AudioState state, object sateValue)
         {
             switch (state)
             {
-                case AudioState.Loading:
+                case AudioState.Downloading:
                     break;
-                case AudioState.Loaded:
+                case AudioState.Preparing:
                     break;
                 case AudioState.Playing:
                     this.seekbar.Progress = this.seekbar.Progress + 1;
                     break;
-                case AudioState.Stopped:
+                case AudioState.Stop:
                     this.XmRunOnUiThread(() =>
                     {
                         this.ivsound.SetImageResource(Resource.Drawable.audio_playing15);
@@ -1506,7 +1506,7 @@ namespace com.solredex
                         this.ivsound.SetImageResource(Resource.Drawable.audio_playing15);
                     });
                     break;
-                case AudioState.Completed:
+                case AudioState.PlayCompleted:
                     this.seekbar.Progress = 0;
                     break;
                 default:

@@ -149,7 +149,7 @@ namespace com.solredex
                 {
                     holder.peotype.Text = "单人";
                 }
-                else if (tasklists.HelperNum == HelperNum.More)
+                else if (tasklists.HelperNum == HelperNum.Multi)
                 {
                     holder.peotype.Text = "多人";
                 }
@@ -167,7 +167,7 @@ namespace com.solredex
                     // The icon follows the player's state for this URL, so a recycled row shows
                     // the playing icon only for the clip that is actually playing.
                     com.solredex.controls.AudioState tempstate = XmAudioPlayer.Instance.GetState(tasklists.HelpSegmentVoiceUrl);
-                    if (tempstate == com.solredex.controls.AudioState.playing || tempstate == com.solredex.controls.AudioState.startPlay)
+                    if (tempstate == com.solredex.controls.AudioState.Playing || tempstate == com.solredex.controls.AudioState.Start)
                     {
                         holder.ivsound.SetImageResource(Resource.Drawable.voice_default_pink_icon);
                     }
@@ -439,7 +439,7 @@ namespace com.solredex
             CurrentTagHoler helper = (CurrentTagHoler)ll.Tag;
 
             com.solredex.controls.AudioState tempstate = XmAudioPlayer.Instance.GetState(helper.voiceurl);
-            if (tempstate == com.solredex.controls.AudioState.playing)
+            if (tempstate == com.solredex.controls.AudioState.Playing)
             {
                 // Stops whatever the shared player is playing, not just this URL; the state check
                 // above makes sure it is this one.

@@ -91,7 +91,7 @@ namespace com.solredex
             //没认证过的
             if (!state.Certificate && !state.IsCertificating && string.IsNullOrEmpty(state.CertifiErrorMsg))
             {
-                if (state.Sex == ESex.Man)
+                if (state.Sex == ESex.Male)
                 {
                     cardimg.SetImageResource(Resource.Drawable.ui_verified_idcard);
                 }

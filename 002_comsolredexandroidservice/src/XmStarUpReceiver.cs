@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content;
 using Android.Net;
-using Android.Net.Wifi;
 
 namespace com.solredex.androidservice
 {

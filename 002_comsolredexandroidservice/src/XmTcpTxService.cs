@@ -24,6 +24,8 @@ namespace com.solredex.androidservice
     public class XmTcpTxService : Service, IMsgReceiver
     {
         public const int NotifyID = 7007;
+        /// <summary>Older name of a start command, kept for callers that pass it as the "cmd" extra.</summary>
+        public enum TcpCommand { ReconnectServer = XmStartCmd.ForceReConnection }
         public long LoginXmUserId
         {
             get

@@ -13,7 +13,9 @@ namespace com.solredex.controls
         RecordCompleted = 5,
         Cancel = 8,
         NoRight = 9,
-        Error = 10
+        Error = 10,
+        // Named by 001's AudioRecorderButton; XmAudioRecorder does not report it.
+        RecordTooShort = 11
     }
 
 }

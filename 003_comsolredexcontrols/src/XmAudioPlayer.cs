@@ -8,7 +8,6 @@ using Android.Runtime;
 using Obvono.AndroidDriver;
 using Obvono.Messages;
 using Obvono.Shared.Messages;
-using Obvono.Tools.ExtensionMethods;
 using Android.Hardware;
 using System.Threading;
 using Java.Lang;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Obvono.Messages;
 using Obvono.Shared.Messages;
 using Obvono.PlatformComponent;
-using Obvono.Tools.ExtensionMethods;
 using LocalMessage = Obvono.Shared.Messages.LocalMessage;
 using System.Threading;
 

@@ -5,7 +5,6 @@ using Obvono.Shared.LocalDb;
 using Android.App;
 using Android;
 using Android.Widget;
-using Android.Support.V4.Content;
 using Android.Support.V4.App;
 using Android.Content.PM;
 using Obvono.PlatformComponent;

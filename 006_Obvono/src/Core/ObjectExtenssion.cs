@@ -32,6 +32,20 @@ namespace Obvono.Core
             if (data == null) return "null";
             return Newtonsoft.Json.JsonConvert.SerializeObject(data, SerializeSetting);
         }
+        /// <summary>
+        /// ToJson with the caller's settings.
+        /// </summary>
+        public static string ToJson0(this object data, JsonSerializerSettings settings)
+        {
+            return Newtonsoft.Json.JsonConvert.SerializeObject(data, settings);
+        }
+        /// <summary>
+        /// Parses with the shared settings; Json.NET's own exceptions reach the caller unwrapped.
+        /// </summary>
+        public static T ConvertFromJson<T>(this string data)
+        {
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(data, SerializeSetting);
+        }
         public static T ToObject<T>(this string data, bool raiseEx = true)
         {
             // Null, empty or whitespace input gives default(T) without trying to parse.

@@ -27,6 +27,11 @@ namespace Obvono.Core
         /// </summary>
         public static ProcessResult ErrorReuslt(string errorMessage) => new ProcessResult { Successed = false, ErrorCode = 1, ErrorMessage = errorMessage };
 
+        /// <summary>
+        /// The same failure as the result type a caller expects.
+        /// </summary>
+        public static T ErrorReuslt<T>(int errorCode, string errorMessage) where T : ProcessResult, new() => new T { Successed = false, ErrorCode = errorCode, ErrorMessage = errorMessage };
+
     }
 
     public class ProcessResult<T> : ProcessResult

@@ -97,17 +97,17 @@ namespace Obvono.HttpMessages
             }
             catch (Newtonsoft.Json.JsonSerializationException jse)
             {
-                response = Obvono.Core.ProcessResult.ErrorReuslt(-10, "网络不可用");
+                response = Obvono.Core.ProcessResult.ErrorReuslt<TResualt>(-10, "网络不可用");
                 Obvono.AndroidDriver.ComponentManager.Logger.Warn("JsonError", api + ":" + jse.Message , null, log2File: true);
             }
             catch (System.Net.WebException wex)
             {
-                response = Obvono.Core.ProcessResult.ErrorReuslt(-10, "网络不可用");
+                response = Obvono.Core.ProcessResult.ErrorReuslt<TResualt>(-10, "网络不可用");
                 Obvono.AndroidDriver.ComponentManager.Logger.Warn("WebError", api + "," + wex.Message, null, log2File: true);
             }
             catch (System.Threading.Tasks.TaskCanceledException)
             {
-                response = Obvono.Core.ProcessResult.ErrorReuslt(-10, "网络不可用");
+                response = Obvono.Core.ProcessResult.ErrorReuslt<TResualt>(-10, "网络不可用");
                 Obvono.AndroidDriver.ComponentManager.Logger.Warn("TimeOut", api, null, log2File: true);
             }
             catch (Exception ex)
@@ -117,7 +117,7 @@ namespace Obvono.HttpMessages
                     var newex = new Exception("PostAsync无token未知异常,api:" + api, ex);
                     Obvono.AndroidDriver.ComponentManager.ReportError(newex);
                 }
-                response = Obvono.Core.ProcessResult.ErrorReuslt(-10, "网络不可用");
+                response = Obvono.Core.ProcessResult.ErrorReuslt<TResualt>(-10, "网络不可用");
             }
             finally
             {
@@ -182,17 +182,17 @@ namespace Obvono.HttpMessages
             }
             catch (Newtonsoft.Json.JsonSerializationException jse)
             {
-                response = Obvono.Core.ProcessResult.ErrorReuslt(-10, "网络不可用");
+                response = Obvono.Core.ProcessResult.ErrorReuslt<TResualt>(-10, "网络不可用");
                 Obvono.AndroidDriver.ComponentManager.Logger.Warn("JsonError", api + ":" + jse.Message, null, log2File: true);
             }
             catch (System.Net.WebException wex)
             {
-                response = Obvono.Core.ProcessResult.ErrorReuslt(-10, "网络不可用");
+                response = Obvono.Core.ProcessResult.ErrorReuslt<TResualt>(-10, "网络不可用");
                 Obvono.AndroidDriver.ComponentManager.Logger.Warn("WebError", api +"," + wex.Message, null, log2File: true);
             }
             catch (System.Threading.Tasks.TaskCanceledException)
             {
-                response = Obvono.Core.ProcessResult.ErrorReuslt(-10, "网络不可用");
+                response = Obvono.Core.ProcessResult.ErrorReuslt<TResualt>(-10, "网络不可用");
                 Obvono.AndroidDriver.ComponentManager.Logger.Warn("TimeOut", api, null, log2File: true);
             }
             catch (Exception ex)
@@ -202,7 +202,7 @@ namespace Obvono.HttpMessages
                     var newex = new Exception("PostAsync有token未知异常,api:" + api, ex);
                     Obvono.AndroidDriver.ComponentManager.ReportError(newex);
                 }
-                response = Obvono.Core.ProcessResult.ErrorReuslt(-10, "网络不可用");
+                response = Obvono.Core.ProcessResult.ErrorReuslt<TResualt>(-10, "网络不可用");
             }
             finally
             {
@@ -250,7 +250,7 @@ namespace Obvono.HttpMessages
             return result;
         }
 
-        protected async Task<TResualt> PostAsync<TResualt>(string api, object inputData, Int32 timeOutSeconds = 20) where TResualt : Obvono.Core.ProcessResult, new()
+        protected async Task<TResualt> PostAsync<TResualt>(string api, object inputData = null, Int32 timeOutSeconds = 20) where TResualt : Obvono.Core.ProcessResult, new()
         {
             var response = await PostAsync<TResualt>(api, inputData, timeOutSeconds, true);
             if (!response.Successed)
@@ -398,6 +398,7 @@ namespace Obvono.HttpMessages
                 lastLogin.LastLoginTime = DateTime.UtcNow;
 
                 Obvono.AndroidDriver.ComponentManager.PreferenceProviderInstance().SaveInt64("LoginXmUserId", id, 0);
+                Obvono.AndroidDriver.ComponentManager.PreferenceProviderInstance().SaveString("SessionId", user.SessionId, 0);
                 Obvono.AndroidDriver.ComponentManager.PreferenceProviderInstance().SaveString("LastLoginInfo", lastLogin.ToJson(), 0);
 
                 Obvono.Shared.Business.AppConfigConsts.SaveMyInfo(user);

@@ -52,7 +52,7 @@ namespace Obvono.PlatformComponent
 
         public void Warn(string tag, string format)
         {
-            if (_logLevel >= LogLevel.Warning)
+            if (_logLevel >= LogLevel.Warn)
             {
                 Android.Util.Log.Warn(tag, format);
             }
@@ -60,9 +60,27 @@ namespace Obvono.PlatformComponent
 
         public void Warn(string tag, string format, params object[] args)
         {
-            if (_logLevel >= LogLevel.Warning)
+            if (_logLevel >= LogLevel.Warn)
             {
                 Android.Util.Log.Warn(tag, format, args);
+            }
+        }
+
+        public void Warn(string tag, string format, object[] args, bool log2File)
+        {
+            if (args == null)
+            {
+                Warn(tag, format);
+            }
+            else
+            {
+                Warn(tag, format, args);
+            }
+            if (log2File)
+            {
+                var logFile = System.IO.Path.Combine(Obvono.AndroidDriver.ComponentManager.DeviceInfoProviderInstance().TempFilePath(), "log.txt");
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(logFile));
+                System.IO.File.AppendAllText(logFile, System.DateTime.Now + ";W;" + tag + ";" + (args == null ? format : string.Format(format, args)) + System.Environment.NewLine);
             }
         }
 

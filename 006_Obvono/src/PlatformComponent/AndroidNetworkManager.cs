@@ -1,5 +1,4 @@
 using Android.Content;
-using Android.Net.Wifi;
 using System.Net.NetworkInformation;
 using Obvono.Shared.ComponentInterface;
 
@@ -14,6 +13,14 @@ namespace Obvono.PlatformComponent
         public AndroidNetworkManager(Context ct)
         {
             _context = ct;
+        }
+
+        /// <summary>
+        /// True when some network interface is up.
+        /// </summary>
+        public System.Threading.Tasks.Task<bool> CheckNetworkEnable()
+        {
+            return System.Threading.Tasks.Task.FromResult(NetworkInterface.GetIsNetworkAvailable());
         }
     }
 }

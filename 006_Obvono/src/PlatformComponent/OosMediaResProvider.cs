@@ -16,7 +16,6 @@ using Obvono.Message.HTTP;
 using Obvono.AndroidDriver;
 using Obvono.Shared;
 using Obvono.Shared.ComponentInterface;
-using Obvono.Shared.Comm;
 using Obvono.Shared.Core;
 using Obvono.Shared.HttpRemote;
 using System.Threading.Tasks;

@@ -137,6 +137,10 @@ namespace Obvono.Shared
         /// </summary>
         public string CertifiErrorMsg { get; set; }
 
+        /// <summary>
+        /// The session the server opened for this login; saved as "SessionId" (sid header, push login).
+        /// </summary>
+        public string SessionId { get; set; }
     }
 
 

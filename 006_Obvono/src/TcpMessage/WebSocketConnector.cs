@@ -77,7 +77,7 @@ namespace Obvono.TcpMessage
             // Built-in pings are off. Liveness comes only from SendKeepAlive's own CMD_PING
             // exchange.
             webSocketClient.EnableAutoSendPing = false;
-            webSocketClient.AllowUnstrustedCertificate = false;
+            webSocketClient.Security.AllowUnstrustedCertificate = false;
             webSocketClient.Opened += webSocketClient_Opened;
             webSocketClient.Closed += webSocketClient_Closed;
             webSocketClient.DataReceived += webSocketClient_DataReceived;

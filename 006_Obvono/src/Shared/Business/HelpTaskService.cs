@@ -6,7 +6,6 @@ using Obvono.Shared.HttpRemote;
 using Obvono.TransModel;
 using Obvono.Shared.LocalDb;
 using Obvono.Core;
-using Obvono.All.XmHttp;
 using Obvono.Enums;
 using System.Threading.Tasks;
 using Obvono.Shared.Messages;

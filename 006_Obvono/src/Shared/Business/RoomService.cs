@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Obvono.Core;
+using Obvono.Core.Business;
 using Obvono.Shared.Core;
 using Obvono.Shared.Messages;
 using Obvono.Shared.HttpRemote;

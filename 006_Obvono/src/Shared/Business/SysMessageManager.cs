@@ -1,10 +1,9 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Obvono.AndroidDriver;
+using Obvono.Core.Business;
 using Obvono.Core;
-using Obvono.Helper.DataStorage;
 using Obvono.Message.HTTP;
-using Obvono.Shared.Configure;
 using Obvono.Shared.Core;
 using Obvono.Shared.HttpRemote;
 using Obvono.Shared.LocalDb;

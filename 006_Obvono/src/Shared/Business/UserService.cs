@@ -7,17 +7,13 @@ using System.Reflection;
 using Obvono;
 using Obvono.TransModel;
 using Obvono.Shared.Core;
-using Obvono.Shared.Tasks;
 using Obvono.AndroidDriver;
 using Obvono.Shared.Messages;
 using Obvono.Core;
 using Obvono.Core.Business;
-using Obvono.AndroidDriver.Cfg;
 using Obvono.HttpMessages;
 using Obvono.Shared.LocalDb;
 using Obvono.Shared.EntityModel;
-using Obvono.TransModel.Response;
-using Obvono.TransModel.Request;
 using Obvono.Enums;
 
 namespace Obvono.Shared.Business

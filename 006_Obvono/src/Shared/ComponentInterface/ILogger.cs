@@ -10,6 +10,10 @@ namespace Obvono.Shared.ComponentInterface
         void Info(string tag, string format, params object[] args);
         void Debug(string tag, string format, params object[] args);
         void Warn(string tag, string format, params object[] args);
+        /// <summary>
+        /// Warn, also appended to the log file when log2File is set.
+        /// </summary>
+        void Warn(string tag, string format, object[] args, bool log2File);
         void Error(string tag, string format, params object[] args);
         /// <summary>
         /// These are separate no-argument overloads; a call with only a tag and text binds here,

@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using SQLite;
-using Shared;
 using Android.Content;
 using Obvono.Core;
 using Obvono.AndroidDriver;
-using Algorithm;
 using ObvoNo.Messages;
 namespace Obvono.Shared.LocalDb
 {
@@ -70,11 +68,11 @@ namespace Obvono.Shared.LocalDb
         /// </summary>
         public void CloseConnection()
         {
-            SQLiteConnectionPool.Shared.Reset();
+            ResetPool();
         }
         public void Dispose()
         {
-            SQLiteConnectionPool.Shared.Reset();
+            ResetPool();
         }
         #region 活动缓存
         /// <summary>
@@ -450,7 +448,7 @@ namespace Obvono.Shared.LocalDb
         /// <param name="taskState"></param>
         /// <returns>返回值标记当前记录是否存在</returns>
         public async Task<bool> UpdateTaskMsg(string taskId, string msg, long msgUserId, DateTime msgReceiveTime,
-            int? taskState, bool isLeave = false)
+            int? taskState = null, bool isLeave = false)
         {
             string nickName = "";
             // A msgUserId of 0 leaves the nickname empty. Otherwise the name comes from the first
@@ -1021,8 +1019,8 @@ namespace Obvono.Shared.LocalDb
             // The newest notice is kept per user in preferences, and the count under key "-1" is
             // raised by one for each notice.
             ComponentManager.PreferenceProviderInstance().SaveString("LastSysMessage",
-                record.ToJson(),userid:this.XmUserId);
-            ComponentManager.PreferenceProviderInstance().UpadteTaskMsgCount("-1", 1, userid: _xmUserId);
+                record.ToJson(),xmUserid:this.XmUserId);
+            ComponentManager.PreferenceProviderInstance().UpadteTaskMsgCount("-1", 1, xmUserId: _xmUserId);
             return record;
         }
 
@@ -1094,7 +1092,7 @@ namespace Obvono.Shared.LocalDb
             // The stored newest-notice preference is cleared before the rows, so it is cleared
             // even if the delete fails.
             ComponentManager.PreferenceProviderInstance().SaveString("LastSysMessage", "",
-                userid: this.XmUserId);
+                xmUserid: this.XmUserId);
             await ExecuteAsync("DELETE FROM [SysNoticeCache]");
         }
 

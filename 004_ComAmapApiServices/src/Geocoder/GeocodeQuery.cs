@@ -1,0 +1,13 @@
+// Binding of the AMap search SDK class com.amap.api.services.geocoder.GeocodeQuery, written in the generator's form: only the members the bindings and the app name.
+using System;
+using Android.Runtime;
+
+namespace Com.Amap.Api.Services.Geocoder {
+
+	// Metadata.xml XPath class reference: path="/api/package[@name='com.amap.api.services.geocoder']/class[@name='GeocodeQuery']"
+	[global::Android.Runtime.Register ("com/amap/api/services/geocoder/GeocodeQuery", DoNotGenerateAcw=true)]
+	public class GeocodeQuery : global::Java.Lang.Object {
+
+		protected GeocodeQuery (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
+	}
+}

@@ -1,0 +1,13 @@
+// Binding of the AMap search SDK class com.amap.api.services.poisearch.Scenic, written in the generator's form: only the members the bindings and the app name.
+using System;
+using Android.Runtime;
+
+namespace Com.Amap.Api.Services.Poisearch {
+
+	// Metadata.xml XPath class reference: path="/api/package[@name='com.amap.api.services.poisearch']/class[@name='Scenic']"
+	[global::Android.Runtime.Register ("com/amap/api/services/poisearch/Scenic", DoNotGenerateAcw=true)]
+	public class Scenic : global::Java.Lang.Object {
+
+		protected Scenic (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
+	}
+}

@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.Host;
+using com.solredex.androidservice;
+using Obvono.AndroidDriver;
+using Obvono.Core;
+using Obvono.Messages;
+using Obvono.Shared.Business;
+using Obvono.Shared.HttpRemote;
+using Obvono.Shared.LocalDb;
+using Obvono.Shared.Messages;
+using ObvoNo.Messages;
+using Xunit;
+
+namespace Obvono.Tests.Libs
+{
+    [Collection("Device")]
+    public class ServiceBridgeTests
+    {
+        class Catcher : IMsgReceiver
+        {
+            public readonly TaskCompletionSource<MessageBase> Got = new TaskCompletionSource<MessageBase>();
+            public int Priority { get { return 0; } }
+
+            public Task<Dictionary<string, object>> ReceiveMsg(MsgIntent msgIntent)
+            {
+                Got.TrySetResult(msgIntent.Msg);
+                return Task.FromResult<Dictionary<string, object>>(null);
+            }
+        }
+
+        static MessageBase SendAndCatch(int msgType, string msg, string chatRec)
+        {
+            var catcher = new Catcher();
+            var id = LocalMsgCenter.Instance.RegistMsgReceiver(catcher, msgType);
+            try
+            {
+                ComponentManager.SendBroadCastMsg(msgType, msg, chatRec);
+                Assert.True(catcher.Got.Task.Wait(10000), "no message reached LocalMsgCenter");
+                return catcher.Got.Task.Result;
+            }
+            finally
+            {
+                LocalMsgCenter.Instance.RemoveReceiver(id);
+            }
+        }
+
+        [Fact]
+        public void Broadcast_reaches_the_message_bus_as_its_message_class()
+        {
+            LibsHost.Boot();
+
+            var notice = SendAndCatch(AttentionMessage.SeriaTypeId, new AttentionMessage { FromUser = 42, NotiMsg = "new fan" }.ToJson(), null);
+            var attention = Assert.IsType<AttentionMessage>(notice);
+            Assert.Equal(42, attention.FromUser);
+            Assert.Equal("new fan", attention.NotiMsg);
+
+            var record = new ChatMsgRecord { TaskId = "t-7", UserId = 5, ServerId = "s-1" };
+            var chat = SendAndCatch(TextChatMessage.SeriaTypeId,
+                new TextChatMessage { Content = "hello", TaskId = "t-7", FromUser = 5 }.ToJson(), record.ToJson());
+            var text = Assert.IsType<TextChatMessage>(chat);
+            Assert.Equal("hello", text.Content);
+            Assert.Equal("t-7", text.LocalMsgRecord.TaskId);
+            Assert.Equal("s-1", text.LocalMsgRecord.ServerId);
+            Assert.Same(text, text.LocalMsgRecord.ChatMsg);
+        }
+
+        [Fact]
+        public void Service_started_with_cmd_3_connects_the_push_client_to_the_configured_server()
+        {
+            TcpListener listener = null;
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("OBVONO_SERVER")))
+            {
+                listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                Environment.SetEnvironmentVariable("OBVONO_SERVER", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+            }
+            var target = new Uri(WebServiceManager.HostOf("ws://msg-api.example:5555"));
+            Assert.Equal("ws", target.Scheme);
+            if (listener == null)
+            {
+                listener = new TcpListener(IPAddress.Loopback, target.Port);
+                listener.Start();
+            }
+            LibsHost.Boot();
+            var prefs = ComponentManager.PreferenceProviderInstance();
+            var lastLogin = prefs.GetString("LastLoginInfo");
+            prefs.SaveString("LastLoginInfo", "{\"UserName\":\"tester\"}");
+            var context = Application.Context;
+            try
+            {
+                XmMessageClient.Instance.KeepConnection = true;
+                var accepted = listener.AcceptTcpClientAsync();
+                var start = new Intent(context, typeof(XmTcpTxService));
+                start.PutExtra("cmd", (int)XmTcpTxService.TcpCommand.ReconnectServer);
+                context.StartService(start);
+
+                Assert.True(accepted.Wait(15000), "the push client did not connect");
+                using (var client = accepted.Result)
+                {
+                    client.ReceiveTimeout = 10000;
+                    var request = ReadHeaders(client.GetStream());
+                    Assert.StartsWith("GET ", request);
+                    Assert.Contains("Upgrade: websocket", request, StringComparison.OrdinalIgnoreCase);
+                    Assert.Contains("Host: 127.0.0.1:" + target.Port, request);
+                }
+            }
+            finally
+            {
+                var stop = new Intent(context, typeof(XmTcpTxService));
+                stop.PutExtra("cmd", (int)XmStartCmd.CloseConnection);
+                context.StartService(stop);
+                Device.Run(() => { });
+                prefs.SaveString("LastLoginInfo", lastLogin);
+                listener.Stop();
+            }
+        }
+
+        static string ReadHeaders(NetworkStream stream)
+        {
+            var text = new StringBuilder();
+            var buffer = new byte[1];
+            while (!text.ToString().EndsWith("\r\n\r\n") && stream.Read(buffer, 0, 1) == 1)
+                text.Append((char)buffer[0]);
+            return text.ToString();
+        }
+    }
+}
