@@ -7,7 +7,6 @@ using Android.Text;
 using Android.Views.InputMethods;
 using System;
 using Obvono.AndroidDriver;
-using Android.Media.Audiofx;
 using Android.Util;
 using com.solredex.controls;
 using Obvono.Shared.Business;

@@ -12,11 +12,8 @@ using Obvono.Shared.Messages;
 using System.Threading.Tasks;
 using Android.Util;
 using Android.Net;
-using Obvono.Shared.Common;
 using com.solredex;
-using Obvono.Apis;
 using Obvono.AndroidDriver;
-using Java.Net;
 using Android.Provider;
 using Obvono.Shared;
 using Obvono.Enums;
@@ -24,8 +21,6 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Content.Res;
 using Android.Text.Method;
-using Scripting.Android.Hardware;
-using Obvono.Shared.Log;
 
 namespace com.solredex
 {

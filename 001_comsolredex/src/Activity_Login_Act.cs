@@ -16,8 +16,6 @@ using Obvono.Core;
 using Obvono.Shared;
 using Obvono.Shared.Business;
 using Obvono.AndroidDriver;
-using Obvono.Shared.Model;
-using Obvono.Utils;
 using Obvono.Shared.HttpRemote;
 using com.solredex.controls;
 

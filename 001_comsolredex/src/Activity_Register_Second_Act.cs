@@ -26,7 +26,6 @@ using Android.Media;
 using Android.Provider;
 using Obvono.AndroidDriver;
 using Obvono.PlatformComponent;
-using Android.Text.Style;
 using com.solredex.androidservice;
 
 namespace com.solredex

@@ -6,12 +6,9 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using System;
-using com.solredex.util;
 using Obvono.Core;
 using Obvono.AndroidDriver;
-using UIL;
 using com.solredex.controls;
-using com.solredex.ui;
 
 namespace com.solredex
 {

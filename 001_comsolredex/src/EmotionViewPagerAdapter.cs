@@ -9,12 +9,8 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V4.View;
 using com.solredex.androidservice;
-using User = com.solredex.androidservice.User;
-using Obvono.Domain;
 using ObvoNo.Messages;
 using Android.Graphics;
-using System.Json;
-using Huanxin;
 namespace com.solredex
 {
     /// <summary>

@@ -8,8 +8,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Graphics;
-using Obvono.Shared.Common;
-using Obvono.Apis;
 using Android.Content.Res;
 using Com.Nostra13.Universalimageloader.Core;
 using com.solredex.controls;
@@ -18,12 +16,10 @@ using Obvono.Enums;
 using Android.Util;
 using Android.Graphics.Drawables;
 using Android.Locations;
-using Obvono.Shared.Extensions;
 using Android.Text.Method;
 using Obvono.AndroidDriver;
 using Java.Text;
 using Java.Util;
-using Scripting.Android.Net;
 
 namespace com.solredex
 {

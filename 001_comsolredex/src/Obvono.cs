@@ -1,20 +1,13 @@
 using System;
 using Obvono.AndroidDriver;
-using Obvono.Shared.Common;
 using com.solredex;
 using Obvono.Shared.Messages;
 using Android.Content;
 using Android.Widget;
-using Service;
-using Android.Preferences;
 using Android.Util;
-using Java.Net;
 using Android.Views;
-using Scripting.Android.Hardware;
 using Obvono.Shared;
 using System.Diagnostics;
-using Android.Text.Style;
-using Obvono.Apis;
 using Android.Content.PM;
 using Android.Graphics.Drawables;
 using Android.Graphics;
@@ -24,7 +17,6 @@ using System.Net.Sockets;
 using System.Net;
 using IO = System.IO;
 using com.solredex.controls;
-using Obvono.Shared.PushMessages;
 
 namespace com.solredex {
 	/// <summary>

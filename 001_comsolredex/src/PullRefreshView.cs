@@ -5,7 +5,6 @@ using Android.Graphics;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
-using Android.Animation;
 using Android.Util;
 using Java.Text;
 using Java.Util;

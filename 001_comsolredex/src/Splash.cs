@@ -8,20 +8,15 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using MpsLib.PhoneDrive.AndroidDrive;
 using Android.Graphics;
 using Obvono.Core;
 using Obvono.AndroidDriver;
 using Obvono.Shared;
-using Obvono.Shared.NearBy;
-using Obvono.Shared.LocalData;
 using Obvono.Shared.LocalDb;
-using Obvono.Shared.XmLogin;
 using Obvono.Shared.Business;
 using Obvono.Shared.Messages;
 using Obvono.Messages;
 using Obvono.Shared.HttpRemote;
-using com.solredex.controls.Utils;
 
 namespace com.solredex
 {

@@ -1,6 +1,5 @@
 using Android.OS;
 using Android.Widget;
-using Java.Util.Concurrent;
 
 namespace com.solredex
 {

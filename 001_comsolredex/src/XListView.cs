@@ -3,15 +3,12 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
-using Android.std.obvono.config;
 using Android.Text;
 using Android.Util;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
-using Com.Solredex.Api.DTO;
 using Obvono.AndroidDriver;
-using Obvono.AndroidDriver.build;
 
 namespace com.solredex
 {/// <summary>  

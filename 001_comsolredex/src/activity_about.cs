@@ -14,11 +14,7 @@ using com.solredex.androidservice;
 using Obvono.Core;
 using Obvono.Shared;
 using Obvono.Shared.HttpRemote;
-using Obvono.Shared.Object;
-using Obvono.Service.ClientApi.API;
-using Obvono.Service;
 using Obvono.AndroidDriver;
-using Obvono.Shared.Exceptions;
 
 namespace com.solredex
 {

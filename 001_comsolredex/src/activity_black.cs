@@ -21,7 +21,7 @@ namespace com.solredex
     /// tap opens the profile, and a long press offers unblock or view profile.
     /// </summary>
     [Activity(Label = "activity_black", Theme = "@style/Theme.MyHoloLight",ScreenOrientation= Android.Content.PM.ScreenOrientation.Portrait)]
-    public class activity_black : ActivityBaseRegClose,XListView.IXListViewListener
+    public class activity_black : ActivityBaseRegClose,IXListViewListener
     {
         public XListView lv;
         private blackitemadapter da;

@@ -13,7 +13,6 @@ using Android.Graphics.Drawables;
 using Android.Util;
 using Obvono.AndroidDriver;
 using Obvono.Shared.Business;
-using Obvono.Shared.NetServices;
 using Obvono.Shared;
 using Obvono.Shared.LocalDb;
 using Obvono.Enums;
@@ -926,7 +925,7 @@ namespace com.solredex
                 var msg = chatService.RequestKickUser(this._taskId, userId, reason).GetAwaiter().GetResult();
                 if (msg != null)
                 {
-                    var lMsg = this.UserDb.InsertSendChatMsg(this._taskId, msg, Obvono.Shared.LocalDb.TransState.Succeed, true, msg.VoteId).GetAwaiter().GetResult();
+                    var lMsg = this.UserDb.InsertSendChatMsg(this._taskId, msg, Obvono.Shared.LocalDb.TransState.Done, true, msg.VoteId).GetAwaiter().GetResult();
                     this._msgList.Add(lMsg);
                     this.NotifyChatListChanged(true);
                     XmRunOnUiThread(() =>
@@ -1235,7 +1234,7 @@ namespace com.solredex
                 var msg = chatService.RequestCancelTask(_taskId, reason).GetAwaiter().GetResult();
                 if (msg != null)
                 {
-                    var lMsg = this.UserDb.InsertSendChatMsg(this._taskId, msg, Obvono.Shared.LocalDb.TransState.Succeed, true, msg.VoteId).GetAwaiter().GetResult();
+                    var lMsg = this.UserDb.InsertSendChatMsg(this._taskId, msg, Obvono.Shared.LocalDb.TransState.Done, true, msg.VoteId).GetAwaiter().GetResult();
                     this._msgList.Add(lMsg);
                     this.NotifyChatListChanged(true);
                     XmRunOnUiThread(() =>
@@ -1269,7 +1268,7 @@ namespace com.solredex
 
                 if (msg != null)
                 {
-                    var lMsg = this.UserDb.InsertSendChatMsg(this._taskId, msg, Obvono.Shared.LocalDb.TransState.Succeed, true, msg.VoteId).GetAwaiter().GetResult();
+                    var lMsg = this.UserDb.InsertSendChatMsg(this._taskId, msg, Obvono.Shared.LocalDb.TransState.Done, true, msg.VoteId).GetAwaiter().GetResult();
                     this._msgList.Add(lMsg);
                     this.NotifyChatListChanged(true);
                     XmRunOnUiThread(() =>
@@ -1313,7 +1312,7 @@ namespace com.solredex
                         // its view work to the UI thread.
                         this.BindChatChannel();
 
-                        var lMsg = this.UserDb.InsertSendChatMsg(this._taskId, flogmsg, Obvono.Shared.LocalDb.TransState.Succeed, true, null).GetAwaiter().GetResult();
+                        var lMsg = this.UserDb.InsertSendChatMsg(this._taskId, flogmsg, Obvono.Shared.LocalDb.TransState.Done, true, null).GetAwaiter().GetResult();
                         this._msgList.Add(lMsg);
                         this.NotifyChatListChanged(true);
                         XmRunOnUiThread(() =>
@@ -1383,7 +1382,7 @@ namespace com.solredex
                         }
                     }
 
-                    var lmsg = this.UserDb.InsertSendChatMsg(this._taskId, voteMsg, Obvono.Shared.LocalDb.TransState.Succeed, true, voteMsg.VoteId).GetAwaiter().GetResult();
+                    var lmsg = this.UserDb.InsertSendChatMsg(this._taskId, voteMsg, Obvono.Shared.LocalDb.TransState.Done, true, voteMsg.VoteId).GetAwaiter().GetResult();
                     this._msgList.Add(lmsg);
                     this.NotifyChatListChanged(true);
                     return;
@@ -1437,7 +1436,7 @@ namespace com.solredex
                         }
                     }
 
-                    var lmsg = this.UserDb.InsertSendChatMsg(this._taskId, voteMsg, Obvono.Shared.LocalDb.TransState.Succeed, true, voteId).GetAwaiter().GetResult();
+                    var lmsg = this.UserDb.InsertSendChatMsg(this._taskId, voteMsg, Obvono.Shared.LocalDb.TransState.Done, true, voteId).GetAwaiter().GetResult();
                     this._msgList.Add(lmsg);
                     this.NotifyChatListChanged(true);
                     return;
@@ -1544,7 +1543,7 @@ namespace com.solredex
                         }
                     }
 
-                    var lmsg = this.UserDb.InsertSendChatMsg(this._taskId, voteMsg, Obvono.Shared.LocalDb.TransState.Succeed, true, voteId).GetAwaiter().GetResult();
+                    var lmsg = this.UserDb.InsertSendChatMsg(this._taskId, voteMsg, Obvono.Shared.LocalDb.TransState.Done, true, voteId).GetAwaiter().GetResult();
                     this._msgList.Add(lmsg);
                     this.NotifyChatListChanged(true);
                     return;
@@ -1849,7 +1848,7 @@ namespace com.solredex
             var lMsg = await Task.Run(() =>
             {
                 var voiceMsg = Obvono.Shared.Business.ChatService.CreateVoiceChatMsgForSend(_taskId, this.roomInfo.ObvoNoId, e.File, e.recorderseconds);
-                var l2Msg = this.UserDb.InsertSendChatMsg(this._taskId, voiceMsg, Obvono.Shared.LocalDb.TransState.Sending, true, null).GetAwaiter().GetResult();
+                var l2Msg = this.UserDb.InsertSendChatMsg(this._taskId, voiceMsg, Obvono.Shared.LocalDb.TransState.Transing, true, null).GetAwaiter().GetResult();
                 this._msgList.Add(l2Msg);
                 return l2Msg;
             });
@@ -1880,16 +1879,16 @@ namespace com.solredex
                     bool relyst = BusinessManager.ChatServiceInstance().SendVoiceMsg(this._taskId, voiceMsg).GetAwaiter().GetResult();
                     if (relyst)
                     {
-                        lMsg.TransState = Obvono.Shared.LocalDb.TransState.Succeed;
+                        lMsg.TransState = Obvono.Shared.LocalDb.TransState.Done;
                     }
                     else
                     {
-                        lMsg.TransState = Obvono.Shared.LocalDb.TransState.NeerSend;
+                        lMsg.TransState = Obvono.Shared.LocalDb.TransState.Error;
                     }
                 }
                 else
                 {
-                    lMsg.TransState = Obvono.Shared.LocalDb.TransState.NeerSend;
+                    lMsg.TransState = Obvono.Shared.LocalDb.TransState.Error;
                 }
             });
             NotifyChatListChanged(false);
@@ -1941,11 +1940,11 @@ namespace com.solredex
                 bool rst = Obvono.AndroidDriver.BusinessManager.ChatServiceInstance().SendGpsShareMsg(this._taskId, locMsg).GetAwaiter().GetResult();
                 if (rst)
                 {
-                    lMsg.TransState = Obvono.Shared.LocalDb.TransState.Succeed;
+                    lMsg.TransState = Obvono.Shared.LocalDb.TransState.Done;
                 }
                 else
                 {
-                    lMsg.TransState = Obvono.Shared.LocalDb.TransState.NeerSend;
+                    lMsg.TransState = Obvono.Shared.LocalDb.TransState.Error;
                 }
             });
             NotifyChatListChanged(false);
@@ -2011,7 +2010,7 @@ namespace com.solredex
                                 }).GetAwaiter().GetResult())
                                 {
                                     var picMsg = Obvono.Shared.Business.ChatService.CreatePhotoChatMsgForSend(this._taskId, this.roomInfo.ObvoNoId, taskImgAttri);
-                                    var l2Msg = this.UserDb.InsertSendChatMsg(this._taskId, picMsg, Obvono.Shared.LocalDb.TransState.Sending, true, null).GetAwaiter().GetResult();
+                                    var l2Msg = this.UserDb.InsertSendChatMsg(this._taskId, picMsg, Obvono.Shared.LocalDb.TransState.Transing, true, null).GetAwaiter().GetResult();
                                     this._msgList.Add(l2Msg);
                                     return l2Msg;
                                 }
@@ -2047,7 +2046,7 @@ namespace com.solredex
                                  }).GetAwaiter().GetResult())
                                  {
                                      var picMsg = Obvono.Shared.Business.ChatService.CreatePhotoChatMsgForSend(this._taskId, this.roomInfo.ObvoNoId, taskImgAttri);
-                                     var l2Msg = this.UserDb.InsertSendChatMsg(this._taskId, picMsg, Obvono.Shared.LocalDb.TransState.Sending, true, null).GetAwaiter().GetResult();
+                                     var l2Msg = this.UserDb.InsertSendChatMsg(this._taskId, picMsg, Obvono.Shared.LocalDb.TransState.Transing, true, null).GetAwaiter().GetResult();
                                      this._msgList.Add(l2Msg);
                                      return l2Msg;
                                  }
@@ -2074,7 +2073,7 @@ namespace com.solredex
                             var address = data.GetStringExtra("address");
 
                             var locMsg = Obvono.Shared.Business.ChatService.CreateGpsShareChatMsgForSend(this._taskId, this.roomInfo.ObvoNoId, lat, lng, address);
-                            var lMsg2 = this.UserDb.InsertSendChatMsg(this._taskId, locMsg, Obvono.Shared.LocalDb.TransState.Sending, true, null).GetAwaiter().GetResult();
+                            var lMsg2 = this.UserDb.InsertSendChatMsg(this._taskId, locMsg, Obvono.Shared.LocalDb.TransState.Transing, true, null).GetAwaiter().GetResult();
                             this._msgList.Add(lMsg2);
                             return lMsg2;
                         });
@@ -2109,16 +2108,16 @@ namespace com.solredex
                     bool relyst = BusinessManager.ChatServiceInstance().SendPhotoMsg(_taskId, picMsg).GetAwaiter().GetResult();
                     if (relyst)
                     {
-                        lMsg.TransState = Obvono.Shared.LocalDb.TransState.Succeed;
+                        lMsg.TransState = Obvono.Shared.LocalDb.TransState.Done;
                     }
                     else
                     {
-                        lMsg.TransState = Obvono.Shared.LocalDb.TransState.NeerSend;
+                        lMsg.TransState = Obvono.Shared.LocalDb.TransState.Error;
                     }
                 }
                 else
                 {
-                    lMsg.TransState = Obvono.Shared.LocalDb.TransState.NeerSend;
+                    lMsg.TransState = Obvono.Shared.LocalDb.TransState.Error;
                 }
             });
 
@@ -2230,7 +2229,7 @@ namespace com.solredex
             ChatMsgRecord lMsg = await Task.Run(() =>
             {
                 TextChatMessage textMsgForSend = Obvono.Shared.Business.ChatService.CreateTextChatMsgForSend(_taskId, this.roomInfo.ObvoNoId, sendTxt);
-                var l2Msg = this.UserDb.InsertSendChatMsg(this._taskId, textMsgForSend, Obvono.Shared.LocalDb.TransState.Sending, true, null).GetAwaiter().GetResult();
+                var l2Msg = this.UserDb.InsertSendChatMsg(this._taskId, textMsgForSend, Obvono.Shared.LocalDb.TransState.Transing, true, null).GetAwaiter().GetResult();
                 this._msgList.Add(l2Msg);
                 return l2Msg;
             });
@@ -2257,11 +2256,11 @@ namespace com.solredex
                 bool rst = BusinessManager.ChatServiceInstance().SendTextMsg(_taskId, txtMsg).GetAwaiter().GetResult();
                 if (rst)
                 {
-                    lMsg.TransState = Obvono.Shared.LocalDb.TransState.Succeed;
+                    lMsg.TransState = Obvono.Shared.LocalDb.TransState.Done;
                 }
                 else
                 {
-                    lMsg.TransState = Obvono.Shared.LocalDb.TransState.NeerSend;
+                    lMsg.TransState = Obvono.Shared.LocalDb.TransState.Error;
                 }
             });
             NotifyChatListChanged(false);

@@ -7,7 +7,6 @@ using Android.Widget;
 using Obvono.AndroidDriver;
 using Obvono.Shared.Business;
 using Obvono.Enums;
-using com.solredex.Utils;
 using Obvono.Core;
 using Android.Content.PM;
 using System.Threading.Tasks;

@@ -4,7 +4,6 @@ using Android.Content;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using com.solredex.control;
 using Android.Text;
 using Android.Content.PM;
 

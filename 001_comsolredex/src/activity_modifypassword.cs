@@ -10,7 +10,6 @@ using Android.Text;
 using Obvono.AndroidDriver;
 using Obvono.Shared.Business;
 using Obvono.Shared;
-using com.solredex.Utils;
 using Android.Content.PM;
 using Java.Lang;
 using Obvono.Core;

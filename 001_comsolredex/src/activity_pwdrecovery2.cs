@@ -9,7 +9,6 @@ using Android.Runtime;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using Obvono.HttpRemote;
 using System.Diagnostics;
 using Obvono.Core;
 using Obvono.Shared;

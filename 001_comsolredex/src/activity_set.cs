@@ -9,7 +9,6 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using System;
-using com.solredex.messager;
 using Obvono.AndroidDriver;
 
 namespace com.solredex

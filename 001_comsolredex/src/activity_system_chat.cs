@@ -8,12 +8,10 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using UniversalImageLoader.Core;
 using System.Threading.Tasks;
 using Obvono.Core;
 using Obvono.Shared.LocalDb;
 using Obvono.Shared.Messages;
-using Obvono.Android.Driver;
 using Obvono.Shared;
 using Android.Text;
 

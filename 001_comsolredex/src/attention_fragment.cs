@@ -10,8 +10,6 @@ using Android.Views.Animations;
 using Android.Widget;
 using Android.Support.V4.App;
 using Android.Support.V4.View;
-using Obvono.Core.Entity;
-using Obvono.Infrastructure;
 using Obvono.Shared.Business;
 using Obvono.AndroidDriver;
 using Obvono.Shared.HttpRemote;

@@ -7,12 +7,10 @@ using Android.Widget;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Org.Json;
 using Android.Util;
 using Obvono.Shared;
 using Obvono.AndroidDriver;
 using Obvono.Enums;
-using com.solredex.Controls;
 using com.solredex.controls;
 using Obvono.Core;
 

@@ -15,7 +15,6 @@ using Obvono.AndroidDriver;
 using Obvono.Core;
 using Obvono.Enums;
 using Obvono.TransModel;
-using Obvono.ServiceModel;
 using Android.Util;
 
 namespace com.solredex

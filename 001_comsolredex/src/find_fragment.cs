@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Com.Solredex.Core;
 using Obvono.Core;
 using Obvono.Enums;
 using Obvono.AndroidDriver;
 using Obvono.Shared.Business;
 
-using Obvono.Android;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
@@ -20,8 +18,6 @@ using Android.Hardware;
 using Android.Content.PM;
 using System.Drawing;
 using Android.Graphics.Drawables;
-using Com.Solredex.Models;
-using Obvono.Core.Services;
 using Android.Provider;
 using Android.Support.V4.App;
 using Android.Support.V4.View;

@@ -11,8 +11,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using com.solredex.controls;
-using Obvono.Services;
-using Obvono.Business;
 using Obvono.Shared;
 using System.Threading.Tasks;
 using Obvono.AndroidDriver;

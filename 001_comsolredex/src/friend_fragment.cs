@@ -15,11 +15,9 @@ using Android.Util;
 using Obvono.Enums;
 using Obvono.TransModel;
 using Obvono.AndroidDriver;
-using Obvono.Model;
 using Obvono.Core;
 using Obvono.Shared;
 using Obvono.Shared.Business;
-using ObvoNo.AndroidDriver;
 
 namespace com.solredex
 {

@@ -14,7 +14,6 @@ using Android.Content.PM;
 using Android.Text;
 using Obvono.Shared;
 using Obvono.AndroidDriver;
-using Obvono.Droid.Libray;
 using Obvono.Shared.Business;
 using Obvono.Core;
 using Obvono.Enums;

@@ -14,16 +14,10 @@ using System.Threading.Tasks;
 using System.Linq;
 using Android.Content.PM;
 using Android.Graphics;
-using e6.UniversalImageLoader;
 using Obvono.Shared;
 using Obvono.Core;
-using Com.Umeng.Analytics;
 using Obvono.Enums;
-using Com.Tencent.Upload;
-using Com.Gotye.Control;
-using Com.Tencent.Upload.Task;
 using com.solredex.controls;
-using com.solredex.Main;
 using Obvono.TransModel;
 
 namespace com.solredex

@@ -13,7 +13,6 @@ using Obvono.AndroidDriver;
 using Obvono.Core;
 using Android.Content.PM;
 using Obvono.Shared;
-using UIL;
 
 namespace com.solredex {
     /// <summary>

@@ -12,7 +12,6 @@ using Android.Views;
 using Obvono.AndroidDriver;
 using Obvono.Core;
 using Obvono.Enums;
-using Obvono.Net;
 using Obvono.TransModel;
 using Obvono.Shared;
 using Android.Graphics;

@@ -11,9 +11,7 @@ using Android.OS;
 using Android.Views;
 using Com.Nostra13.Universalimageloader.Core;
 using Obvono.PlatformComponent;
-using Com.Nostra13.Universalimageloader.Core.Imageaware;
 using com.solredex.controls;
-using Com.Nostra13.Universalimageloader.Core.Listener;
 using Android.Graphics;
 
 namespace com.solredex

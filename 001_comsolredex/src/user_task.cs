@@ -18,7 +18,6 @@ using Obvono.Enums;
 using Com.Nostra13.Universalimageloader.Core;
 using Com.Nostra13.Universalimageloader.Core.Assist;
 using Com.Nostra13.Universalimageloader.Core.Display;
-using Com.Nostra13.Universalimageloader.Core.Listener;
 using com.solredex.controls;
 
 namespace com.solredex

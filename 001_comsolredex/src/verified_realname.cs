@@ -16,11 +16,11 @@ using Com.Nostra13.Universalimageloader.Core;
 using com.solredex.controls;
 using Obvono.PlatformComponent;
 using System.Threading.Tasks;
+using Xamarin.Media;
 using Android.Text;
 using Android.Graphics;
 using System.IO;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 namespace com.solredex
 {
     /// <summary>
