@@ -94,6 +94,7 @@ namespace com.solredex
                 roomInfo = record.ToTaskRoom();
                 ShowNotifyMsg(record.LatestMsg);
                 BindRoom();
+                BindState();
             }
             LoadRoomInfoFromServer();
         }
@@ -125,10 +126,11 @@ namespace com.solredex
                 roomInfo.SelectedUsers = new List<long>();
             }
             BindRoom();
+            BindState();
         }
 
         /// <summary>
-        /// Rebuilds the cards from roomInfo and restarts the countdown.
+        /// Rebuilds the cards from roomInfo.
         /// </summary>
         void BindRoom()
         {
@@ -147,7 +149,14 @@ namespace com.solredex
                 }
             }
             da.NotifyDataSetChanged();
+        }
 
+        /// <summary>
+        /// Restarts the countdown from roomInfo.RemainTime (seconds) when the room is loaded or
+        /// its wait time changes.
+        /// </summary>
+        void BindState()
+        {
             if (timer != null)
             {
                 timer.Cancel();
@@ -380,7 +389,7 @@ namespace com.solredex
                             {
                                 roomInfo.StartTime = state.StartTime;
                                 roomInfo.RemainTime = state.RemainTime;
-                                BindRoom();
+                                BindState();
                             }
                         }
                         else

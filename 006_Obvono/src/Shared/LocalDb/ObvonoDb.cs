@@ -49,10 +49,10 @@ namespace Obvono.Shared.LocalDb
         {
             //活动、用户、任务缓存(系统缓存)
             await CreateTablesAsync<ActivityCache, XmTaskCache, XmUserCache,
-                SysNoticeCache, ChatMsgRecord>();
+                SysNoticeCache, ChatMsgRecord>().ConfigureAwait(false);
 
             //任务记录(临时key)
-            await CreateTablesAsync<MyTaskRecord, LocalTaskUser>();
+            await CreateTablesAsync<MyTaskRecord, LocalTaskUser>().ConfigureAwait(false);
         }
 
         public async Task RebuildDb()
