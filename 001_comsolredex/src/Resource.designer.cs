@@ -2055,6 +2055,8 @@ namespace com.solredex {
 			public const int xian2 = 2131297369;
 			public const int xieyi = 2131297370;
 			public const int xmtitle_back = 2131297371;
+			public const int paymore_layout_obvono = 2131297372;
+			public const int paymore_ivchoose1 = 2131297373;
 			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -9,6 +9,8 @@ using Android.Runtime;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
+using Com.Tencent.MM.Sdk.Modelpay;
+using Com.Tencent.MM.Sdk.Openapi;
 using com.solredex.controls;
 using Obvono.AndroidDriver;
 using Obvono.Core;
@@ -16,6 +18,7 @@ using Obvono.Enums;
 using Obvono.PlatformComponent;
 using Obvono.Shared;
 using Obvono.Shared.Business;
+using Obvono.Shared.Messages;
 using Obvono.TransModel;
 using Xamarin.Media;
 
@@ -24,10 +27,11 @@ namespace com.solredex
     /// <summary>
     /// Publish a help task: text, a voice note (AudioRecorderButtonH), up to six photos, a class
     /// and its time limit from the task config, the reward and one or several helpers. The task is
-    /// paid from the balance; on success its owner room opens.
+    /// paid from the balance, by Alipay or by WeChat (as on the top-up screen); once paid its owner
+    /// room opens.
     /// </summary>
     [Activity(Label = "activity_helpme_new", Theme = "@style/Theme.MyHoloLight", ScreenOrientation = ScreenOrientation.Portrait)]
-    public class activity_helpme_new : ActivityBaseRegClose
+    public class activity_helpme_new : ActivityBaseRegClose, IMsgReceiver
     {
         const int MaxPhotos = 6;
 
@@ -40,6 +44,11 @@ namespace com.solredex
         GridView gvc, gv_imgs, gvtime;
         Switch switchnum;
         Button btnpub;
+        ImageView ivchoose1, ivchoose2, ivchoose3;
+        PayType ctype = PayType.ObvoNo;
+        IWXAPI _wxApi;
+        bool regWx;
+        string taskId, payKey;
 
         List<HelpClassify> classifies = new List<HelpClassify>();
         int classifyIndex = -1;
@@ -75,6 +84,11 @@ namespace com.solredex
             gvtime = FindViewById<GridView>(Resource.Id.gvtime);
             switchnum = FindViewById<Switch>(Resource.Id.switchnum);
             btnpub = FindViewById<Button>(Resource.Id.btnpub);
+            ivchoose1 = FindViewById<ImageView>(Resource.Id.paymore_ivchoose1);
+            ivchoose2 = FindViewById<ImageView>(Resource.Id.paymore_ivchoose2);
+            ivchoose3 = FindViewById<ImageView>(Resource.Id.paymore_ivchoose3);
+            _wxApi = WXAPIFactory.CreateWXAPI(this, "YOUR_WECHAT_APP_ID");
+            regWx = _wxApi.RegisterApp("YOUR_WECHAT_APP_ID");
 
             gvc.Adapter = new classifyAdapter(this, classifies);
             timeAdapter = new task_item_adapter(this, times);
@@ -98,6 +112,9 @@ namespace com.solredex
             };
             btnrecorder.RecordeCompleted += btnrecorder_RecordeCompleted;
             btnpub.Click += btnpub_Click;
+            FindViewById<LinearLayout>(Resource.Id.paymore_layout_obvono).Click += (s, e) => SelectPayType(PayType.ObvoNo);
+            FindViewById<LinearLayout>(Resource.Id.paymore_layout_alipay).Click += (s, e) => SelectPayType(PayType.Alipay);
+            FindViewById<LinearLayout>(Resource.Id.paymore_layout_weixin).Click += (s, e) => SelectPayType(PayType.Weixin);
 
             gps = ComponentManager.CreateGpsProvier();
             gps.GetLocationCompleted += gps_GetLocationCompleted;
@@ -145,6 +162,17 @@ namespace com.solredex
             }
             timeIndex = 0;
             timeAdapter.SetSelectedItem(0);
+        }
+
+        /// <summary>
+        /// The tick follows the chosen payment method.
+        /// </summary>
+        void SelectPayType(PayType type)
+        {
+            ctype = type;
+            ivchoose1.Visibility = type == PayType.ObvoNo ? ViewStates.Visible : ViewStates.Gone;
+            ivchoose2.Visibility = type == PayType.Alipay ? ViewStates.Visible : ViewStates.Gone;
+            ivchoose3.Visibility = type == PayType.Weixin ? ViewStates.Visible : ViewStates.Gone;
         }
 
         void gps_GetLocationCompleted(object sender, LocationEventArgs e)
@@ -232,7 +260,7 @@ namespace com.solredex
             info.TaskTime = times.Count > 0 ? times[timeIndex].TimeConfig : null;
             info.Amount = (int)(etreward.Text.ToDecimal() * 100);
             info.HelperNum = switchnum.Checked ? HelperNum.Multi : HelperNum.Single;
-            info.PayType = PayType.ObvoNo;
+            info.PayType = ctype;
             info.Location = location ?? gps.GetLastLocation();
             info.TaskMarkLocation = info.Location;
             info.TaskLocationText = address;
@@ -255,7 +283,6 @@ namespace com.solredex
             }
 
             ShowLoading("发布中", false);
-            string taskId = null;
             string error = await Task.Run(() =>
             {
                 var media = ComponentManager.MediaResProvider();
@@ -275,6 +302,7 @@ namespace com.solredex
                 if (rst == null || !rst.Successed)
                     return rst == null || rst.ErrorMessage == null ? "发布失败" : rst.ErrorMessage;
                 taskId = rst.TaskId;
+                payKey = rst.PayKey;
                 service.AddHelpTaskSucess(taskId, info);
                 return null;
             });
@@ -284,15 +312,80 @@ namespace com.solredex
                 Toast.MakeText(this, Html.FromHtml(error), ToastLength.Short).Show();
                 return;
             }
+            if (info.PayType == PayType.Alipay)
+            {
+                ShowLoading("转到支付宝...", false);
+                PayCallBack(await Task.Run(() => XmAlipay.Pay(this, payKey)));
+                return;
+            }
+            if (info.PayType == PayType.Weixin)
+            {
+                ShowLoading("转到微信支付...", false);
+                WeixinPay();
+                return;
+            }
+            OpenRoom();
+        }
+
+        void OpenRoom()
+        {
             var intent = new Intent(this, typeof(activity_room));
             intent.PutExtra("taskid", taskId);
             StartActivity(intent);
             XmFinish(true);
         }
 
+        /// <summary>
+        /// As on the top-up screen: the PayKey holds WeChat's PayReq, and the answer comes back as
+        /// message 10050 (WXPayEntryActivity).
+        /// </summary>
+        void WeixinPay()
+        {
+            if (!regWx)
+            {
+                HideLoading();
+                Toast.MakeText(this, "没登录微信，不能使用微信支付!", ToastLength.Short).Show();
+                return;
+            }
+            var payParas = payKey.ToObject<PayReq>(true);
+            _wxApi.SendReq(new PayReq { AppId = payParas.AppId, PartnerId = payParas.PartnerId, PrepayId = payParas.PrepayId, PackageValue = "Sign=WXPay", NonceStr = payParas.NonceStr, TimeStamp = payParas.TimeStamp, Sign = payParas.Sign });
+        }
+
+        /// <summary>
+        /// Paid: the room opens as on the balance path. Unpaid or cancelled: the task stays unpaid.
+        /// </summary>
+        void PayCallBack(PayResult payRst)
+        {
+            XmRunOnUiThread(() =>
+            {
+                HideLoading();
+                if (payRst.Sucess)
+                    OpenRoom();
+                else
+                    Toast.MakeText(this, payRst.IsCancel ? "付款已取消" : (payRst.IsAlipay ? "支付宝" : "微信") + "好像出问题了呢，请稍候再试" + payRst.ErrorMsg, ToastLength.Short).Show();
+            });
+        }
+
+        protected override int[] RegMessageTypes()
+        {
+            return new int[] { 10001, 10050 };
+        }
+
+        /// <summary>
+        /// 10050 carries WeChat's PayResult; 10001 still closes the screen.
+        /// </summary>
+        public new async Task<Dictionary<string, object>> ReceiveMsg(MsgIntent msgIntent)
+        {
+            if (msgIntent.Msg.MessageType == 10050)
+                PayCallBack((msgIntent.Msg as LocalMessage).Data as PayResult);
+            return await base.ReceiveMsg(msgIntent);
+        }
+
         protected override void OnDestroy()
         {
             base.OnDestroy();
+            if (regWx)
+                _wxApi.UnregisterApp();
             gps.GetLocationCompleted -= gps_GetLocationCompleted;
             btnrecorder.StopRecord();
         }

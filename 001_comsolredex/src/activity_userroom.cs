@@ -704,7 +704,7 @@ namespace com.solredex
                     });
                     BindHead();
                     BindState();
-                    BindUserList();
+                    XmRunOnUiThread(BindUserList);
                 }
             });
             LoadRoomInfoFromServer(_taskId);
@@ -736,7 +736,7 @@ namespace com.solredex
                         }
                         this.BindHead();
                         this.BindState();
-                        this.BindUserList();
+                        XmRunOnUiThread(this.BindUserList);
                     }
                     else
                     {

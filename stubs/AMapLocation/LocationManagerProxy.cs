@@ -25,11 +25,12 @@ namespace Com.Amap.Api.Location
         public int ErrorCode { get; private set; }
     }
 
-    public class AMapLocation
+    /// <summary>A fix; an android.location.Location, as in the SDK.</summary>
+    public class AMapLocation : Android.Locations.Location
     {
+        public AMapLocation() : base("lbs") { }
+
         public AMapLocException AMapException { get; internal set; }
-        public double Latitude { get; internal set; }
-        public double Longitude { get; internal set; }
         public string Address { get; internal set; }
         public string Country { get; internal set; }
         public string Province { get; internal set; }

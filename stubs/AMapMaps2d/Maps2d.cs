@@ -1,5 +1,6 @@
 // Stand-in for the AMap (AutoNavi) 2D map SDK, com.amap.api.maps2d: MapView / AMap keep camera, markers,
-// listeners and the my-location source in memory; moving the camera raises the camera-change events.
+// listeners and the my-location source in memory; moving the camera raises the camera-change events. A shown
+// info window's view sits on the map view (as the SDK draws it over the map).
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -10,12 +11,12 @@ using Com.Amap.Api.Maps2d.Model;
 
 namespace Com.Amap.Api.Maps2d
 {
-    public class MapView : View
+    public class MapView : Android.Widget.FrameLayout
     {
         readonly AMap map = new AMap();
 
-        public MapView(Context context) : base(context) { }
-        public MapView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public MapView(Context context) : base(context) { map.Host = this; }
+        public MapView(Context context, IAttributeSet attrs) : base(context, attrs) { map.Host = this; }
 
         public AMap Map { get { return map; } }
 
@@ -35,6 +36,7 @@ namespace Com.Amap.Api.Maps2d
         IOnCameraChangeListener cameraListener;
         internal IOnMarkerClickListener MarkerClickListener;
         internal IInfoWindowAdapter InfoWindowAdapter;
+        internal MapView Host;
         ILocationSource locationSource;
         bool locationActive;
 
@@ -247,13 +249,18 @@ namespace Com.Amap.Api.Maps2d.Model
         /// <summary>Asks the map's info window adapter for the window's view, as the SDK does when showing it.</summary>
         public void ShowInfoWindow()
         {
+            HideInfoWindow();
             var adapter = map.InfoWindowAdapter;
             InfoWindow = adapter == null ? null : adapter.GetInfoWindow(this) ?? adapter.GetInfoContents(this);
             infoWindowShown = true;
+            if (InfoWindow != null && map.Host != null)
+                map.Host.AddView(InfoWindow);
         }
 
         public void HideInfoWindow()
         {
+            if (InfoWindow != null && map.Host != null)
+                map.Host.RemoveView(InfoWindow);
             infoWindowShown = false;
             InfoWindow = null;
         }

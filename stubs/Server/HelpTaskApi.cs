@@ -69,7 +69,7 @@ namespace Obvono.Server
                 t.PayId = order.PayId;
                 state.Orders[order.PayId] = order;
                 state.Tasks[t.Id] = t;
-                return new HelpTaskAddResualt { Successed = true, TaskId = t.Id, PayId = order.PayId, PayKey = Guid.NewGuid().ToString("N") };
+                return new HelpTaskAddResualt { Successed = true, TaskId = t.Id, PayId = order.PayId, PayKey = ServerState.PayKey(order) };
             });
 
             // ---- lists ----
@@ -78,15 +78,15 @@ namespace Obvono.Server
                 c.User.Location = new Location2D(c.Double("lon"), c.Double("lat"));
                 c.User.LastFreshTime = DateTime.UtcNow;
                 c.User.LastTaskQuery = c;
-                return Ok(NearbyTasks(state, c.User, c));
+                return Ok(Page(NearbyTasks(state, c.User, c), c));
             });
-            app.Api(state, P + "QueryNearBy", true, c => Ok(NearbyTasks(state, c.User, c.User.LastTaskQuery)));
+            app.Api(state, P + "QueryNearBy", true, c => Ok(Page(NearbyTasks(state, c.User, c.User.LastTaskQuery), c.User.LastTaskQuery)));
             app.Api(state, P + "FreshAttention", true, c =>
             {
                 c.User.LastAttentionQuery = c;
-                return Ok(AttentionTasks(state, c.User, c));
+                return Ok(Page(AttentionTasks(state, c.User, c), c));
             });
-            app.Api(state, P + "QueryAttention", true, c => Ok(AttentionTasks(state, c.User, c.User.LastAttentionQuery)));
+            app.Api(state, P + "QueryAttention", true, c => Ok(Page(AttentionTasks(state, c.User, c.User.LastAttentionQuery), c.User.LastAttentionQuery)));
             app.Api(state, P + "GetUserDynamicTask", true, c => Ok<IList<NearByTask>>(state.Tasks.Values
                 .Where(t => t.MasterId == c.Long("userId") && t.State != ETaskState.Paying)
                 .OrderByDescending(t => t.PublishTime).Select(t => Show<NearByTask>(state, t, c.User.Location)).ToList()));
@@ -524,6 +524,7 @@ namespace Obvono.Server
                 if (!Members(t).Contains(c.User.Id)) return Fail("你不在房间里");
                 if (t.State != ETaskState.Running) return Fail("任务" + t.State.ToStr1());
                 if (kind == ETaskVoteType.UserLeave && t.MasterId == c.User.Id) return Fail("房主不能离开,可以申请取消任务");
+                if (kind == ETaskVoteType.CancelTask && t.MasterId != c.User.Id) return Fail("只有房主可以申请取消任务");
                 if (kind == ETaskVoteType.KickOutUser && (!t.Users.Contains(target) || target == c.User.Id)) return Fail("该用户不在房间里");
                 if (state.Votes.Values.Any(v => v.TaskId == t.Id && !v.Closed)) return Fail("还有未结束的表决");
                 var vote = new SVote { Id = state.NewId("V"), TaskId = t.Id, Kind = kind, Proposer = c.User.Id, Target = target, Reason = c.Str("reason") };

@@ -26,8 +26,8 @@ namespace Obvono.Server
                 IpList = new[] { c.Http.Request.Host.Host }
             }));
 
-            // A temporary credential for OSS; uploads go to this server.
-            app.Api(state, "Api/AlyService/GetFederationToken", true, c =>
+            // A temporary credential for OSS; uploads go to this server. No login needed: sign-up uploads its photo before it.
+            app.Api(state, "Api/AlyService/GetFederationToken", false, c =>
             {
                 var cred = new Credentials
                 {

@@ -2,6 +2,7 @@
 // ErrorMessage, Data}), the push socket, the OSS upload and the media hosts on one ASP.NET Core server.
 // Run: dotnet run --project stubs/Server -- --urls http://127.0.0.1:5080
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -28,6 +29,8 @@ namespace Obvono.Server
         public HttpContext Http;
         public string Sid, Mid;
         public SUser User;
+        /// <summary>Rows of this list query already sent (Fresh* sends the first page, Query* the next).</summary>
+        public int Sent;
 
         public string Str(string name) { var t = Get(name); return t == null || t.Type == JTokenType.Null ? null : t.ToString(); }
         public long Long(string name) { var t = Get(name); return t == null || t.Type == JTokenType.Null ? 0 : t.Value<long>(); }
@@ -123,6 +126,15 @@ namespace Obvono.Server
         public static ProcessResult Ok() { return ProcessResult.SuccessedReuslt; }
         public static ProcessResult Ok<T>(T data) { return ProcessResult<T>.SuccessedReuslt(data); }
         public static ProcessResult Fail(string msg, int code = ErrorCode.UntreatedError) { return ProcessResult.ErrorReuslt(code, msg); }
+
+        /// <summary>The next page (the clients' 15 rows) of a list query's results.</summary>
+        public static List<T> Page<T>(List<T> all, Call q)
+        {
+            if (q == null) return all;
+            var page = all.Skip(q.Sent).Take(15).ToList();
+            q.Sent += page.Count;
+            return page;
+        }
     }
 
     public sealed class RunningServer : IDisposable

@@ -296,6 +296,17 @@ namespace Obvono.Server
             }
         }
 
+        /// <summary>
+        /// What the app hands the provider's SDK: Alipay's order string (out_trade_no is the pay id), or WeChat's
+        /// PayReq fields as JSON (PrepayId is the pay id). The provider stand-ins report a payment by that id.
+        /// </summary>
+        public static string PayKey(SOrder o)
+        {
+            if (o.PayType == PayType.Weixin)
+                return Newtonsoft.Json.JsonConvert.SerializeObject(new { AppId = "YOUR_WECHAT_APP_ID", PartnerId = "obvono", PrepayId = o.PayId, NonceStr = Guid.NewGuid().ToString("N"), TimeStamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(), Sign = Guid.NewGuid().ToString("N") });
+            return "out_trade_no=\"" + o.PayId + "\"&total_fee=\"" + (o.Amount / 100m).ToString("0.00") + "\"";
+        }
+
         /// <summary>The real-name audit's answer to a pending application: passed when error is null.</summary>
         public void AuditCert(long userId, string error)
         {

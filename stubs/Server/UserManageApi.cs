@@ -178,9 +178,9 @@ namespace Obvono.Server
                 c.User.Location = new Location2D(c.Double("lon"), c.Double("lat"));
                 c.User.LastFreshTime = DateTime.UtcNow;
                 c.User.LastPeopleQuery = c;
-                return Ok(NearbyPeople(state, c.User, c));
+                return Ok(Page(NearbyPeople(state, c.User, c), c));
             });
-            app.Api(state, P + "QueryNearByUser", true, c => Ok(NearbyPeople(state, c.User, c.User.LastPeopleQuery)));
+            app.Api(state, P + "QueryNearByUser", true, c => Ok(Page(NearbyPeople(state, c.User, c.User.LastPeopleQuery), c.User.LastPeopleQuery)));
 
             // ---- relations ----
             app.Api(state, P + "AttentionFor", true, c =>
@@ -319,6 +319,7 @@ namespace Obvono.Server
                 c.User.WithdrawAccount = account;
                 c.User.WithdrawAccountName = name;
                 state.Book(c.User, -amount, AccountCType.GetCash, "提现到 " + account, PayType.Alipay);
+                state.Push(c.User.Id, new AccountChangeMessage { Title = "提现", NotiMsg = "提现申请已提交,预计2小时内到账" });
                 return Ok();
             });
             app.Api(state, P + "AccountRecarge", true, c =>
@@ -329,8 +330,10 @@ namespace Obvono.Server
                 if (payType != PayType.Alipay && payType != PayType.Weixin) return Fail("不支持的支付方式");
                 var order = new SOrder { PayId = state.NewId("P"), UserId = c.User.Id, Amount = amount, PayType = payType };
                 state.Orders[order.PayId] = order;
-                return new RecargeResult { Successed = true, PayId = order.PayId, PayKey = Guid.NewGuid().ToString("N") };
+                return new RecargeResult { Successed = true, PayId = order.PayId, PayKey = ServerState.PayKey(order) };
             });
+            // The payment provider's notification (sent by the Alipay / WeChat stand-ins once paid).
+            app.Api(state, "Pay/Notify", false, c => state.MarkPaid(c.Str("payId")) ? Ok() : Fail("订单不存在或已支付"));
         }
 
         /// <summary>Checks an SMS code without using it up; a wrong code may be retried ("Retry").</summary>

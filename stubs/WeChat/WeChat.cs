@@ -1,6 +1,8 @@
 // Stand-in for the WeChat open SDK (com.tencent.mm.sdk, Xamarin binding): app registration, sharing and payment.
 // No WeChat app is on this device: a share is not sent (SendReq answers false); a payment comes back unpaid
 // (user cancelled) to the app's wxapi.WXPayEntryActivity, as WeChat returns it, unless a test set NextPayResult.
+// A paid order (ErrOk) is reported to the backend (OBVONO_SERVER, Pay/Notify) by its PrepayId, as WeChat's
+// notification would.
 using System;
 using Android.Content;
 using Android.Graphics;
@@ -155,6 +157,10 @@ namespace Com.Tencent.MM.Sdk.Openapi
             if (pay == null || registeredAppId == null)
                 return false;
             var code = WXAPIFactory.TakePayResult();
+            var server = System.Environment.GetEnvironmentVariable("OBVONO_SERVER");
+            if (code == WXErrCode.ErrOk && !string.IsNullOrEmpty(server))
+                using (var http = new System.Net.Http.HttpClient())
+                    http.PostAsync(server.TrimEnd('/') + "/Pay/Notify", new System.Net.Http.StringContent("{\"payId\":\"" + pay.PrepayId + "\"}")).GetAwaiter().GetResult();
             var intent = new Intent();
             intent.SetClassName(context, context.PackageName + ".wxapi.WXPayEntryActivity");
             intent.AddFlags(ActivityFlags.NewTask);

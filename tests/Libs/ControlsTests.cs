@@ -82,7 +82,7 @@ namespace Obvono.Tests.Libs
         [Fact]
         public void XmAudioRecorder_records_to_the_provider_file_and_reports_states_in_order()
         {
-            LibsHost.Boot();
+            AppHost.Boot();
             var log = new RecordLog();
             using (var recorder = new XmAudioRecorder(log))
             {

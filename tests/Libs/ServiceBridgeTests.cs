@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -54,7 +51,7 @@ namespace Obvono.Tests.Libs
         [Fact]
         public void Broadcast_reaches_the_message_bus_as_its_message_class()
         {
-            LibsHost.Boot();
+            AppHost.Boot();
 
             var notice = SendAndCatch(AttentionMessage.SeriaTypeId, new AttentionMessage { FromUser = 42, NotiMsg = "new fan" }.ToJson(), null);
             var attention = Assert.IsType<AttentionMessage>(notice);
@@ -74,61 +71,23 @@ namespace Obvono.Tests.Libs
         [Fact]
         public void Service_started_with_cmd_3_connects_the_push_client_to_the_configured_server()
         {
-            TcpListener listener = null;
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("OBVONO_SERVER")))
-            {
-                listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                Environment.SetEnvironmentVariable("OBVONO_SERVER", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
-            }
+            AppHost.Boot();
+            Device.Reset();
+            var me = AppHost.SignIn("13800000037");
             var target = new Uri(WebServiceManager.HostOf("ws://msg-api.example:5555"));
-            Assert.Equal("ws", target.Scheme);
-            if (listener == null)
-            {
-                listener = new TcpListener(IPAddress.Loopback, target.Port);
-                listener.Start();
-            }
-            LibsHost.Boot();
-            var prefs = ComponentManager.PreferenceProviderInstance();
-            var lastLogin = prefs.GetString("LastLoginInfo");
-            prefs.SaveString("LastLoginInfo", "{\"UserName\":\"tester\"}");
+            Assert.Equal("ws://127.0.0.1:" + new Uri(AppHost.Server.Url).Port + "/", target.ToString());
+            // The service drops a reconnect within 3 s of the last connect (another test's, here).
+            Device.WaitFor(() => (DateTime.UtcNow - XmMessageClient.Instance.LastConTime).TotalMilliseconds > 3000, 4000);
             var context = Application.Context;
-            try
-            {
-                XmMessageClient.Instance.KeepConnection = true;
-                var accepted = listener.AcceptTcpClientAsync();
-                var start = new Intent(context, typeof(XmTcpTxService));
-                start.PutExtra("cmd", (int)XmTcpTxService.TcpCommand.ReconnectServer);
-                context.StartService(start);
+            var start = new Intent(context, typeof(XmTcpTxService));
+            start.PutExtra("cmd", (int)XmTcpTxService.TcpCommand.ReconnectServer);
+            context.StartService(start);
+            Assert.True(Device.WaitFor(() => AppHost.State.Hub.IsOnline(me.Id)), "the push client did not log in at " + target);
 
-                Assert.True(accepted.Wait(15000), "the push client did not connect");
-                using (var client = accepted.Result)
-                {
-                    client.ReceiveTimeout = 10000;
-                    var request = ReadHeaders(client.GetStream());
-                    Assert.StartsWith("GET ", request);
-                    Assert.Contains("Upgrade: websocket", request, StringComparison.OrdinalIgnoreCase);
-                    Assert.Contains("Host: 127.0.0.1:" + target.Port, request);
-                }
-            }
-            finally
-            {
-                var stop = new Intent(context, typeof(XmTcpTxService));
-                stop.PutExtra("cmd", (int)XmStartCmd.CloseConnection);
-                context.StartService(stop);
-                Device.Run(() => { });
-                prefs.SaveString("LastLoginInfo", lastLogin);
-                listener.Stop();
-            }
-        }
-
-        static string ReadHeaders(NetworkStream stream)
-        {
-            var text = new StringBuilder();
-            var buffer = new byte[1];
-            while (!text.ToString().EndsWith("\r\n\r\n") && stream.Read(buffer, 0, 1) == 1)
-                text.Append((char)buffer[0]);
-            return text.ToString();
+            var stop = new Intent(context, typeof(XmTcpTxService));
+            stop.PutExtra("cmd", (int)XmStartCmd.CloseConnection);
+            context.StartService(stop);
+            Assert.True(Device.WaitFor(() => !AppHost.State.Hub.IsOnline(me.Id)), "the push client stayed on line");
         }
     }
 }

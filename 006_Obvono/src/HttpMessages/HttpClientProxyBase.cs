@@ -140,7 +140,7 @@ namespace Obvono.HttpMessages
                         //被挤号或弱行退出
                         LogOut(result.ErrorMessage, false);
                         break;
-                    default:
+                    case 101: // RedirectLogin, as in the callers; other failures are the caller's to show
                         LogOut("", false);
                         break;
                 }
@@ -228,7 +228,7 @@ namespace Obvono.HttpMessages
                         LogOut(result.ErrorMessage, false);
                         break;
 
-                    default:
+                    case 101: // RedirectLogin, as in the callers; other failures are the caller's to show
                         LogOut("", false);
                         break;
                 }

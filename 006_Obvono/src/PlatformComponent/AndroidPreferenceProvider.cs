@@ -14,10 +14,11 @@ namespace Obvono.PlatformComponent
     public class AndroidPreferenceProvider : IPreferenceProvider
     {
         private static object editLock = new object();
-        private static object readStringLock = new object();
-        private static object readIntLock = new object();
-        private static object readInt64Lock = new object();
-        private static object readBoolLock = new object();
+        // Reads fill the same caches the saves write, so they take the same lock.
+        private static object readStringLock = editLock;
+        private static object readIntLock = editLock;
+        private static object readInt64Lock = editLock;
+        private static object readBoolLock = editLock;
 
         private Context context;
 
@@ -355,10 +356,13 @@ namespace Obvono.PlatformComponent
 
         public void ClearCache()
         {
+            lock (editLock)
+            {
             this._strCache.Clear();
             this._int64Cahce.Clear();
             this._int32Cache.Clear();
             this._boolCache.Clear();
+            }
         }
 
 

@@ -379,8 +379,9 @@ namespace Obvono.TcpMessage
         void webSocketClient_Error(object sender, SuperSocket.ClientEngine.ErrorEventArgs e)
         {
             WaitEvent.Set();
-            // Only one automatic reconnect per error streak. The flag clears again in Opened.
-            if (!IsRetryed)
+            // Only one automatic reconnect per error streak. The flag clears again in Opened. A logged-out
+            // client (its own Close raises the error) does not reconnect.
+            if (!IsRetryed && KeepConnection)
             {
                 IsRetryed = true;
                 Connect();

@@ -86,6 +86,12 @@ namespace Android.Host
         internal static void StartActivity(Intent intent, Activity caller, Fragment callerFragment, int requestCode)
         {
             var type = Resolve(intent);
+            if (type == null && intent.Action == CameraCrop.Action && requestCode >= 0 && caller != null)
+            {
+                var cropped = CameraCrop.Run(intent);
+                MainLooper.Post(() => DeliverResult(caller, callerFragment, requestCode, cropped, null));
+                return;
+            }
             if (type == null)
             {
                 Device.Emit("EXTERNAL ACTIVITY: " + intent);

@@ -55,6 +55,11 @@ namespace Android.Views
             }
             if (a.Get("enabled") == "false")
                 enabled = false;
+            // A background naming a drawable whose XML is an <animation-list> is that frame animation.
+            var bg = a.Get("background");
+            var file = bg != null && bg.StartsWith("@drawable/") ? Android.Host.AppModel.FindFile("Resources", "drawable", bg.Substring(10) + ".xml") : null;
+            if (file != null && System.Xml.Linq.XDocument.Load(file).Root.Name.LocalName == "animation-list")
+                Background = new Android.Graphics.Drawables.AnimationDrawable();
         }
 
         public Context Context { get; internal set; }
@@ -147,8 +152,18 @@ namespace Android.Views
 
         public void BuildDrawingCache(bool autoScale) { }
 
-        /// <summary>Nothing is drawn here, so there is no cache to give (Android gives null for an unsized view too).</summary>
-        public Android.Graphics.Bitmap GetDrawingCache(bool autoScale) { return null; }
+        /// <summary>
+        /// Nothing is drawn here: with the cache enabled the view gives a blank bitmap of its size (the screen's when the
+        /// stand-in has not sized it, as a laid-out screen on the device is); null otherwise, as Android does.
+        /// </summary>
+        public Android.Graphics.Bitmap GetDrawingCache(bool autoScale)
+        {
+            if (!DrawingCacheEnabled)
+                return null;
+            var m = new Android.Util.DisplayMetrics();
+            m.SetToDevice();
+            return Android.Graphics.Bitmap.CreateBitmap(Width > 0 ? Width : m.WidthPixels, Height > 0 ? Height : m.HeightPixels, Android.Graphics.Bitmap.Config.Argb8888);
+        }
 
         // Animations end at once here (nothing is drawn).
         public void StartAnimation(Animation animation) { }

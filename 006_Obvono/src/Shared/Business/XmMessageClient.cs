@@ -106,7 +106,12 @@ namespace Obvono.Shared.Business
             var chatMsg = msg as ChatMessage;
             if (db != null && chatMsg != null)
             {
-                var record = db.InsertReceiveChatMsg(chatMsg.TaskId, chatMsg, TransState.Done, false, ServerIdOf(chatMsg)).GetAwaiter().GetResult();
+                // Received media is fetched first (the photo at the list's 240 size); a failed fetch is
+                // stored as Error, which the chat row offers to fetch again.
+                var media = ComponentManager.MediaResProvider();
+                var fetched = chatMsg is PhotoChatMessage ? media.DownloadPhoto((chatMsg as PhotoChatMessage).Url, chatMsg.TaskId, 240).GetAwaiter().GetResult()
+                    : chatMsg is VoiceChatMessage ? media.DownloadVoice((chatMsg as VoiceChatMessage).Url, chatMsg.TaskId).GetAwaiter().GetResult() : true;
+                var record = db.InsertReceiveChatMsg(chatMsg.TaskId, chatMsg, fetched ? TransState.Done : TransState.Error, false, ServerIdOf(chatMsg)).GetAwaiter().GetResult();
                 db.UpdateTaskMsg(chatMsg.TaskId, SummaryOf(chatMsg), chatMsg.FromUser, DateTime.UtcNow).GetAwaiter().GetResult();
                 ComponentManager.PreferenceProviderInstance().UpadteTaskMsgCount(chatMsg.TaskId, 1, userId);
                 chatRec = record.ToJson();

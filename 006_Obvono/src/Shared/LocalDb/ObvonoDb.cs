@@ -322,7 +322,7 @@ namespace Obvono.Shared.LocalDb
             }
             if (lt.Count > 0)
             {
-                await InsertAllAsync(lt);
+                await InsertAllAsync(lt).ConfigureAwait(false);
             }
         }
         /// <summary>
@@ -332,7 +332,7 @@ namespace Obvono.Shared.LocalDb
         private async Task UpdateLocalTaskUser(MyTaskRecord record)
         {
             //任务的普通用户更新需要先删除原有的数据
-            await ExecuteAsync("DELETE FROM [LocalTaskUser] WHERE [IsMaster]=0 AND [TaskId]=?", record.TaskId);
+            await ExecuteAsync("DELETE FROM [LocalTaskUser] WHERE [IsMaster]=0 AND [TaskId]=?", record.TaskId).ConfigureAwait(false);
             //新增用户记录
             List<LocalTaskUser> lt = new List<LocalTaskUser>();
             if (record.Users != null)
@@ -352,7 +352,7 @@ namespace Obvono.Shared.LocalDb
             {
                 // The delete above leaves master rows untouched, so only Users are inserted here
                 // and the master row is not duplicated.
-                await InsertAllAsync(lt);
+                await InsertAllAsync(lt).ConfigureAwait(false);
             }
             //任务的主任务用户更新
             if (record.Master != null)
@@ -364,7 +364,7 @@ namespace Obvono.Shared.LocalDb
                 // ObvoNoId differs from the stored master row, nothing is updated and no new
                 // master row is added.
                 await ExecuteAsync("UPDATE [LocalTaskUser] SET [UserJson]=? WHERE [IsMaster]=1 AND [XmUserId]=? AND [TaskId]=?",
-                    json, record.Master.ObvoNoId, record.TaskId);
+                    json, record.Master.ObvoNoId, record.TaskId).ConfigureAwait(false);
             }
         }
         /// <summary>
