@@ -33,6 +33,9 @@ namespace Obvono.Tests
             {
                 if (server != null)
                     return;
+                // The server shares this process with the app, whose push client blocks pool threads while it
+                // connects; enough threads are kept ready that the server still answers on a two-core machine.
+                ThreadPool.SetMinThreads(64, 64);
                 var data = Path.Combine(Path.GetTempPath(), "obvono-tests-" + Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(data);
                 Environment.SetEnvironmentVariable("ANDROID_DATA_DIR", data);

@@ -11,7 +11,9 @@ namespace Obvono.Tests.Core006
 {
     /// <summary>
     /// The per-user SQLite file (ObvonoDb) as 006 opens it, in the device stand-in's data folder.
+    /// It shares the app's login and open database, so it runs with the device tests, not beside them.
     /// </summary>
+    [Collection("Device")]
     public class ObvonoDbTests
     {
         readonly long _userId = 800000000 + new Random().Next(1000000);
@@ -19,7 +21,7 @@ namespace Obvono.Tests.Core006
 
         public ObvonoDbTests()
         {
-            ComponentManager.InitContext(new Android.App.Application());
+            AppHost.Boot();
             ComponentManager.PreferenceProviderInstance().SaveInt64("LoginXmUserId", _userId, 0);
             _db = ComponentManager.ObvonoDbInstance(_userId);
         }

@@ -88,6 +88,17 @@ namespace Obvono.Tests.Libs
             stop.PutExtra("cmd", (int)XmStartCmd.CloseConnection);
             context.StartService(stop);
             Assert.True(Device.WaitFor(() => !AppHost.State.Hub.IsOnline(me.Id)), "the push client stayed on line");
+
+            // A link the app closed itself comes back on the next start, and so does a link restarted while on
+            // line (each reconnect takes a fresh local port; the old one may still linger).
+            AppHost.SignIn("13800000037");
+            for (int i = 0; i < 3; i++)
+            {
+                var before = XmMessageClient.Instance.LastConTime;
+                Device.WaitFor(() => (DateTime.UtcNow - before).TotalMilliseconds > 3000, 4000);
+                context.StartService(start);
+                Assert.True(Device.WaitFor(() => XmMessageClient.Instance.LastConTime != before && AppHost.State.Hub.IsOnline(me.Id)), "the push client did not come back, start " + i);
+            }
         }
     }
 }

@@ -172,6 +172,9 @@ namespace Obvono.TcpMessage
                     // Activity is cleared so IsRealConnected reports stale until Opened sets it
                     // again.
                     _lastActiviteTime = DateTime.MinValue;
+                    // The library keeps the last local port and binds to it again, which fails while the
+                    // old connection lingers; a reconnect takes a fresh port.
+                    webSocketClient.LocalEndPoint = null;
                     WaitEvent.Reset();
                     webSocketClient.Open();
                     // Opened, Closed and Error all set WaitEvent, so this returns on any outcome
@@ -384,7 +387,9 @@ namespace Obvono.TcpMessage
             if (!IsRetryed && KeepConnection)
             {
                 IsRetryed = true;
-                Connect();
+                // The library marks this socket closed only after the handler returns; a retry made
+                // inside it would be marked closed too, so it runs afterwards.
+                Task.Run(() => Connect());
             }
         }
 
