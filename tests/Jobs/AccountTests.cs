@@ -15,6 +15,7 @@ using Obvono.Shared.HttpRemote;
 using Obvono.Shared.Messages;
 using Xunit;
 using Xunit.Abstractions;
+using static Obvono.Tests.Jobs.Screen;
 
 namespace Obvono.Tests.Jobs
 {
@@ -34,9 +35,6 @@ namespace Obvono.Tests.Jobs
 
         public void Dispose() { Device.Log -= log; }
 
-        static T View<T>(int id) where T : View { return Device.Run(() => Device.Current.FindViewById<T>(id)); }
-        static void Tap(int id) { Device.Run(() => Device.Current.FindViewById(id).PerformClick()); }
-        static void Type(int id, string text) { Device.Run(() => Device.Current.FindViewById<TextView>(id).Text = text); }
         static void Until(Func<bool> condition) { Assert.True(Device.WaitFor(condition), Device.Dump()); }
         static void Shows(string text) { Until(() => Device.Dump().Contains(text)); }
         static void Toasted(string text) { Until(() => Device.Toasts.Contains(text)); }

@@ -10,6 +10,7 @@ using com.solredex;
 using com.solredex.Activitys.HelpMe;
 using Obvono.Enums;
 using Xunit;
+using static Obvono.Tests.Jobs.Screen;
 
 namespace Obvono.Tests.Jobs
 {
@@ -17,23 +18,12 @@ namespace Obvono.Tests.Jobs
     [Collection("Device")]
     public class MineJobsTests
     {
-        internal static T View<T>(int id) where T : View
-        {
-            return Device.Run(() => Device.Current.FindViewById<T>(id));
-        }
-
         /// <summary>The view of a main-screen tab's fragment (MainActivity keeps all four alive).</summary>
         internal static View Tab(int position)
         {
             return Device.Run(() => ((Android.Support.V4.App.FragmentPagerAdapter)Device.Current
                 .FindViewById<Android.Support.V4.View.ViewPager>(Resource.Id.mainpager).Adapter).GetItem(position).View);
         }
-
-        internal static void Tap(View v) { Device.Run(() => v.PerformClick()); }
-
-        internal static void Tap(int id) { Tap(View<View>(id)); }
-
-        internal static void Type(int id, string text) { Device.Run(() => Device.Current.FindViewById<TextView>(id).Text = text); }
 
         internal static bool Shows<T>(string text) { return Device.WaitFor(() => Device.Current is T && Device.Dump().Contains(text)); }
 

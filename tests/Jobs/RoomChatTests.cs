@@ -21,6 +21,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using Xunit.Abstractions;
+using static Obvono.Tests.Jobs.Screen;
 
 namespace Obvono.Tests.Jobs
 {
@@ -30,12 +31,6 @@ namespace Obvono.Tests.Jobs
     {
         readonly ITestOutputHelper output;
         public RoomChatTests(ITestOutputHelper output) { this.output = output; }
-
-        static T View<T>(int id) where T : View { return Device.Run(() => Device.Current.FindViewById<T>(id)); }
-
-        static void Tap(View v) { Device.Run(() => v.PerformClick()); }
-
-        static void Type(int id, string text) { Device.Run(() => Device.Current.FindViewById<EditText>(id).Text = text); }
 
         /// <summary>Row <paramref name="row"/> of a list or gallery on the current screen.</summary>
         static View Row(int listId, int row)

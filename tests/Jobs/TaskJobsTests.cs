@@ -11,6 +11,7 @@ using Obvono.Shared;
 using Obvono.TransModel;
 using Xunit;
 using Xunit.Abstractions;
+using static Obvono.Tests.Jobs.Screen;
 
 namespace Obvono.Tests.Jobs
 {
@@ -21,9 +22,6 @@ namespace Obvono.Tests.Jobs
         readonly ITestOutputHelper output;
         public TaskJobsTests(ITestOutputHelper output) { this.output = output; }
 
-        static T View<T>(int id) where T : View { return Device.Run(() => Device.Current.FindViewById<T>(id)); }
-        static void Tap(int id) { Device.Run(() => Device.Current.FindViewById<View>(id).PerformClick()); }
-        static void Type(int id, string text) { Device.Run(() => Device.Current.FindViewById<TextView>(id).Text = text); }
         static void TapRow(int listId, int position) { Device.Run(() => Device.Current.FindViewById<AdapterView>(listId).PerformItemClick(null, position, position)); }
         /// <summary>The list position (after the header) of the first dumped row showing the text.</summary>
         static int RowOf(string text)

@@ -8,6 +8,7 @@ using Com.Tencent.MM.Sdk.Openapi;
 using Obvono.Core;
 using Xunit;
 using static Obvono.Tests.Jobs.MineJobsTests;
+using static Obvono.Tests.Jobs.Screen;
 
 namespace Obvono.Tests.Jobs
 {
