@@ -204,10 +204,19 @@ namespace Obvono.Tests.Jobs
             Assert.True(service.TryEnterRoom(service.GetTaskFullInfo(taskId).GetAwaiter().GetResult()).GetAwaiter().GetResult().Successed);
             Device.Start(typeof(activity_userroom), new Intent().PutExtra("taskid", taskId));
             See("主3101/跑腿/单人");
+            // The helper waits until the room has stored its local task record; the start is pushed into that record.
+            var db = ComponentManager.ObvonoDbInstance(me.Id);
+            Assert.True(Device.WaitFor(() => db.GetMyTaskRecord(taskId) != null));
             Api(owner.Id, "SelectUser", new { taskId, userId = me.Id });
             Api(owner.Id, "StartTask", new { taskId });
-            Assert.True(Device.WaitFor(() => Device.Current is activity_chat));
+            Assert.True(Device.WaitFor(() => Device.Current is activity_chat
+                && Device.Run(() => Device.Current.FindViewById<TextView>(Resource.Id.tvTitle).Text) == "主3101/跑腿/单人"));
             output.WriteLine(Device.Dump());
+            Assert.Equal(ViewStates.Visible, View<View>(Resource.Id.linearLayoutChat).Visibility);
+            Assert.Equal(ViewStates.Gone, View<View>(Resource.Id.layoutchatClosed).Visibility);
+            var record = db.GetMyTaskRecord(taskId, false, true);
+            Assert.Equal(ETaskState.Running, record.TaskState);
+            Assert.Contains(me.Id, record.SelectedUsers);
         }
     
         [Fact]

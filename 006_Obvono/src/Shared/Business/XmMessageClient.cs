@@ -122,6 +122,24 @@ namespace Obvono.Shared.Business
                 // "-1" is the system conversation's row in My-tasks.
                 LocalMsgCenter.Instance.SendMsg(new NotiyNewTaskMsg("-1", true));
             }
+            // Pushed room changes are written into the local task record the rooms and the chat read.
+            var roomState = msg as RoomStateMessage;
+            if (db != null && roomState != null)
+            {
+                db.UpdateTaskState(roomState.TaskId, (int)roomState.ToState);
+                if (roomState.SelectedUsers != null)
+                {
+                    db.UpdateTaskSelectUsers(roomState.TaskId, roomState.SelectedUsers);
+                }
+            }
+            else if (db != null && msg is EntryRoomMessage)
+            {
+                db.AddLocalTaskUser((msg as EntryRoomMessage).TaskId, (msg as EntryRoomMessage).EntryUser);
+            }
+            else if (db != null && msg is LeaveRoomMessage)
+            {
+                db.RemoveLocalTaskUser((msg as LeaveRoomMessage).TaskId, (msg as LeaveRoomMessage).LeaveUserId);
+            }
             ComponentManager.SendBroadCastMsg(cmd, message, chatRec);
         }
 
