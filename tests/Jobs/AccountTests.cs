@@ -1,9 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using Android.App;
 using Android.Content;
-using Android.Graphics;
 using Android.Host;
 using Android.Support.V4.View;
 using Android.Views;
@@ -156,12 +154,8 @@ namespace Obvono.Tests.Jobs
         public void Sign_up_with_sms_code_invite_code_and_photo_registers_and_logs_in()
         {
             var inviter = AppHost.State.AddUser("13800000601", "abc123", "n0601");
-            var picture = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pick-" + Guid.NewGuid().ToString("N") + ".jpg");
-            using (var bitmap = Bitmap.CreateBitmap(400, 300, Bitmap.Config.Argb8888))
-            using (var file = File.Create(picture))
-                bitmap.Compress(Bitmap.CompressFormat.Jpeg, 90, file);
             PushPause();
-            Environment.SetEnvironmentVariable("DEVICE_PICK_FILE", picture);
+            PickablePhoto();
             try
             {
                 Device.Start(typeof(Activity_Base_Act));

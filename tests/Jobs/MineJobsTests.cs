@@ -32,16 +32,6 @@ namespace Obvono.Tests.Jobs
             Device.Run(() => Device.Current.FindViewById<AdapterView>(listId).PerformItemClick(null, position, position));
         }
 
-        /// <summary>A picture for the media picker stand-in (DEVICE_PICK_FILE).</summary>
-        internal static void PickablePhoto()
-        {
-            var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "obvono-pick-600.jpg");
-            if (!System.IO.File.Exists(path))
-                using (var f = System.IO.File.Create(path))
-                    Android.Graphics.Bitmap.CreateBitmap(600, 600, Android.Graphics.Bitmap.Config.Argb8888).Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 90, f);
-            Environment.SetEnvironmentVariable("DEVICE_PICK_FILE", path);
-        }
-
         [Fact]
         public void Contacts_show_friends_following_and_fans()
         {

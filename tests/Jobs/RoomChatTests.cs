@@ -241,11 +241,7 @@ namespace Obvono.Tests.Jobs
             Api(owner.Id, "SendTextMessage", new { taskId, message = "马上到" });
             See("马上到");
 
-            var pic = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
-            using (var bitmap = Android.Graphics.Bitmap.CreateBitmap(400, 300, Android.Graphics.Bitmap.Config.Argb8888))
-            using (var file = System.IO.File.Create(pic))
-                bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 90, file);
-            Environment.SetEnvironmentVariable("DEVICE_PICK_FILE", pic);
+            PickablePhoto();
             int objects = AppHost.State.Objects.Count;
             Tap(View<View>(Resource.Id.ib_add));
             Tap(View<View>(Resource.Id.layoutPhoto));

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using Android.Graphics;
 using Android.Host;
 using Android.Views;
 using Android.Widget;
@@ -14,5 +17,15 @@ namespace Obvono.Tests.Jobs
         internal static void Tap(int id) { Tap(View<View>(id)); }
 
         internal static void Type(int id, string text) { Device.Run(() => Device.Current.FindViewById<TextView>(id).Text = text); }
+
+        /// <summary>A 400x300 JPEG in a new temp file, handed out by the media picker stand-in (DEVICE_PICK_FILE).</summary>
+        internal static void PickablePhoto()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "pick-" + Guid.NewGuid().ToString("N") + ".jpg");
+            using (var bitmap = Bitmap.CreateBitmap(400, 300, Bitmap.Config.Argb8888))
+            using (var file = File.Create(path))
+                bitmap.Compress(Bitmap.CompressFormat.Jpeg, 90, file);
+            Environment.SetEnvironmentVariable("DEVICE_PICK_FILE", path);
+        }
     }
 }

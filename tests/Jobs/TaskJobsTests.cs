@@ -90,11 +90,7 @@ namespace Obvono.Tests.Jobs
             near.Location = new Location2D(120.1555, 30.2745);
             var owner = AppHost.SignIn("13810000201", "pub0201");
             AppHost.State.GiveBalance(owner.Id, 5000);
-            var pic = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
-            using (var bitmap = Android.Graphics.Bitmap.CreateBitmap(400, 300, Android.Graphics.Bitmap.Config.Argb8888))
-            using (var file = System.IO.File.Create(pic))
-                bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 90, file);
-            Environment.SetEnvironmentVariable("DEVICE_PICK_FILE", pic);
+            PickablePhoto();
             try
             {
                 At(30.2741, 120.1551, () =>
