@@ -73,6 +73,7 @@ namespace Obvono.TcpMessage
         protected void InitClient(WebSocketVersion version, string url)
         {
             // The version argument is not used. The protocol is always Rfc6455.
+            clientUrl = url;
             webSocketClient = new WebSocket(url, "", WebSocketVersion.Rfc6455);
             // Built-in pings are off. Liveness comes only from SendKeepAlive's own CMD_PING
             // exchange.
@@ -172,9 +173,15 @@ namespace Obvono.TcpMessage
                     // Activity is cleared so IsRealConnected reports stale until Opened sets it
                     // again.
                     _lastActiviteTime = DateTime.MinValue;
-                    // The library keeps the last local port and binds to it again, which fails while the
-                    // old connection lingers; a reconnect takes a fresh port.
-                    webSocketClient.LocalEndPoint = null;
+                    // The old socket may still be settling its close, so it is not opened again. Its
+                    // handlers come off, so its late Closed or Error can neither wake the wait below
+                    // nor start a retry, and a fresh socket is made for the same url.
+                    webSocketClient.Opened -= webSocketClient_Opened;
+                    webSocketClient.Closed -= webSocketClient_Closed;
+                    webSocketClient.DataReceived -= webSocketClient_DataReceived;
+                    webSocketClient.MessageReceived -= webSocketClient_MessageReceived;
+                    webSocketClient.Error -= webSocketClient_Error;
+                    InitClient(WebSocketVersion.Rfc6455, clientUrl);
                     WaitEvent.Reset();
                     webSocketClient.Open();
                     // Opened, Closed and Error all set WaitEvent, so this returns on any outcome
@@ -532,6 +539,7 @@ namespace Obvono.TcpMessage
         protected AutoResetEvent WaitEvent = new AutoResetEvent(false);
 
         private WebSocket webSocketClient;
+        private string clientUrl;
 
         private readonly IDictionary<long, RawRequest> tempMsgs = new Dictionary<long, RawRequest>();
         private readonly IDictionary<long, DateTime> pHistory = new Dictionary<long, DateTime>();
