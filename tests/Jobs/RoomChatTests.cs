@@ -210,7 +210,7 @@ namespace Obvono.Tests.Jobs
             Api(owner.Id, "SelectUser", new { taskId, userId = me.Id });
             Api(owner.Id, "StartTask", new { taskId });
             Assert.True(Device.WaitFor(() => Device.Current is activity_chat
-                && Device.Run(() => Device.Current.FindViewById<TextView>(Resource.Id.tvTitle).Text) == "主3101/跑腿/单人"));
+                && View<TextView>(Resource.Id.tvTitle).Text == "主3101/跑腿/单人"));
             output.WriteLine(Device.Dump());
             Assert.Equal(ViewStates.Visible, View<View>(Resource.Id.linearLayoutChat).Visibility);
             Assert.Equal(ViewStates.Gone, View<View>(Resource.Id.layoutchatClosed).Visibility);
