@@ -172,10 +172,13 @@ namespace Obvono.Tests.Jobs
             Assert.True(Device.WaitFor(() => Device.Toasts.Contains("等待时间已延长")));
             Assert.Equal(1, AppHost.State.Tasks[taskId].ExtendTimes);
             Tap(View<Button>(Resource.Id.btnstart));
-            Assert.True(Device.WaitFor(() => Device.Current is activity_chat));
+            Assert.True(Device.WaitFor(() => Device.Current is activity_chat
+                && View<TextView>(Resource.Id.tvTitle).Text == "主3001/跑腿/单人"));
             Assert.Equal(ETaskState.Running, AppHost.State.Tasks[taskId].State);
             Assert.Equal(new[] { helper.Id }, AppHost.State.Tasks[taskId].Users);
             output.WriteLine(Device.Dump());
+            Assert.Equal(ViewStates.Visible, View<View>(Resource.Id.linearLayoutChat).Visibility);
+            Assert.Equal(ViewStates.Gone, View<View>(Resource.Id.layoutchatClosed).Visibility);
         }
     
         [Fact]

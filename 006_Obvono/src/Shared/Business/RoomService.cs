@@ -258,7 +258,7 @@ namespace Obvono.Shared.Business
                         ComponentManager.Logger.Error("ProcessRoomState", "本地缓存异常，取任务为空");
                     }
                     LocalMsgCenter.Instance.SendMsg(new NotiyNewTaskMsg(taskId), null, null);
-                });
+                }).Wait();
                 
                 //系统消息
                 var room = service.Data;
