@@ -308,7 +308,12 @@ namespace com.solredex
                     var tempToken	= loginToken;
 					Task.Run (() => {
 						UserService UserService = BusinessManager.UserServiceInstance ();
-                        ProcessResult loginRet = UserService.Login (loginId, userpwd, valiCode,tempToken.Token).GetAwaiter().GetResult();
+                        ProcessResult loginRet;
+						try {
+							loginRet = UserService.Login (loginId, userpwd, valiCode,tempToken.Token).GetAwaiter().GetResult();
+						} catch (Exception ex) {
+							loginRet = ProcessResult.ErrorReuslt (ex.GetBaseException().Message);
+						}
 						if (loginRet.Successed) {
 							// The ID is saved only after a successful login, and this happens
 							// before the cancellation check, so it is saved even if the user

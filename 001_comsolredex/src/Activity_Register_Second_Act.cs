@@ -288,6 +288,8 @@ namespace com.solredex
                 // the UI thread.
                 Task.Run(() =>
                 {
+                  try
+                  {
                     // Each submit replaces the token source and first cancels any earlier one, so
                     // a stale failure from an older attempt returns silently instead of toasting.
                     if (registerTokenSource == null)
@@ -341,8 +343,9 @@ namespace com.solredex
                             }
                             else
                             {
-                                // The loading indicator stays shown on login failure. Only the
+                                // The loading indicator is hidden on login failure. Only the
                                 // toast is suppressed once cancellation is requested.
+                                this.HideLoading();
                                 if (!loginTokenSource.IsCancellationRequested)
                                     Toast.MakeText(this, loginRst.ErrorMessage, ToastLength.Short).Show();
                             }
@@ -358,6 +361,15 @@ namespace com.solredex
                             Toast.MakeText(this, rst.ErrorMessage, ToastLength.Short).Show();
                         });
                     }
+                  }
+                  catch (Exception ex)
+                  {
+                    XmRunOnUiThread(() =>
+                    {
+                        this.HideLoading();
+                        Toast.MakeText(this, ex.GetBaseException().Message, ToastLength.Short).Show();
+                    });
+                  }
                 });
             }
             else
@@ -443,8 +455,8 @@ namespace com.solredex
             this.birth.Enabled = true;
             // Only the date part from the picker is kept. The text written back re-triggers
             // CheckState through birth_TextChanged.
-            this.registration.BirthDay = view.DateTime.Date;
-            this.birth.Text = this.registration.BirthDay.ToLocalTime().ToString("yyyy-M-d");
+            this.registration.BirthDay = new DateTime(year, monthOfYear + 1, dayOfMonth);
+            this.birth.Text = this.registration.BirthDay.ToString("yyyy-M-d");
         }
 
         public void OnClick(IDialogInterface dialog, int which)

@@ -796,8 +796,8 @@ namespace com.solredex
         public void OnDateSet(DatePicker view, int year, int monthOfYear, int dayOfMonth)
         {
             this.tvborndate.Enabled =true;
-            this.changeUserInfo.BirthDay =Convert.ToDateTime(view.DateTime.Date);
-            this.tvborndate.Text = this.changeUserInfo.BirthDay.ToLocalTime().ToString("yyyy-M-d");
+            this.changeUserInfo.BirthDay = new DateTime(year, monthOfYear + 1, dayOfMonth);
+            this.tvborndate.Text = this.changeUserInfo.BirthDay.ToString("yyyy-M-d");
         }
 
         public override bool OnKeyDown([GeneratedEnum] Android.Views.Keycode keyCode, KeyEvent e)
