@@ -240,8 +240,8 @@ namespace Com.Amap.Api.Maps2d.Model
             Position = options.Position == null ? null : new LatLng(options.Position.Latitude, options.Position.Longitude);
         }
 
-        /// <summary>The marker's own position object: changing its fields moves the marker.</summary>
-        public LatLng Position { get; }
+        /// <summary>The marker's position: assigning it moves the marker.</summary>
+        public LatLng Position { get; set; }
         public bool IsInfoWindowShown { get { return infoWindowShown; } }
         /// <summary>The view the map's info window adapter gave for the shown window (null: the default window).</summary>
         internal View InfoWindow { get; private set; }

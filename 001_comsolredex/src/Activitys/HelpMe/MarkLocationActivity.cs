@@ -200,10 +200,8 @@ namespace com.solredex.Activitys.HelpMe
                 _marker = CreateMarker(location);
             else
             {
-                // These assignments change a LatLng returned by the Position getter; the marker is
-                // only repositioned if the SDK returns its live object.
-                _marker.Position.Latitude = location.Latitude;
-                _marker.Position.Longitude = location.Longitude;
+                // The marker is moved by assigning a new position to it.
+                _marker.Position = location;
             }
             // Zoom 16 is used for every jump, from GPS, list pick or incoming position.
             var update = CameraUpdateFactory.NewLatLngZoom(location, 16);
@@ -300,8 +298,7 @@ namespace com.solredex.Activitys.HelpMe
         {
             if (_marker == null)
                 return;
-            _marker.Position.Latitude = p0.Target.Latitude;
-            _marker.Position.Longitude = p0.Target.Longitude;
+            _marker.Position = p0.Target;
         }
         #endregion AMap.IOnCameraChangeListener
 
@@ -312,14 +309,19 @@ namespace com.solredex.Activitys.HelpMe
             province = ad.Province;
             city = ad.City;
             // Province and city are stripped out of the full address so the street part does not
-            // repeat them; an empty province or city name is replaced with nothing.
-            street = ad.FormatAddress.Replace(province, "").Replace(city, "");
+            // repeat them; an empty province or city name is skipped.
+            street = ad.FormatAddress;
+            if (!string.IsNullOrEmpty(province))
+                street = street.Replace(province, "");
+            if (!string.IsNullOrEmpty(city))
+                street = street.Replace(city, "");
             tvlocation.Text = tvlocation.Text = province + "·" + city + "·" + street;
-            // The first list entry is the centre point itself; it carries no Lat/Lng, so picking
-            // it sets both to 0 and submit then returns Canceled.
+            // The first list entry is the centre point itself; it carries the centre's Lat/Lng.
             LocationItem lct = new LocationItem("位置", street);
             lct.Province = province;
             lct.City = city;
+            lct.Lat = lat;
+            lct.Lng = lng;
             datasource.Add(lct);
             foreach (PoiItem item in ad.Pois)
             {
@@ -354,14 +356,15 @@ namespace com.solredex.Activitys.HelpMe
                 _mListener = p0;
             // Requests a new fix every time the map activates the location layer; results arrive
             // via _gps_GetLocationCompleted.
+            _gps.GetLocationCompleted -= _gps_GetLocationCompleted;
+            _gps.GetLocationCompleted += _gps_GetLocationCompleted;
             _gps.GetLocation(true, false);
         }
 
         public void Deactivate()
         {
             _mListener = null;
-            // Unsubscribes permanently, so later Activate calls no longer receive fixes on this
-            // screen.
+            // Unsubscribes; a later Activate call subscribes again.
             _gps.GetLocationCompleted -= _gps_GetLocationCompleted;
         }
 
