@@ -45,10 +45,10 @@ namespace com.solredex
         public AudioRecorderButton(Context context) :
             base(context)
         {
-            // The cast throws unless the context is an Activity. This constructor sets up no
-            // dialog manager or recorder, so a touch on a button built this way fails at
-            // mAudioRecorder.
+            // The cast throws unless the context is an Activity.
             mContext = (Activity)context;
+            mDialogManager = new DialogManager(context);
+            mAudioRecorder = new XmAudioRecorder(this);
         }
 
         public AudioRecorderButton(Context context, IAttributeSet attrs) :
@@ -158,6 +158,11 @@ namespace com.solredex
                             ChangeState(STATE_RECORDING);
                         }
                     }
+                    break;
+                case MotionEventActions.Cancel:
+                    mAudioRecorder.StopToken = true;
+                    mAudioRecorder.CancelRecord();
+                    Reset();
                     break;
                 default:
                     break;
@@ -327,10 +332,9 @@ namespace com.solredex
         private void XmRunOnUiThread(Action action)
         {
             
-            // Runs the action only while the chat activity is alive. The cast to activity_chat
-            // throws if the context is some other ActivityBase. If the context is not an
+            // Runs the action only while the hosting activity is alive. If the context is not an
             // ActivityBase, the action is silently dropped.
-            if (mContext is ActivityBase && !((mContext as activity_chat)._isDestroyed))
+            if (mContext is ActivityBase && !((mContext as ActivityBase)._isDestroyed))
             {
                 mContext.RunOnUiThread(action);
             }
