@@ -141,9 +141,9 @@ namespace com.solredex
 		#region 构造
 		public AudioRecorderButtonH(Context context) : base(context) 
 		{
-			// This constructor leaves mAudioRecorder null; only the attribute constructor creates
-			// it.
+			// Both constructors create mAudioRecorder.
 			mContext = (Activity)context;
+			mAudioRecorder = new com.solredex.controls.XmAudioRecorder(this);
 		}
 
 		public AudioRecorderButtonH(Context context, IAttributeSet attrs) : base(context, attrs)
@@ -240,6 +240,16 @@ namespace com.solredex
 					
 
 					break;
+				case MotionEventActions.Cancel:
+					TouchState?.Invoke(2);
+					totalDownMs = (DateTime.Now - _startDt).TotalMilliseconds;
+					if (mAudioRecorder.RecordState != RecordState.Recording)
+					{
+						mAudioRecorder.StopToken = true;
+					}
+					mAudioRecorder.CancelRecord();
+					Reset();
+					break;
 
 			}
 
@@ -312,7 +322,7 @@ namespace com.solredex
 			// teardown are dropped.
 			if (mContext is ActivityBase)
 			{
-				if ((mContext as activity_helpme_new)._isDestroyed == false)
+				if ((mContext as ActivityBase)._isDestroyed == false)
 				{
 					mContext.RunOnUiThread(p0);
 				}
