@@ -77,6 +77,7 @@ namespace com.solredex
         }
         private void mImageView_Touch(object sender, View.TouchEventArgs e)
         {
+            e.Handled = false;
         }
         public override void OnActivityCreated(Bundle savedInstanceState)
         {
