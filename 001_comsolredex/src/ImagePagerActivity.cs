@@ -80,6 +80,17 @@ namespace com.solredex
         {
             this.Finish();
         }
+
+        public override void OnAttachFragment(Android.Support.V4.App.Fragment fragment)
+        {
+            base.OnAttachFragment(fragment);
+            var detail = fragment as ImageDetailFragment;
+            if (detail != null)
+            {
+                detail.OnClose -= detail_OnClose;
+                detail.OnClose += detail_OnClose;
+            }
+        }
         private void mPager_PageSelected(object sender, ViewPager.PageSelectedEventArgs e)
         {
             indicator.Text = (e.Position + 1) + "/" + mPager.Adapter.Count;

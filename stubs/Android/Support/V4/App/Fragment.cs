@@ -138,6 +138,9 @@ namespace Android.Support.V4.App
         public FragmentManager SupportFragmentManager { get { return manager ?? (manager = new FragmentManager(this, null)); } }
 
         internal FragmentManager ManagerIfAny { get { return manager; } }
+
+        /// <summary>Called when a fragment is added to this activity's manager.</summary>
+        public virtual void OnAttachFragment(Fragment fragment) { }
     }
 
     /// <summary>Keeps the fragments of one host (an activity, or a fragment for its children) in step with it.</summary>
@@ -176,7 +179,11 @@ namespace Android.Support.V4.App
             f.Container = container;
             f.Detached = false;
             if (!active.Contains(f))
+            {
                 active.Add(f);
+                if (parent == null)
+                    host.OnAttachFragment(f);
+            }
             f.MoveTo(hostState);
         }
 
