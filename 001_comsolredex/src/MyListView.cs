@@ -106,7 +106,7 @@ namespace com.solredex
 
         public override bool OnTouchEvent(MotionEvent e)
         {
-            if (isRefreshable)
+            if (isRefreshable || e.Action == MotionEventActions.Up)
             {
                 switch (e.Action)
                 {
