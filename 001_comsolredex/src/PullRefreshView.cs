@@ -63,12 +63,13 @@ namespace com.solredex
 		private PageFrom _pfrom;
 		private string _timeKey;
 		/// <summary>
-		/// This constructor never calls init, so the header, scroller and animations stay null and
-		/// any touch or refresh call would throw.
+		/// This constructor calls init, so the header, scroller and animations are set up as with
+		/// the attribute constructor.
 		/// </summary>
 		public PullRefreshView(Context context) : base(context)
 		{
 			mContext = context;
+			init();
 		}
 
 		public PullRefreshView(Context context, IAttributeSet attrs)
