@@ -72,7 +72,7 @@ namespace com.solredex
             initWithContext(context);
         }
 
-        public XListView(Context context, IAttributeSet attrs) : base(context)
+        public XListView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             initWithContext(context);
         }
