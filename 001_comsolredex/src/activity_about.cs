@@ -103,6 +103,8 @@ namespace com.solredex
             // XmRunOnUiThread or RunOnUiThread.
             Task.Run(async () =>
             {
+              try
+              {
                 var result = await WebServiceManager.Instance.RefereeServiceApi.GetReferee("", ComponentManager.DeviceInfoProviderInstance().GetVersionCode());
 
                 this.XmRunOnUiThread(() =>
@@ -201,6 +203,15 @@ namespace com.solredex
                         this.XmRunOnUiThread(_updateToast);
                     }
                 }
+              }
+              catch (Exception)
+              {
+                this.XmRunOnUiThread(() =>
+                {
+                    this.HideLoading();
+                    Toast.MakeText(this, "获取新版本信息失败", ToastLength.Long).Show();
+                });
+              }
             });
         }
         private Action _updateToast, _showUpdateDialogAction, _showUpdateDialogActionForce;
