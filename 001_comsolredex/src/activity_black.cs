@@ -75,6 +75,7 @@ namespace com.solredex
         /// </summary>
         void lv_ItemLongClick(object sender, AdapterView.ItemLongClickEventArgs e)
         {
+            if (da.Wrong != 0) return;
             AlertDialog.Builder builder = new AlertDialog.Builder(this);
             string[] items = null;
             items = new string[] { "移除黑名单", "查看资料" };
@@ -100,6 +101,7 @@ namespace com.solredex
         }
         void lv_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
+            if (da.Wrong != 0) return;
             LookUserInfo(e.Position - 1);
         }
         /// <summary>
@@ -125,7 +127,15 @@ namespace com.solredex
             ShowLoading("提交请求中...", true);
             Task.Run(()=>{
                 UserService serv = BusinessManager.UserServiceInstance();
-                var ret = serv.CancelPullBlack(obvonoid).GetAwaiter().GetResult();
+                bool ret;
+                try
+                {
+                    ret = serv.CancelPullBlack(obvonoid).GetAwaiter().GetResult();
+                }
+                catch (Exception)
+                {
+                    ret = false;
+                }
                 this.XmRunOnUiThread(() =>
                 {
                     if (ret)
@@ -192,20 +202,27 @@ namespace com.solredex
         /// </summary>
         void ww()
         {
-            UserService serv = BusinessManager.UserServiceInstance();
-            var list = serv.GetBlackList().GetAwaiter().GetResult();
-            // A null result and an empty list both end in the placeholder row.
-            if (list != null && list.Count > 0)
+            try
             {
-                da = new blackitemadapter(this, list, 0);
-                this.XmRunOnUiThread(() =>
+                UserService serv = BusinessManager.UserServiceInstance();
+                var list = serv.GetBlackList().GetAwaiter().GetResult();
+                // A null result and an empty list both end in the placeholder row.
+                if (list != null && list.Count > 0)
                 {
-                    lv.Adapter = da;    
-                    lv.stopRefresh();
-                });
+                    da = new blackitemadapter(this, list, 0);
+                    this.XmRunOnUiThread(() =>
+                    {
+                        lv.Adapter = da;    
+                        lv.stopRefresh();
+                    });
+                }
+                else
+                    SetDefault("没有黑名单用户");
             }
-            else
-                SetDefault("没有黑名单用户");
+            catch (Exception)
+            {
+                SetDefault("加载失败");
+            }
         }
     }
 
