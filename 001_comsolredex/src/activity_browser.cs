@@ -55,9 +55,13 @@ namespace com.solredex
             this.title = this.Intent.GetStringExtra("title");
             this.loadUrl = this.Intent.GetStringExtra("url");
 
-            // Only addresses starting with this prefix are loaded. Any other address closes the
+            // Only http addresses on this host are loaded. Any other address closes the
             // screen before the title or page is set.
-            if (!this.loadUrl.StartsWith("http://www.appsite.example"))
+            Uri parsedUrl;
+            if (this.loadUrl == null
+                || !Uri.TryCreate(this.loadUrl, UriKind.Absolute, out parsedUrl)
+                || parsedUrl.Scheme != "http"
+                || parsedUrl.Host != "www.appsite.example")
             {
                 this.XmFinish(false);
                 return;
