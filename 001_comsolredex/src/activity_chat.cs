@@ -381,14 +381,14 @@ namespace com.solredex
 
                     if (mok == 0)
                     {
-                        this._msgList.InsertRange(0, rst);
+                        XmRunOnUiThread(() => this._msgList.InsertRange(0, rst));
                     }
                     else
                     {
                         // Dropping mok rows from the tail keeps rows that are already loaded from
                         // appearing twice at the page boundary.
                         rst.RemoveRange(rst.Count - mok, mok);
-                        this._msgList.InsertRange(0, rst);
+                        XmRunOnUiThread(() => this._msgList.InsertRange(0, rst));
                     }
 
                     // When the activity is hidden, the adapter is flagged so OnResume refreshes it
@@ -425,9 +425,8 @@ namespace com.solredex
 
         private void BindHeadUserList()
         {
-            // There are only ten head slots. The loop assumes inUsers never has more than ten
-            // entries.
-            int usercount = inUsers.Count;
+            // There are only ten head slots; users beyond them are not shown.
+            int usercount = Math.Min(inUsers.Count, _chooseduserHolderList.Count);
             for (int iok = 0; iok < usercount; iok++)
             {
                 LRoomUserProfile holder = LRoomUserProfile.FromUserInfo(inUsers[iok]);
@@ -448,8 +447,13 @@ namespace com.solredex
                 }
             }
 
-            // Slots without Info are hidden. After a member leaves, the trailing slot still holds
-            // the old Info unless it is reset elsewhere, so it stays visible.
+            for (int iok = usercount; iok < _chooseduserHolderList.Count; iok++)
+            {
+                _chooseduserHolderList[iok].Info = null;
+            }
+
+            // Slots without Info are hidden. After a member leaves, the trailing slot is cleared
+            // above, so it is hidden.
             foreach (var item in _chooseduserHolderList)
             {
                 if (item.Info != null)
@@ -846,6 +850,10 @@ namespace com.solredex
                 {
                     user.IsLike = !user.IsLike;
 
+                    if (this.roomInfo.PraisedHistory == null)
+                    {
+                        this.roomInfo.PraisedHistory = new List<long>();
+                    }
                     if (user.IsLike)
                     {
                         this.roomInfo.PraisedHistory.Add(userid);
@@ -926,7 +934,7 @@ namespace com.solredex
                 if (msg != null)
                 {
                     var lMsg = this.UserDb.InsertSendChatMsg(this._taskId, msg, Obvono.Shared.LocalDb.TransState.Done, true, msg.VoteId).GetAwaiter().GetResult();
-                    this._msgList.Add(lMsg);
+                    XmRunOnUiThread(() => this._msgList.Add(lMsg));
                     this.NotifyChatListChanged(true);
                     XmRunOnUiThread(() =>
                     {
@@ -1235,7 +1243,7 @@ namespace com.solredex
                 if (msg != null)
                 {
                     var lMsg = this.UserDb.InsertSendChatMsg(this._taskId, msg, Obvono.Shared.LocalDb.TransState.Done, true, msg.VoteId).GetAwaiter().GetResult();
-                    this._msgList.Add(lMsg);
+                    XmRunOnUiThread(() => this._msgList.Add(lMsg));
                     this.NotifyChatListChanged(true);
                     XmRunOnUiThread(() =>
                     {
@@ -1269,7 +1277,7 @@ namespace com.solredex
                 if (msg != null)
                 {
                     var lMsg = this.UserDb.InsertSendChatMsg(this._taskId, msg, Obvono.Shared.LocalDb.TransState.Done, true, msg.VoteId).GetAwaiter().GetResult();
-                    this._msgList.Add(lMsg);
+                    XmRunOnUiThread(() => this._msgList.Add(lMsg));
                     this.NotifyChatListChanged(true);
                     XmRunOnUiThread(() =>
                     {
@@ -1313,7 +1321,7 @@ namespace com.solredex
                         this.BindChatChannel();
 
                         var lMsg = this.UserDb.InsertSendChatMsg(this._taskId, flogmsg, Obvono.Shared.LocalDb.TransState.Done, true, null).GetAwaiter().GetResult();
-                        this._msgList.Add(lMsg);
+                        XmRunOnUiThread(() => this._msgList.Add(lMsg));
                         this.NotifyChatListChanged(true);
                         XmRunOnUiThread(() =>
                         {
@@ -1383,7 +1391,7 @@ namespace com.solredex
                     }
 
                     var lmsg = this.UserDb.InsertSendChatMsg(this._taskId, voteMsg, Obvono.Shared.LocalDb.TransState.Done, true, voteMsg.VoteId).GetAwaiter().GetResult();
-                    this._msgList.Add(lmsg);
+                    XmRunOnUiThread(() => this._msgList.Add(lmsg));
                     this.NotifyChatListChanged(true);
                     return;
                 }
@@ -1437,7 +1445,7 @@ namespace com.solredex
                     }
 
                     var lmsg = this.UserDb.InsertSendChatMsg(this._taskId, voteMsg, Obvono.Shared.LocalDb.TransState.Done, true, voteId).GetAwaiter().GetResult();
-                    this._msgList.Add(lmsg);
+                    XmRunOnUiThread(() => this._msgList.Add(lmsg));
                     this.NotifyChatListChanged(true);
                     return;
                 }
@@ -1476,6 +1484,7 @@ namespace com.solredex
                         break;
                     case MsgTypeReqLeave:
                         voteMsg = chatService.ForceLeaveTask(_taskId, voteId).GetAwaiter().GetResult();
+                        if (voteMsg != null)
                         {
                             // A forced leave or kick mirrors the agreed-result handling in
                             // ReceiveMsg: the user is removed from SelectedUsers and the header,
@@ -1503,6 +1512,7 @@ namespace com.solredex
                         break;
                     case MsgTypeReqKick:
                         voteMsg = chatService.ForceKickUser(_taskId, voteId).GetAwaiter().GetResult();
+                        if (voteMsg != null)
                         {
                             var msg = voteMsg as KickUserApplyResualtMessage;
 
@@ -1544,7 +1554,7 @@ namespace com.solredex
                     }
 
                     var lmsg = this.UserDb.InsertSendChatMsg(this._taskId, voteMsg, Obvono.Shared.LocalDb.TransState.Done, true, voteId).GetAwaiter().GetResult();
-                    this._msgList.Add(lmsg);
+                    XmRunOnUiThread(() => this._msgList.Add(lmsg));
                     this.NotifyChatListChanged(true);
                     return;
                 }
@@ -1849,7 +1859,7 @@ namespace com.solredex
             {
                 var voiceMsg = Obvono.Shared.Business.ChatService.CreateVoiceChatMsgForSend(_taskId, this.roomInfo.ObvoNoId, e.File, e.recorderseconds);
                 var l2Msg = this.UserDb.InsertSendChatMsg(this._taskId, voiceMsg, Obvono.Shared.LocalDb.TransState.Transing, true, null).GetAwaiter().GetResult();
-                this._msgList.Add(l2Msg);
+                XmRunOnUiThread(() => this._msgList.Add(l2Msg));
                 return l2Msg;
             });
 
@@ -2011,7 +2021,7 @@ namespace com.solredex
                                 {
                                     var picMsg = Obvono.Shared.Business.ChatService.CreatePhotoChatMsgForSend(this._taskId, this.roomInfo.ObvoNoId, taskImgAttri);
                                     var l2Msg = this.UserDb.InsertSendChatMsg(this._taskId, picMsg, Obvono.Shared.LocalDb.TransState.Transing, true, null).GetAwaiter().GetResult();
-                                    this._msgList.Add(l2Msg);
+                                    XmRunOnUiThread(() => this._msgList.Add(l2Msg));
                                     return l2Msg;
                                 }
 
@@ -2047,7 +2057,7 @@ namespace com.solredex
                                  {
                                      var picMsg = Obvono.Shared.Business.ChatService.CreatePhotoChatMsgForSend(this._taskId, this.roomInfo.ObvoNoId, taskImgAttri);
                                      var l2Msg = this.UserDb.InsertSendChatMsg(this._taskId, picMsg, Obvono.Shared.LocalDb.TransState.Transing, true, null).GetAwaiter().GetResult();
-                                     this._msgList.Add(l2Msg);
+                                     XmRunOnUiThread(() => this._msgList.Add(l2Msg));
                                      return l2Msg;
                                  }
                              }
@@ -2074,7 +2084,7 @@ namespace com.solredex
 
                             var locMsg = Obvono.Shared.Business.ChatService.CreateGpsShareChatMsgForSend(this._taskId, this.roomInfo.ObvoNoId, lat, lng, address);
                             var lMsg2 = this.UserDb.InsertSendChatMsg(this._taskId, locMsg, Obvono.Shared.LocalDb.TransState.Transing, true, null).GetAwaiter().GetResult();
-                            this._msgList.Add(lMsg2);
+                            XmRunOnUiThread(() => this._msgList.Add(lMsg2));
                             return lMsg2;
                         });
 
@@ -2230,7 +2240,7 @@ namespace com.solredex
             {
                 TextChatMessage textMsgForSend = Obvono.Shared.Business.ChatService.CreateTextChatMsgForSend(_taskId, this.roomInfo.ObvoNoId, sendTxt);
                 var l2Msg = this.UserDb.InsertSendChatMsg(this._taskId, textMsgForSend, Obvono.Shared.LocalDb.TransState.Transing, true, null).GetAwaiter().GetResult();
-                this._msgList.Add(l2Msg);
+                XmRunOnUiThread(() => this._msgList.Add(l2Msg));
                 return l2Msg;
             });
 
@@ -2688,7 +2698,10 @@ namespace com.solredex
                 // The record arrives already stored by the sender side of the message centre, so
                 // it is appended here without another database insert.
                 var lMsg = chatMsg.LocalMsgRecord;
-                this._msgList.Add(lMsg);
+                XmRunOnUiThread(() =>
+                {
+                    this._msgList.Add(lMsg);
+                });
                 NotifyChatListChanged(true);
 
                 // The unread counter is cleared for every accepted message while this screen is
