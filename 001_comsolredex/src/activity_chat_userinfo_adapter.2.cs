@@ -395,11 +395,11 @@ namespace com.solredex
             {
                 holder.layoutoper.Visibility = ViewStates.Visible;
                 // The kick button shows only when kicking is allowed and the list holds more than
-                // two entries; in that branch like visibility is left unchanged from the recycled
-                // view.
+                // two entries; like shows on every card except your own.
                 if (this.isShowOut && (this.peoinfolist.Count > 2))
                 {
                     holder.btnout.Visibility = ViewStates.Visible;
+                    holder.btnlike.Visibility = (cinfo.Info.ObvoNoId == this.XmUserId) ? ViewStates.Gone : ViewStates.Visible;
                 }
                 else
                 {
@@ -434,13 +434,17 @@ namespace com.solredex
             holder.tvdistance.Text = cinfo.Info.Distance;
             holder.tvtime.Text = cinfo.Info.LastRefreshTime;
             holder.tvsignature.Text = cinfo.Info.Signature;
-            // Star counts 1 to 4 set only the needed images visible and do not hide the rest; 5
+            // Star counts 1 to 4 set only the needed images visible and hide the rest; 5
             // uses a distinct icon. Any other value shows one placeholder icon and hides stars 2
             // to 5.
             if (cinfo.Info.Stars == 1)
             {
                 holder.ivcredit1.SetImageResource(Resource.Drawable.star50);
                 holder.ivcredit1.Visibility = ViewStates.Visible;
+                holder.ivcredit2.Visibility = ViewStates.Gone;
+                holder.ivcredit3.Visibility = ViewStates.Gone;
+                holder.ivcredit4.Visibility = ViewStates.Gone;
+                holder.ivcredit5.Visibility = ViewStates.Gone;
             }
             else if (cinfo.Info.Stars == 2)
             {
@@ -448,6 +452,9 @@ namespace com.solredex
                 holder.ivcredit2.SetImageResource(Resource.Drawable.star50);
                 holder.ivcredit1.Visibility = ViewStates.Visible;
                 holder.ivcredit2.Visibility = ViewStates.Visible;
+                holder.ivcredit3.Visibility = ViewStates.Gone;
+                holder.ivcredit4.Visibility = ViewStates.Gone;
+                holder.ivcredit5.Visibility = ViewStates.Gone;
             }
             else if (cinfo.Info.Stars == 3)
             {
@@ -457,6 +464,8 @@ namespace com.solredex
                 holder.ivcredit1.Visibility = ViewStates.Visible;
                 holder.ivcredit2.Visibility = ViewStates.Visible;
                 holder.ivcredit3.Visibility = ViewStates.Visible;
+                holder.ivcredit4.Visibility = ViewStates.Gone;
+                holder.ivcredit5.Visibility = ViewStates.Gone;
             }
             else if (cinfo.Info.Stars == 4)
             {
@@ -468,6 +477,7 @@ namespace com.solredex
                 holder.ivcredit2.Visibility = ViewStates.Visible;
                 holder.ivcredit3.Visibility = ViewStates.Visible;
                 holder.ivcredit4.Visibility = ViewStates.Visible;
+                holder.ivcredit5.Visibility = ViewStates.Gone;
             }
             else if (cinfo.Info.Stars == 5)
             {
