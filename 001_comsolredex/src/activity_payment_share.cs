@@ -360,7 +360,7 @@ namespace com.solredex {
                 thubmap.Dispose();
                 var loginUser = AppConfigConsts.GetMyInfo();
                 string url = string.Format("http://www.helpapp.example/share/wx/?pic={0}&uname={1}&uid={2}&head={3}", shareimg.FileName
-                      , Uri.EscapeUriString(loginUser.NickName), loginUser.ObvoNoId , Uri.EscapeUriString(loginUser.HeadImg));
+                      , Uri.EscapeDataString(loginUser.NickName), loginUser.ObvoNoId , Uri.EscapeDataString(loginUser.HeadImg));
                 WXWebpageObject webpage = new WXWebpageObject();
                 webpage.WebpageUrl = url;
                 WXMediaMessage msg = new WXMediaMessage(webpage); msg.Title = "小芒,找人帮忙 一呼百应!";
@@ -387,6 +387,7 @@ namespace com.solredex {
         {
 			// The share sends the whole screenshot in the message, with a 96x96 crop as the
 			// thumbnail.
+			Bitmap shot = JiePing(720);
 			ShowLoading("分享中...", true);
             Task.Run(() =>
             {
@@ -407,7 +408,7 @@ namespace com.solredex {
                 Bitmap bmpx = null;
                
                 // Shares are limited to 720px wide; a narrower screen is copied at its own size.
-                bmpx = JiePing(720);
+                bmpx = shot;
                 int height = (96 * bmpx.Height) / bmpx.Width;
                 Bitmap thubmap = Bitmap.CreateScaledBitmap(bmpx, 96, height, true);
                 Bitmap smallthubmap = Bitmap.CreateBitmap(thubmap, 0, 10, 96, 96);
