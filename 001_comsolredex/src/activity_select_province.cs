@@ -93,8 +93,7 @@ namespace com.solredex
         }
         void GetBaseData()
         {
-            // Runs off the UI thread. Every view change must go through XmRunOnUiThread; the two
-            // assignments to province.Text further down do not.
+            // Runs off the UI thread. Every view change must go through XmRunOnUiThread.
             System.Threading.Tasks.Task.Run(() =>
               {
                   oldProvince = Intent.GetStringExtra("province");
@@ -124,12 +123,12 @@ namespace com.solredex
                   if (!string.IsNullOrEmpty(oldProvince))
                   {
                       nowProvince = oldProvince;
-                      province.Text = nowProvince;
+                      XmRunOnUiThread(() => { province.Text = nowProvince; });
                   }
                   else
                   {
                       nowProvince = prolist.FirstOrDefault();
-                      province.Text = nowProvince;
+                      XmRunOnUiThread(() => { province.Text = nowProvince; });
                   }
 
 
