@@ -170,7 +170,7 @@ namespace com.solredex
                     {
                         // Older notices go at the front because the list shows oldest at the top
                         // and newest at the bottom.
-                        list.InsertRange(0, rst);
+                        XmRunOnUiThread(() => list.InsertRange(0, rst));
                     }
                     else
                     {
@@ -178,7 +178,7 @@ namespace com.solredex
                         // overlaps notices already shown; dropping the last addCount entries
                         // avoids duplicates. With 45 loaded and 20 fetched, 15 are kept.
                         rst.RemoveRange(rst.Count - addCount, addCount);
-                        list.InsertRange(0, rst);
+                        XmRunOnUiThread(() => list.InsertRange(0, rst));
                     }
 
                     // The list is changed here even while the screen is hidden; the flag records
