@@ -447,10 +447,10 @@ namespace com.solredex
             headinfo.ObvoNoId = master.ObvoNoId;
             _userHolderList[0].Info = headinfo;
             IList<NearyByUser> users = this.roomInfo.Users;
-            // Helpers are placed nearest first into slots 1 onward. More than nine users would
-            // index past the end of the ten-holder list.
+            // Helpers are placed nearest first into slots 1 onward. Only the nearest nine users
+            // fit the ten-holder list.
             var ordUser = users.OrderBy(o => o.Distance).ToList();
-            int len = ordUser.Count;
+            int len = Math.Min(ordUser.Count, _userHolderList.Count - 1);
             for (int i = 0; i < len; i++)
             {
                 var one = ordUser[i];
@@ -965,9 +965,17 @@ namespace com.solredex
             // old position, slot... more precisely, the newcomer goes into the slot just after the
             // nearer helper at 3.
             double distance = info.Dis;
-            // This count excludes the owner slot. When all nine helper slots are full, writing to
-            // i + 1 reaches past the last holder.
+            // This count excludes the owner slot. When all nine helper slots are full, the
+            // farthest helper is dropped, or the newcomer is not shown if it is the farthest.
             int holderCount = this._userHolderList.Count(o => o.Info != null) - 1;
+            if (holderCount >= this._userHolderList.Count - 1)
+            {
+                if (this._userHolderList[this._userHolderList.Count - 1].Info.Dis <= distance)
+                {
+                    return;
+                }
+                holderCount = this._userHolderList.Count - 2;
+            }
 
             if (holderCount == 0)
             {
