@@ -136,6 +136,8 @@ namespace com.solredex
          
             Task.Run(() =>
                 {
+                    try
+                    {
                     var svr = Obvono.AndroidDriver.BusinessManager
                         .HelpTaskServiceInstance();
                     // This blocks the worker thread on the service call. That is acceptable
@@ -156,6 +158,11 @@ namespace com.solredex
                         });
                     }
                     else SetDefault("它没有发小忙动态");
+                    }
+                    catch (Exception)
+                    {
+                        SetDefault("它没有发小忙动态");
+                    }
                 });
         }
 
