@@ -213,8 +213,14 @@ namespace com.solredex
 			Task.Run(()=>{
 				UserService service = BusinessManager.UserServiceInstance();
 				// Reads the fields captured by CheckInput.
-				ProcessResult subRst = service.SubmitUserWithdraw(account, name, money).GetAwaiter().GetResult();
-				if(subRst.Successed){
+				ProcessResult subRst = null;
+				try{
+					subRst = service.SubmitUserWithdraw(account, name, money).GetAwaiter().GetResult();
+				}
+				catch(Exception){
+					subRst = null;
+				}
+				if(subRst != null && subRst.Successed){
 					XmRunOnUiThread(()=>{
 						this.HideLoading();
 						Intent intent = new Intent(this,typeof(activity_withdrawals_ok)); 
@@ -232,7 +238,7 @@ namespace com.solredex
 
 				XmRunOnUiThread(()=>{
 					this.HideLoading();
-					if(String.IsNullOrEmpty(subRst.ErrorMessage))
+					if(subRst == null || String.IsNullOrEmpty(subRst.ErrorMessage))
 						Toast.MakeText(this,"提交失败",ToastLength.Short).Show ();
 					else
 						Toast.MakeText(this,subRst.ErrorMessage,ToastLength.Short).Show ();
