@@ -219,7 +219,7 @@ namespace com.solredex
             }
             // Guards against a tapped position beyond the current list, for example the footer or
             // a list replaced by a refresh.
-            if (tasklist.Count > e.Position - 1)
+            if (tasklist != null && tasklist.Count > e.Position - 1)
             {
                 LNearByTask t = tasklist[e.Position - 1];
                 Intent intent = new Intent(this.Activity, typeof(task_detail));
@@ -369,6 +369,10 @@ namespace com.solredex
                 }
                 return null;
             });
+            if (_isDestroyed)
+            {
+                return;
+            }
             // Three outcomes: a non-empty list replaces the data, an empty list shows the
             // placeholder hint, and null (location failed) only closes the refresh header and
             // keeps the old rows.
@@ -398,6 +402,7 @@ namespace com.solredex
             }
             else if(list!=null)
             {
+                tasklist = list;
                 SetDefault("去附近看看，多关注些好友再试试");
             }
             else
