@@ -57,7 +57,7 @@ namespace com.solredex
             initWithContext(context);
         }
 
-        public chat_listview(Context context, IAttributeSet attrs) : base(context)
+        public chat_listview(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             initWithContext(context);
         }
