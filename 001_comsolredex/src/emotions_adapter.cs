@@ -54,11 +54,15 @@ namespace com.solredex
                 view = context.LayoutInflater.Inflate(Resource.Layout.emotions_grid_item, parent, false);
             }
             TextView tv = view.FindViewById<TextView>(Resource.Id.tvname);
-            // Skipped cells keep the text of a recycled view, since nothing clears it.
+            // Skipped cells are cleared so a recycled view shows no earlier text.
             if (position != 20 && position < emotionlist.Count)
             {
                 string emotion = emotionlist[position];
                 tv.SetText(emotion, TextView.BufferType.Normal);
+            }
+            else
+            {
+                tv.SetText(string.Empty, TextView.BufferType.Normal);
             }
             return view;
         }
