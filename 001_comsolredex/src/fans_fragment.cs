@@ -36,6 +36,7 @@ namespace com.solredex
         /// on the UI thread.
         /// </summary>
         private int pageindex = 1;
+        private bool isLoadingMore;
         /// <summary>
         /// A first load or refresh shorter than this hides the load-more footer, since no further
         /// page is expected.
@@ -193,10 +194,11 @@ namespace com.solredex
         {
             // Paging is ignored while a pull-to-refresh is running, so a page never lands on a
             // list that is about to be replaced.
-            if (lv.mPullRefreshing)
+            if (lv.mPullRefreshing || isLoadingMore)
             {
                 return;
             }
+            isLoadingMore = true;
             progress.Visibility = ViewStates.Visible;
             tv_load.Text = "正在加载";
             Task.Run(() =>
@@ -219,6 +221,7 @@ namespace com.solredex
                         list.AddRange(result);
                         da.NotifyDataSetChanged();
                         pageindex++;
+                        isLoadingMore = false;
                     });
                     return;
                 }
@@ -227,6 +230,7 @@ namespace com.solredex
                     tv_load.Text = "加载更多";
                     progress.Visibility = ViewStates.Gone;
                     Toast.MakeText(this.Activity, "当前没有更多数据啦", ToastLength.Short).Show();
+                    isLoadingMore = false;
                 });
             });
 
@@ -362,6 +366,10 @@ namespace com.solredex
                 }
                 return null;
             });
+            if (_isDestroyed)
+            {
+                return;
+            }
             // A non-empty result replaces the list, and an empty result shows the placeholder.
             // Null, meaning failed location or service, just stops the refresh and keeps the old
             // rows.
@@ -378,11 +386,13 @@ namespace com.solredex
                 }
                 XmRunOnUiThread(() =>
                 {
+                    pageindex = 1;
                     ps();
                 });
             }
             else if (temp != null)
             {
+                list = temp;
                 SetEmpty();
             }
             else
