@@ -596,6 +596,8 @@ namespace com.solredex
         /// </summary>
         void InitViewPager()
         {
+            if (views == null)
+            {
             views = new List<Android.Support.V4.App.Fragment>();
             nearby = new nearby_fragment();
             nearby.Arguments = this.Arguments; 
@@ -606,6 +608,7 @@ namespace com.solredex
             this.views.Add(nearby);
             this.views.Add(nearbypeo);
             this.views.Add(attentiontask);
+            }
            
             // ChildFragmentManager is used because the pages are nested inside this fragment.
             viewpager.Adapter=new MyViewPagerAdapter(this,ChildFragmentManager);
