@@ -23,6 +23,7 @@ namespace com.solredex
     {
         public View view;
         int pageindex = 1;
+        bool isLoadingMore;
         int pagesize = 15;
         private XListView lv;
         private friend_adapter da;
@@ -90,10 +91,11 @@ namespace com.solredex
         {
             // Load-more is blocked during a refresh so that a page is not appended to a list the
             // refresh is about to replace.
-            if (lv.mPullRefreshing)
+            if (lv.mPullRefreshing || isLoadingMore)
             {
                 return;
             }
+            isLoadingMore = true;
             progress.Visibility = ViewStates.Visible;
             tv_load.Text = "正在加载";
             Task.Run(() =>
@@ -119,6 +121,7 @@ namespace com.solredex
                         list.AddRange(result);
                         da.NotifyDataSetChanged();
                         pageindex++;
+                        isLoadingMore = false;
                     });
 
                     return;
@@ -129,6 +132,7 @@ namespace com.solredex
                     tv_load.Text = "加载更多";
                     progress.Visibility = ViewStates.Gone;
                     Toast.MakeText(this.Activity, "当前没有更多数据啦", ToastLength.Short).Show();
+                    isLoadingMore = false;
                 });
             });
         }
@@ -299,12 +303,17 @@ namespace com.solredex
                     }
                     return null;
                 });
+            if (_isDestroyed)
+            {
+                return;
+            }
             // A null result means locating failed or the service returned nothing, so only the
             // header spinner is stopped and the current list stays. An empty result shows the
             // empty placeholder instead.
             if (res != null && res.Count > 0)
             {
                 list = res;
+                pageindex = 1;
                 da = new friend_adapter(Activity, list, 2);
                 da.SetIsEmpty(false);
                 if (!ActivityIsVisiable)
@@ -327,6 +336,7 @@ namespace com.solredex
             }
             else if (res != null)
             {
+                list = res;
                 SetEmpty();
             }
             else
