@@ -35,6 +35,7 @@ namespace com.solredex
         private List<LAttention> list;//好友数据
         private int pageindex = 1;
         private int pagesize = 15;
+        private bool isLoadingMore;
 
         private IGpsProvider gpsProvider;
         private float scale;
@@ -110,10 +111,11 @@ namespace com.solredex
         {
             // Paging is blocked during a refresh because the refresh replaces list and the
             // adapter, which would drop or mix the appended page.
-            if (lv.mPullRefreshing)
+            if (lv.mPullRefreshing || isLoadingMore)
             {
                 return;
             }
+            isLoadingMore = true;
             progress.Visibility = ViewStates.Visible;
             tv_load.Text = "正在加载";
             await Task.Run(() =>
@@ -134,6 +136,7 @@ namespace com.solredex
                         list.AddRange(friends);
                         da.NotifyDataSetChanged();
                         pageindex++;
+                        isLoadingMore = false;
                     });
                 }
                 else
@@ -143,6 +146,7 @@ namespace com.solredex
                         tv_load.Text = "加载更多";
                         progress.Visibility = ViewStates.Gone;
                         Toast.MakeText(this.Activity, "当前没有更多数据啦", ToastLength.Short).Show();
+                        isLoadingMore = false;
                     });                     
                 }
             });
@@ -362,6 +366,7 @@ namespace com.solredex
                     if (friends != null && friends.Count > 0)
                     {
                         list = friends;
+                        pageindex = 1;
                         da = new friend_adapter(base.Activity, list, (int)EFriendType.GUANZHU);
                         da.SetIsEmpty(false);
                         if (!ActivityIsVisiable)
@@ -384,6 +389,7 @@ namespace com.solredex
                     }
                     else if (friends != null)
                     {
+                        list = friends;
                         SetEmpty();
                     }
                     else
