@@ -354,7 +354,7 @@ namespace com.solredex
                 var user = AppConfigConsts.GetMyInfo();
                 // The nickname and head-image URL are escaped because they are user text placed
                 // inside a query string.
-                var url = string.Format("http://www.share-host.example/share/invite/?uname={0}&uid={1}&head={2}&icode={3}", Uri.EscapeUriString(user.NickName), user.ObvoNoId, Uri.EscapeUriString(user.HeadImg), this.iInfo.InviteCode);
+                var url = string.Format("http://www.share-host.example/share/invite/?uname={0}&uid={1}&head={2}&icode={3}", Uri.EscapeDataString(user.NickName), user.ObvoNoId, Uri.EscapeDataString(user.HeadImg), this.iInfo.InviteCode);
 
                 WXWebpageObject webpage = new WXWebpageObject();
                 webpage.WebpageUrl = url;
@@ -712,6 +712,12 @@ namespace com.solredex
             var record = UserDb.GetMyTaskRecord(taskId);
             if (record != null)
             {
+                XmRunOnUiThread(() =>
+                {
+                if (this.list == null)
+                {
+                    return;
+                }
                 if (changePosition)
                 {
                     // All existing copies are removed first, so a task never appears twice after
@@ -737,6 +743,7 @@ namespace com.solredex
                     }
                 }
                 this.NotifiyListChanged();
+                });
                 
             }
         }
@@ -747,6 +754,10 @@ namespace com.solredex
         /// </summary>
         private void UpdateUserInfo(NearyByUser user)
         {
+            if (this.list == null)
+            {
+                return;
+            }
             var userList = this.list.Where(o => o.ObvoNoId == user.ObvoNoId);
             if (userList.Any())
             {
