@@ -39,6 +39,7 @@ namespace com.solredex
         ProgressBar progress;
         int pageSize = 20;
         int pageIndex = 0;
+        bool loadingMore;
         protected bool needNotifyChanged;
         protected override void OnCreate(global::Android.OS.Bundle bundle)
         {
@@ -90,6 +91,9 @@ namespace com.solredex
         }
         void layout_load_Click(object sender, EventArgs e)
         {
+            if (loadingMore) return;
+            loadingMore = true;
+            var target = da;
             progress.Visibility = ViewStates.Visible;
             tv_load.Text = "正在加载";
             Task.Run(() =>
@@ -102,17 +106,17 @@ namespace com.solredex
                 List<LTransactionItem> list = service.LoadNextPageTransaction(pageSize, nextpageindex);
                 if (list != null&&list.Count>0)
                 {
-                    pageIndex = nextpageindex;
                     // While the screen is hidden, the adapter is refreshed again on resume or on
                     // return from a child activity.
                     if(!ActivityIsVisiable)
                     {
                         needNotifyChanged = true;
                     }
-                    XmRunOnUiThread(() => { tv_load.Text = "加载更多"; progress.Visibility = ViewStates.Gone; da.list.AddRange(list); da.NotifyDataSetChanged(); });
+                    XmRunOnUiThread(() => { tv_load.Text = "加载更多"; progress.Visibility = ViewStates.Gone; loadingMore = false;
+                        if (target == da) { pageIndex = nextpageindex; da.list.AddRange(list); da.NotifyDataSetChanged(); } });
                     return;
                 }
-                XmRunOnUiThread(() => { tv_load.Text = "加载更多"; progress.Visibility = ViewStates.Gone;
+                XmRunOnUiThread(() => { tv_load.Text = "加载更多"; progress.Visibility = ViewStates.Gone; loadingMore = false;
                 Toast.MakeText(this, "当前没有更多数据啦", ToastLength.Short).Show();
                 });
                 return;
