@@ -283,7 +283,10 @@ namespace com.solredex
             // The handler unsubscribes itself, so each GetLocation call is answered once. A later
             // fix only triggers a fetch after another CompulsoryRefreshData.
             gpsProvider.GetLocationCompleted -= gpsProvider_GetLocationCompleted;
-            List<LNearByTask> rList = await Task.Run<List<LNearByTask>>(() =>
+            List<LNearByTask> rList = null;
+            try
+            {
+            rList = await Task.Run<List<LNearByTask>>(() =>
              {
                  if (e.LocationedSucess)
                  {
@@ -296,6 +299,15 @@ namespace com.solredex
                  }
                  return null;
              });
+            }
+            catch (Exception ex)
+            {
+                Obvono.AndroidDriver.ComponentManager.ReportError(ex);
+            }
+            if (_isDestroyed)
+            {
+                return;
+            }
 
             // There are three outcomes. A non-empty list replaces the data. An empty list means
             // nobody is nearby, and the placeholder row is shown. Null means no location or no
@@ -324,6 +336,7 @@ namespace com.solredex
             }
             else if (rList != null)
             {
+                tasklist = rList;
                 SetDefault("附近空无一人,改变筛选条件试试");
             }
             else
