@@ -377,6 +377,10 @@ namespace com.solredex
                     return null;
                 }
             });
+            if (_isDestroyed)
+            {
+                return;
+            }
             // Three outcomes: data replaces the list; an empty non-null result shows the "nobody
             // nearby" placeholder, which also stops the refresh; null, from a failed location or
             // fetch, only closes the header and keeps the old list.
@@ -404,6 +408,7 @@ namespace com.solredex
             }
             else if (result != null)
             {
+                peoList = result;
                 SetDefault("附近空无一人,改变筛选条件试试");
             }
             else
