@@ -314,8 +314,7 @@ namespace com.solredex
                                     imgholder = new ImageHolder();
                                     holder.ivList[i].Tag = imgholder;
                                 }
-                                // A picture is reloaded and its handler reset only when the URL at
-                                // that slot changes.
+                                // A picture is reloaded only when the URL at that slot changes.
                                 if (imgholder.nowUrl != tasklistpart.HelpSegmentImage[i])
                                 {
                                     // The holder keeps the whole list and the index, so the viewer
@@ -329,6 +328,8 @@ namespace com.solredex
                                     imgholder.nowUrl = tasklistpart.HelpSegmentImage[i];
                                     holder.ivList[i].Tag = imgholder;
                                 }
+                                holder.ivList[i].Click -= nearbytask_photo_Click;
+                                holder.ivList[i].Click += nearbytask_photo_Click;
 
                                 holder.ivList[i].Visibility = ViewStates.Visible;
                             }
