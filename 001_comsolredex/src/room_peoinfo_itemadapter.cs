@@ -216,9 +216,12 @@ namespace com.solredex
                 holder.tvsignature.Text = string.Empty;
                 holder.tvsignature.Hint = "TA还没有个性签名";
             }
-            // Ratings 1 to 4 only turn stars on. Stars above the rating keep the visibility and
-            // image from the row's earlier member, and only the fallback branch hides stars 2 to
-            // 5.
+            // Stars 2 to 5 are hidden first, and each rating then turns on and sets the image of
+            // the stars it shows.
+            holder.ivcredit2.Visibility = ViewStates.Gone;
+            holder.ivcredit3.Visibility = ViewStates.Gone;
+            holder.ivcredit4.Visibility = ViewStates.Gone;
+            holder.ivcredit5.Visibility = ViewStates.Gone;
             if (user.Info.Stars == 1)
             {
                 holder.ivcredit1.SetImageResource(Resource.Drawable.nearby_star);
