@@ -161,8 +161,8 @@ namespace com.solredex
             {
                 vname.Text = apply.CertificateInfo.RealName;
                 // Keeps the first 3 and the last 3 characters of an 18-character number and masks
-                // the 12 in between. A shorter number makes Substring(15, 3) throw.
-                vcardnum.Text = apply.CertificateInfo.CertNum.Substring(0, 3) + "************" + apply.CertificateInfo.CertNum.Substring(15, 3);
+                // the 12 in between. A 15-character number also shows its last 3 characters.
+                vcardnum.Text = apply.CertificateInfo.CertNum.Substring(0, 3) + "************" + apply.CertificateInfo.CertNum.Substring(apply.CertificateInfo.CertNum.Length - 3, 3);
                 vtype.Text = "认证类型：身份证";
                 vtime.Text = "认证时间：" + apply.CertifiTime.ToString("yyyy年MM月dd日");
             }
