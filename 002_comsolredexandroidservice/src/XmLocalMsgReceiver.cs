@@ -12,7 +12,7 @@ using ObvoNo.Messages;
 namespace com.solredex.androidservice
 {
     [IntentFilter(new string[] { "com.solredex.localmsg.send" })]
-    [BroadcastReceiver(Name = "com.solredex.localmsgreceiver")]
+    [BroadcastReceiver(Name = "com.solredex.localmsgreceiver", Exported = false)]
     public class XmLocalMsgReceiver : BroadcastReceiver
     {
 

@@ -157,6 +157,7 @@ namespace Android.Content
     public sealed class BroadcastReceiverAttribute : Attribute
     {
         public string Name { get; set; }
+        public bool Exported { get; set; }
     }
 
     public abstract class BroadcastReceiver : Java.Lang.Object
