@@ -45,6 +45,7 @@ namespace com.solredex.controls
         long _totalMs, _nowMSeconds;
         object _playState;
         private int sleepMs = 100;
+        int _playSeq;
         /// <summary>
         /// _endPlayer is created here, independently of Init; in the code shown it is only
         /// disposed.
@@ -167,6 +168,7 @@ namespace com.solredex.controls
                     Stop(false, playState);
                 }
                 _isWorking = true;
+                int seq = ++_playSeq;
                 try
                 {
                     this._state = AudioState.Preparing;
@@ -209,6 +211,10 @@ namespace com.solredex.controls
                         };
                         client.DownloadDataCompleted += (object sender, System.Net.DownloadDataCompletedEventArgs e) =>
                         {
+                            if (seq != _playSeq)
+                            {
+                                return;
+                            }
                             if (e.Cancelled || e.Error != null)
                             {
                                 ComponentManager.Logger.Info(LOGTAG, "下载失败" + e.Error.Message);
