@@ -204,8 +204,8 @@ namespace com.solredex.controls
         {
             try
             {
-                this._vueTimer.Change(-1, 0);
-                this._countTimer.Change(-1, 0);
+                this._vueTimer?.Change(-1, 0);
+                this._countTimer?.Change(-1, 0);
                 // Waits 200 ms when cancelled while still in Prepare, giving Start time to run
                 // before Stop is called.
                 if (this.RecordState == RecordState.Prepare) {
@@ -218,6 +218,13 @@ namespace com.solredex.controls
             }
             catch
             {
+                try
+                {
+                    mRecorder.Reset();
+                }
+                catch
+                {
+                }
             }
             finally
             {
@@ -284,12 +291,13 @@ namespace com.solredex.controls
         /// </summary>
         private void ReportState(RecordState state, Object stateValue)
         {
+            var fileAttri = _fileAttri;
             Task.Run(() =>
             {
                 if (this._stateChanged != null)
                 {
                     ComponentManager.Logger.Debug("ReportState",state.ToString());
-                    this._stateChanged.ReportState(_fileAttri, state, stateValue);
+                    this._stateChanged.ReportState(fileAttri, state, stateValue);
                 }
 
             });
