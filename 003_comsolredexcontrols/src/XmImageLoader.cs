@@ -435,6 +435,7 @@ namespace com.solredex.controls
             o.InSampleSize = sampleSize;
             // Decode again with the sample size; a file that cannot be decoded yields null here.
             bitmap = BitmapFactory.DecodeFile(sourceFile, o);
+            if (bitmap == null) return false;
 
             var direc = Path.GetDirectoryName(saveFile);
             // Creating the folder first lets saveFile sit in a path that does not yet exist.
