@@ -90,21 +90,24 @@ namespace Obvono.AndroidDriver
         }
 
         /// <summary>
-        /// Runs without the database lock; any failure from Dispose is swallowed, and then the
+        /// Runs under the database lock; any failure from Dispose is swallowed, and then the
         /// field keeps the old instance.
         /// </summary>
         public static void LogoutDbInstance()
         {
-            if (_obvonoDbInstance != null)
+            lock (xmDbLockobj)
             {
-                try
+                if (_obvonoDbInstance != null)
                 {
-                    _obvonoDbInstance.Dispose();
-                    _obvonoDbInstance = null;
-                }
-                catch (Exception e)
-                {
+                    try
+                    {
+                        _obvonoDbInstance.Dispose();
+                        _obvonoDbInstance = null;
+                    }
+                    catch (Exception e)
+                    {
 
+                    }
                 }
             }
         }
@@ -184,6 +187,7 @@ namespace Obvono.AndroidDriver
         public static void SendBroadCastMsg(int msgType, string message, string chatRec = null)
         {
             Intent intent = new Intent("com.solredex.localmsg.send");
+            intent.SetPackage(_applicationContext.PackageName);
             intent.PutExtra("MsgType", msgType);
             intent.PutExtra("Msg", message);
             if (chatRec != null)

@@ -56,6 +56,15 @@ namespace Android.Content
         public string Type { get; set; }
         public ActivityFlags Flags { get; set; }
 
+        /// <summary>The package the intent is limited to; all receivers here are the app's own.</summary>
+        public string Package { get; private set; }
+
+        public Intent SetPackage(string packageName)
+        {
+            Package = packageName;
+            return this;
+        }
+
         public Intent SetDataAndType(Android.Net.Uri data, string type)
         {
             Data = data;
