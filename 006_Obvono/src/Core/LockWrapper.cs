@@ -14,7 +14,10 @@ namespace Obvono.Core
             _lockPoint = lockPoint;
             // Waits up to 2000 ms for the lock. Use inside a using block. Monitor is owned by the
             // entering thread, so do not await inside the block.
-            Monitor.TryEnter(_lockPoint, 2000);
+            if (!Monitor.TryEnter(_lockPoint, 2000))
+            {
+                throw new TimeoutException("Could not acquire the lock within 2000 ms.");
+            }
         }
         public void Dispose()
         {
