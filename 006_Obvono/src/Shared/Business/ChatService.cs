@@ -263,9 +263,9 @@ namespace Obvono.Shared.Business
             {
                 Task.Run(() =>
                 {
-                    // Records are looked up with type 1580 and an empty vote id, so the lookup is
-                    // not narrowed to voteId, unlike the kick paths, which pass voteId.
-                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1580, "").GetAwaiter().GetResult();
+                    // Records are looked up with type 1580 and narrowed by voteId, like the kick
+                    // paths.
+                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1580, voteId).GetAwaiter().GetResult();
                     if (records != null && records.Count > 0)
                     {
                         foreach(ChatMsgRecord r in records)
@@ -319,7 +319,7 @@ namespace Obvono.Shared.Business
 
                 Task.Run(() =>
                 {
-                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1580, "").GetAwaiter().GetResult();
+                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1580, voteId).GetAwaiter().GetResult();
                     if (records != null && records.Count > 0)
                     {
                         foreach(ChatMsgRecord r in records)
@@ -490,9 +490,8 @@ namespace Obvono.Shared.Business
 
                 Task.Run(() =>
                 {
-                    // Type 1582 records are looked up with an empty vote id, so every stored
-                    // cancel-vote record for the task is marked forced.
-                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1582, "").GetAwaiter().GetResult();
+                    // Type 1582 records are looked up and narrowed by voteId.
+                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1582, voteId).GetAwaiter().GetResult();
                     if (records != null && records.Count > 0)
                     {
                         foreach(ChatMsgRecord r in records)
@@ -536,7 +535,7 @@ namespace Obvono.Shared.Business
 
                 Task.Run(() =>
                 {
-                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1582, "").GetAwaiter().GetResult();
+                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1582, voteId).GetAwaiter().GetResult();
                     if (records != null && records.Count > 0)
                     {
                         foreach(ChatMsgRecord r in records)
