@@ -368,10 +368,9 @@ namespace Obvono.TcpMessage
                     }
                     else
                     {
-                        // An out-of-order message is held by its sequence. Dictionary.Add throws
-                        // if that sequence is already parked, and the exception leaves this
-                        // handler.
-                        tempMsgs.Add(requestMsg.Header.CurSequence, requestMsg);
+                        // An out-of-order message is held by its sequence. A resend of a
+                        // sequence already parked replaces the held copy.
+                        tempMsgs[requestMsg.Header.CurSequence] = requestMsg;
                     }
                     break;
             }
