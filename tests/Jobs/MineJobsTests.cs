@@ -152,6 +152,17 @@ namespace Obvono.Tests.Jobs
         }
 
         [Fact]
+        public void Block_list_placeholder_row_opens_no_profile()
+        {
+            Device.Reset();
+            AppHost.SignIn("13830001903", "me1903");
+            Device.Start(typeof(activity_black));
+            Assert.True(Device.WaitFor(() => Device.Run(() => View<AdapterView>(Resource.Id.black_lv).ChildCount > 1)), Device.Dump());
+            Device.Run(() => View<AdapterView>(Resource.Id.black_lv).PerformItemClick(null, 1, 1));
+            Assert.False(Device.WaitFor(() => !(Device.Current is activity_black), 1000), Device.Dump());
+        }
+
+        [Fact]
         public void Location_visibility_hides_me_from_strangers_nearby()
         {
             Device.Reset();
@@ -234,6 +245,19 @@ namespace Obvono.Tests.Jobs
             AppHost.State.AuditCert(me.Id, null);
             Tap(Tab(3).FindViewById(Resource.Id.layoutrealname));
             Assert.True(Device.WaitFor(() => Device.Current is verified_realname && View<View>(Resource.Id.layout_auditsuccessed).Visibility == ViewStates.Visible), Device.Dump());
+        }
+
+        [Fact]
+        public void Real_name_verification_shows_a_passed_15_digit_id()
+        {
+            Device.Reset();
+            AppHost.State.AddUser("13830002302", "abc123", "me2302").Cert = new Obvono.Shared.CertificateApplyRet
+            {
+                CertificateInfo = new Obvono.Shared.CertificateInfo { RealName = "李四", CertNum = "110105800115001" }, CertifiTime = DateTime.UtcNow
+            };
+            AppHost.SignIn("13830002302");
+            Device.Start(typeof(verified_realname));
+            Assert.True(Shows<verified_realname>("110************001"), Device.Dump());
         }
 
         [Fact]

@@ -182,6 +182,18 @@ namespace Obvono.Tests.Jobs
         }
     
         [Fact]
+        public void Helper_opens_a_waiting_room_of_ten_helpers()
+        {
+            Start();
+            var taskId = Publish("13820003501");
+            for (int i = 2; i <= 11; i++)
+                Join("138200035" + i.ToString("D2"), taskId);
+            Device.Start(typeof(activity_userroom), new Intent().PutExtra("taskid", taskId));
+            See("主3501/跑腿/单人");
+            Assert.False(Device.WaitFor(() => !(Device.Current is activity_userroom), 1500), Device.Dump());
+        }
+
+        [Fact]
         public void Helper_waits_nudges_leaves_and_moves_to_chat_when_started()
         {
             Start();

@@ -224,6 +224,22 @@ namespace Obvono.Tests.Jobs
         }
 
         [Fact]
+        public void Followed_tasks_placeholder_row_opens_no_task()
+        {
+            Device.Reset();
+            AppHost.SignIn("13810000603", "fan0603");
+            // A refresh a moment ago: opening the page shows its stored (empty) list without refreshing again.
+            BusinessManager.HelpTaskServiceInstance().FreshAttentionTask(new Location2D(114.0579, 22.5431)).GetAwaiter().GetResult();
+            Device.Start(typeof(MainActivity));
+            Tap(Resource.Id.text2);
+            var list = Device.Run(() => ((Android.Support.V4.App.FragmentPagerAdapter)MineJobsTests.Tab(0).FindViewById<Android.Support.V4.View.ViewPager>(Resource.Id.vPager).Adapter)
+                .GetItem(2).View.FindViewById<ListView>(Resource.Id.lv_listtask));
+            Assert.True(Device.WaitFor(() => Device.Run(() => list.Adapter != null)), Device.Dump());
+            Device.Run(() => list.PerformItemClick(null, 1, 1));
+            Assert.False(Device.WaitFor(() => !(Device.Current is MainActivity), 1000), Device.Dump());
+        }
+
+        [Fact]
         public void Publishing_refuses_a_reward_above_the_balance()
         {
             Device.Reset();

@@ -35,6 +35,28 @@ namespace Obvono.Tests.Jobs
         }
 
         [Fact]
+        public void Load_more_tapped_twice_adds_the_next_page_once()
+        {
+            Device.Reset();
+            var me = AppHost.SignIn("13830002502");
+            for (int i = 0; i < 45; i++)
+                AppHost.State.GiveBalance(me.Id, 100);
+            Device.Start(typeof(mywallet));
+            var list = View<ListView>(Resource.Id.lvallrecord);
+            System.Func<int> rows = () => Device.Run(() => list.Adapter == null ? 0 : list.Adapter.Count);
+            Assert.True(Device.WaitFor(() => rows() > 0), Device.Dump());
+            int first = rows();
+            Device.Run(() =>
+            {
+                var load = list.FindViewById(Resource.Id.layout_load);
+                load.PerformClick();
+                load.PerformClick();
+            });
+            Assert.True(Device.WaitFor(() => rows() >= first + 20), Device.Dump());
+            Assert.False(Device.WaitFor(() => rows() > first + 20, 1500), Device.Dump());
+        }
+
+        [Fact]
         public void Top_up_with_Alipay_and_WeChat()
         {
             var me = OpenWallet("13830002601", 100);

@@ -48,6 +48,17 @@ namespace Obvono.Tests.Libs
             Assert.Equal(new byte[] { 0xFF, 0xD8 }, head);
         }
 
+        [Fact]
+        public void ImageConvertToJpg_refuses_a_file_that_is_no_picture()
+        {
+            var src = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(src, "not a picture");
+            var dst = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), "out.jpg");
+
+            Assert.False(XmImageLoader.XmInstance.ImageConvertToJpg(src, dst));
+            Assert.False(File.Exists(dst));
+        }
+
         class RecordLog : IRecordStateChanged
         {
             public readonly List<Tuple<RecordState, object, FileAttribute>> Reports = new List<Tuple<RecordState, object, FileAttribute>>();
