@@ -17,7 +17,7 @@ using static Obvono.Tests.Jobs.Screen;
 
 namespace Obvono.Tests.Jobs
 {
-    /// <summary>Jobs 2–10: guide, welcome, login and the push link, auto-login, sign-up, passwords, phone, settings.</summary>
+    /// <summary>Guide, welcome, login and the push link, auto-login, sign-up, passwords, phone, settings.</summary>
     [Collection("Device")]
     public class AccountTests : IDisposable
     {

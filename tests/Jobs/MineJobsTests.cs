@@ -14,7 +14,7 @@ using static Obvono.Tests.Jobs.Screen;
 
 namespace Obvono.Tests.Jobs
 {
-    /// <summary>Jobs 15, 17–24, 36: contacts, profiles, block list, settings, about, verification, credit, map.</summary>
+    /// <summary>Contacts, profiles, block list, settings, about, verification, credit, map.</summary>
     [Collection("Device")]
     public class MineJobsTests
     {

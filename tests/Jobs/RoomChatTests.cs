@@ -25,7 +25,7 @@ using static Obvono.Tests.Jobs.Screen;
 
 namespace Obvono.Tests.Jobs
 {
-    /// <summary>Jobs 16, 30–35, 37: rooms, chat, votes, finishing, messages tab, image viewer, background service.</summary>
+    /// <summary>Rooms, chat, votes, finishing, messages tab, image viewer, background service.</summary>
     [Collection("Device")]
     public class RoomChatTests
     {

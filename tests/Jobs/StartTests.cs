@@ -9,7 +9,7 @@ using Xunit.Abstractions;
 
 namespace Obvono.Tests.Jobs
 {
-    /// <summary>Issue 4: the start, and the welcome screen's way to login and sign-up.</summary>
+    /// <summary>The start, and the welcome screen's way to login and sign-up.</summary>
     [Collection("Device")]
     public class StartTests
     {

@@ -15,7 +15,7 @@ using static Obvono.Tests.Jobs.Screen;
 
 namespace Obvono.Tests.Jobs
 {
-    /// <summary>Jobs 11–14, 28, 29: main screen, publishing, nearby tasks and people, followed tasks, detail and join.</summary>
+    /// <summary>Main screen, publishing, nearby tasks and people, followed tasks, detail and join.</summary>
     [Collection("Device")]
     public class TaskJobsTests
     {

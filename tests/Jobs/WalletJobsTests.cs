@@ -12,7 +12,7 @@ using static Obvono.Tests.Jobs.Screen;
 
 namespace Obvono.Tests.Jobs
 {
-    /// <summary>Jobs 25–27: wallet, top-up, withdrawal.</summary>
+    /// <summary>Wallet, top-up, withdrawal.</summary>
     [Collection("Device")]
     public class WalletJobsTests
     {
