@@ -265,7 +265,7 @@ namespace Obvono.Shared.Business
                 {
                     // Records are looked up with type 1580 and narrowed by voteId, like the kick
                     // paths.
-                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1580, voteId).GetAwaiter().GetResult();
+                    var records = this.UserDb.MyTaskMsgRecords(taskId, UserLeaveApplyMessage.SeriaTypeId, voteId).GetAwaiter().GetResult();
                     if (records != null && records.Count > 0)
                     {
                         foreach(ChatMsgRecord r in records)
@@ -319,7 +319,7 @@ namespace Obvono.Shared.Business
 
                 Task.Run(() =>
                 {
-                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1580, voteId).GetAwaiter().GetResult();
+                    var records = this.UserDb.MyTaskMsgRecords(taskId, UserLeaveApplyMessage.SeriaTypeId, voteId).GetAwaiter().GetResult();
                     if (records != null && records.Count > 0)
                     {
                         foreach(ChatMsgRecord r in records)
@@ -382,7 +382,7 @@ namespace Obvono.Shared.Business
                 Task.Run(() =>
                 {
                     // Records are looked up with type 1581 and narrowed by voteId.
-                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1581, voteId).GetAwaiter().GetResult();
+                    var records = this.UserDb.MyTaskMsgRecords(taskId, KickUserApplyMessage.SeriaTypeId, voteId).GetAwaiter().GetResult();
                     if (records != null && records.Count > 0)
                     {
                         foreach (ChatMsgRecord r in records)
@@ -433,7 +433,7 @@ namespace Obvono.Shared.Business
             {
                 Task.Run(() =>
                 {
-                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1581, voteId).GetAwaiter().GetResult();
+                    var records = this.UserDb.MyTaskMsgRecords(taskId, KickUserApplyMessage.SeriaTypeId, voteId).GetAwaiter().GetResult();
                     if (records != null && records.Count > 0)
                     {
                         foreach (ChatMsgRecord r in records)
@@ -491,7 +491,7 @@ namespace Obvono.Shared.Business
                 Task.Run(() =>
                 {
                     // Type 1582 records are looked up and narrowed by voteId.
-                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1582, voteId).GetAwaiter().GetResult();
+                    var records = this.UserDb.MyTaskMsgRecords(taskId, CancelApplyTaskMessage.SeriaTypeId, voteId).GetAwaiter().GetResult();
                     if (records != null && records.Count > 0)
                     {
                         foreach(ChatMsgRecord r in records)
@@ -535,7 +535,7 @@ namespace Obvono.Shared.Business
 
                 Task.Run(() =>
                 {
-                    var records = this.UserDb.MyTaskMsgRecords(taskId, 1582, voteId).GetAwaiter().GetResult();
+                    var records = this.UserDb.MyTaskMsgRecords(taskId, CancelApplyTaskMessage.SeriaTypeId, voteId).GetAwaiter().GetResult();
                     if (records != null && records.Count > 0)
                     {
                         foreach(ChatMsgRecord r in records)
