@@ -52,7 +52,7 @@ namespace Obvono.Tests
         }
 
         /// <summary>
-        /// A user the server knows (made on its side when new), logged in on this device through 006's own
+        /// A user the server knows (made on its side when new), logged in on this device through Obvono's own
         /// UserService.Login, as the login screen does.
         /// </summary>
         public static SUser SignIn(string phone, string nickName = null, ESex sex = ESex.Male)

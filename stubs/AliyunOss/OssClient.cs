@@ -1,5 +1,5 @@
 // Stands in for the Aliyun OSS .NET SDK (legacy namespace Aliyun.OpenServices.OpenStorageService),
-// which is not served here. Only what 006's OosMediaResProvider calls: OssClient with STS
+// which is not served here. Only what Obvono's OosMediaResProvider calls: OssClient with STS
 // credentials and PutObject, which uploads the file by HTTP PUT to {EndPoint}/{bucket}/{key},
 // signed as OSS signs requests (Authorization "OSS id:signature", x-oss-security-token).
 using System;

@@ -10,7 +10,7 @@ using Xunit;
 namespace Obvono.Tests.Core006
 {
     /// <summary>
-    /// The per-user SQLite file (ObvonoDb) as 006 opens it, in the device stand-in's data folder.
+    /// The per-user SQLite file (ObvonoDb) as Obvono opens it, in the device stand-in's data folder.
     /// It shares the app's login and open database, so it runs with the device tests, not beside them.
     /// </summary>
     [Collection("Device")]

@@ -41,7 +41,7 @@ namespace Obvono.Tests.Jobs
 
         static void See(string text) { Assert.True(Device.WaitFor(() => Device.Dump().Contains(text)), "no " + text + " in\n" + Device.Dump()); }
 
-        /// <summary>A task published by a new owner through 006's HelpTaskService, as activity_helpme_new does.</summary>
+        /// <summary>A task published by a new owner through Obvono's HelpTaskService, as activity_helpme_new does.</summary>
         static string Publish(string phone, int amount = 1000, HelperNum num = HelperNum.Single)
         {
             var owner = AppHost.SignIn(phone, "主" + phone.Substring(7));

@@ -46,7 +46,7 @@ namespace Obvono.Tests.Jobs
             finally { Environment.SetEnvironmentVariable("DEVICE_GPS", gps); }
         }
 
-        /// <summary>A task published by its owner (who was last seen there) through 006's HelpTaskService, paid from the balance.</summary>
+        /// <summary>A task published by its owner (who was last seen there) through Obvono's HelpTaskService, paid from the balance.</summary>
         static string Publish(string phone, string nick, ESex sex, string text, double lat = 30.2741, double lng = 120.1551)
         {
             var owner = AppHost.SignIn(phone, nick, sex);

@@ -15,7 +15,7 @@ namespace com.solredex.controls
         Playing = 4,
         PlayCompleted = 5,
         Error = 10,
-        // States 001's listeners name; XmAudioPlayer reports none of them.
+        // States the app's listeners name; XmAudioPlayer reports none of them.
         Paused = 11,
         Prepared = 12,
         Reseted = 13,

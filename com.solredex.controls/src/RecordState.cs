@@ -14,7 +14,7 @@ namespace com.solredex.controls
         Cancel = 8,
         NoRight = 9,
         Error = 10,
-        // Named by 001's AudioRecorderButton; XmAudioRecorder does not report it.
+        // Named by the app's AudioRecorderButton; XmAudioRecorder does not report it.
         RecordTooShort = 11
     }
 
