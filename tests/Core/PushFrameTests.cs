@@ -4,7 +4,7 @@ using Obvono.TcpMessage;
 using ObvoNo.Messages;
 using Xunit;
 
-namespace Obvono.Tests.Core006
+namespace Obvono.Tests.Core
 {
     public class PushFrameTests
     {

@@ -5,7 +5,7 @@ using Obvono.Messages;
 using Obvono.Shared.Messages;
 using Xunit;
 
-namespace Obvono.Tests.Core006
+namespace Obvono.Tests.Core
 {
     public class MessageBusTests
     {

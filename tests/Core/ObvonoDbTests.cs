@@ -7,7 +7,7 @@ using Obvono.Shared.Messages;
 using ObvoNo.Messages;
 using Xunit;
 
-namespace Obvono.Tests.Core006
+namespace Obvono.Tests.Core
 {
     /// <summary>
     /// The per-user SQLite file (ObvonoDb) as Obvono opens it, in the device stand-in's data folder.

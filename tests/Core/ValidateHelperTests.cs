@@ -1,7 +1,7 @@
 using Obvono.Shared;
 using Xunit;
 
-namespace Obvono.Tests.Core006
+namespace Obvono.Tests.Core
 {
     public class ValidateHelperTests
     {
