@@ -157,12 +157,12 @@ namespace com.solredex
         }
 
         /// <summary>
-        /// Returns at once. ww does the load on a pool thread, so calling this from the refresh
+        /// Returns at once. LoadBlackList does the load on a pool thread, so calling this from the refresh
         /// thread adds a second hop.
         /// </summary>
         async void GetBaseData()
         {
-            Task.Run(ww);
+            Task.Run(LoadBlackList);
         }
         /// <summary>
         /// With no data, shows one placeholder row. The message travels in BlackTime, and mode 2
@@ -200,7 +200,7 @@ namespace com.solredex
         /// Runs off the UI thread. The adapter is built here, but it is attached to the list only
         /// on the UI thread.
         /// </summary>
-        void ww()
+        void LoadBlackList()
         {
             try
             {

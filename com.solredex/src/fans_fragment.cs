@@ -377,7 +377,7 @@ namespace com.solredex
             {
                 list = temp;
 
-                // Built off the UI thread after the await; ps attaches it on the UI thread.
+                // Built off the UI thread after the await; AttachAdapter attaches it on the UI thread.
                 da = new friend_adapter(this.Activity, list, 3);
                 da.SetIsEmpty(false);
                 if (!ActivityIsVisiable)
@@ -387,7 +387,7 @@ namespace com.solredex
                 XmRunOnUiThread(() =>
                 {
                     pageindex = 1;
-                    ps();
+                    AttachAdapter();
                 });
             }
             else if (temp != null)
@@ -399,7 +399,7 @@ namespace com.solredex
             {
                 XmRunOnUiThread(() =>
                 {
-                    pt();
+                    StopRefresh();
                 });
             }
         }
@@ -408,7 +408,7 @@ namespace com.solredex
         /// Attaches the refreshed adapter, closes the header and sets footer visibility as BindData
         /// does.
         /// </summary>
-        void ps()
+        void AttachAdapter()
         {
             lv.Adapter = da;
             lv.stopRefresh();
@@ -421,7 +421,7 @@ namespace com.solredex
                 layout_load.Visibility = ViewStates.Visible;
             }
         }
-        void pt()
+        void StopRefresh()
         {
             lv.stopRefresh();
         }
