@@ -158,7 +158,7 @@ namespace Obvono.Tests.Jobs
             AppHost.SignIn("13830001903", "me1903");
             Device.Start(typeof(activity_black));
             Assert.True(Device.WaitFor(() => Device.Run(() => View<AdapterView>(Resource.Id.black_lv).ChildCount > 1)), Device.Dump());
-            Device.Run(() => View<AdapterView>(Resource.Id.black_lv).PerformItemClick(null, 1, 1));
+            Row(Resource.Id.black_lv, 1);
             Assert.False(Device.WaitFor(() => !(Device.Current is activity_black), 1000), Device.Dump());
         }
 
