@@ -2698,10 +2698,7 @@ namespace com.solredex
                 // The record arrives already stored by the sender side of the message centre, so
                 // it is appended here without another database insert.
                 var lMsg = chatMsg.LocalMsgRecord;
-                XmRunOnUiThread(() =>
-                {
-                    this._msgList.Add(lMsg);
-                });
+                XmRunOnUiThread(() => this._msgList.Add(lMsg));
                 NotifyChatListChanged(true);
 
                 // The unread counter is cleared for every accepted message while this screen is
