@@ -157,8 +157,8 @@ namespace com.solredex
         }
 
         /// <summary>
-        /// Returns at once. LoadBlackList does the load on a pool thread, so calling this from the refresh
-        /// thread adds a second hop.
+        /// Returns at once. LoadBlackList does the load on a pool thread, so calling this from the
+        /// refresh thread adds a second hop.
         /// </summary>
         async void GetBaseData()
         {

@@ -377,7 +377,8 @@ namespace com.solredex
             {
                 list = temp;
 
-                // Built off the UI thread after the await; AttachAdapter attaches it on the UI thread.
+                // Built off the UI thread after the await; AttachAdapter attaches it on the UI
+                // thread.
                 da = new friend_adapter(this.Activity, list, 3);
                 da.SetIsEmpty(false);
                 if (!ActivityIsVisiable)

@@ -15,8 +15,8 @@ namespace Obvono.Shared.Business
     /// <summary>
     /// The app's push client. Each pushed message becomes its message class; chat lines and
     /// notices are stored in the logged-in user's ObvonoDb; then the message goes out as the
-    /// "com.solredex.localmsg.send" broadcast, which com.solredex.androidservice's XmLocalMsgReceiver posts to
-    /// LocalMsgCenter.
+    /// "com.solredex.localmsg.send" broadcast, which com.solredex.androidservice's
+    /// XmLocalMsgReceiver posts to LocalMsgCenter.
     /// </summary>
     public class XmMessageClient : WebSocketConnector
     {
