@@ -430,11 +430,17 @@ namespace com.solredex
                     holder.crown.Visibility = ViewStates.Gone;
                     holder.sendimage.SetBackgroundResource(Resource.Drawable.photo_border_right);
                 }
-                // Waiting and Fail leave the image as it is. A reused view can therefore still
-                // show the previous row's picture until the transfer finishes.
+                // Waiting and Fail keep a picture only if it is this message's own; a reused view
+                // is emptied, so it does not show the previous row's picture.
                 switch (item.TransState)
                 {
                     case TransState.Transing:
+                    case TransState.Error:
+                        if (holder.sendimgurl != message.Url)
+                        {
+                            holder.sendimgurl = null;
+                            holder.sendimage.SetImageBitmap(null);
+                        }
                         break;
                     case TransState.Done:
                         if (holder.sendimgurl != message.Url)
@@ -443,8 +449,6 @@ namespace com.solredex
                             holder.sendimage.SetAdjustViewBounds(true);//调整imageview自动改变image宽高       
                             XmImageLoader.XmInstance.DisplayLocalChatPhoto(holder.sendimgurl, message.TaskId, holder.sendimage, optionsendmsg);
                         }
-                        break;
-                    case TransState.Error:
                         break;
                 }
                 var imagelistholder = new ImageListHolder();
@@ -2233,6 +2237,7 @@ namespace com.solredex
                     holder.progress = view.FindViewById<ProgressBar>(Resource.Id.progress);
                     holder.ontime = view.FindViewById<TextView>(Resource.Id.tv_sendtime);
                     holder.resending = view.FindViewById<ImageView>(Resource.Id.iv_resending);
+                    holder.layoutbottomc = view.FindViewById<LinearLayout>(Resource.Id.layoutbottom);
                     view.Tag = holder;
                 }
 
@@ -2290,6 +2295,8 @@ namespace com.solredex
                     holder.image = view.FindViewById<ImageView>(Resource.Id.iv_icon);
                     holder.txt = view.FindViewById<TextView>(Resource.Id.tv_sendmessage);
                     holder.ontime = view.FindViewById<TextView>(Resource.Id.tv_sendtime);
+                    holder.crown = view.FindViewById<ImageView>(Resource.Id.tishi);
+                    holder.layoutbottomc = view.FindViewById<LinearLayout>(Resource.Id.layoutbottom);
                     view.Tag = holder;
                 }
 

@@ -15,6 +15,7 @@ using Obvono.Enums;
 using Obvono.Server;
 using Obvono.Shared;
 using Obvono.Shared.Business;
+using Obvono.Shared.LocalDb;
 using Obvono.TransModel;
 using Obvono.TcpMessage;
 using Newtonsoft.Json;
@@ -181,6 +182,48 @@ namespace Obvono.Tests.Jobs
             Assert.Equal(ViewStates.Gone, View<View>(Resource.Id.layoutchatClosed).Visibility);
         }
     
+        /// <summary>A list hands a row made for one message back for another, as on scrolling: the row shows the new one.</summary>
+        [Fact]
+        public void Chat_rows_handed_back_for_another_kind_of_message_show_that_message()
+        {
+            Start();
+            Device.Start(typeof(Activity_Base_Act));
+            var photo = ComponentManager.MediaResProvider().TaskPhotoCacheFile("a.jpg", "rows", 240);
+            using (var bitmap = Android.Graphics.Bitmap.CreateBitmap(240, 180, Android.Graphics.Bitmap.Config.Argb8888))
+            using (var file = System.IO.File.Create(photo))
+                bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 90, file);
+            Func<bool, ObvoNo.Messages.ChatMessage, TransState, ChatMsgRecord> row = (received, m, state) =>
+            {
+                m.TaskId = "rows";
+                m.TaskUserId = 1;
+                return new ChatMsgRecord { MsgType = m.MessageType, ReceiveOrSend = received, UserId = 2, ChatMsg = m, TransState = state, OnTime = DateTime.UtcNow };
+            };
+            var rows = new List<ChatMsgRecord>
+            {
+                row(true, new ObvoNo.Messages.PhotoChatMessage { Url = "a.jpg" }, TransState.Done),
+                row(true, new ObvoNo.Messages.VoteMessage { NotiMsg = "同意离开" }, TransState.Done),
+                row(false, new ObvoNo.Messages.VoteMessage { NotiMsg = "我也同意" }, TransState.Done),
+            };
+            MyChatAdapter adapter = null;
+            Device.Run(() =>
+            {
+                adapter = new MyChatAdapter(Device.Current, new List<NearyByUser> { new NearyByUser { ObvoNoId = 2, NickName = "帮手" } }, rows);
+                Device.Current.SetContentView(new ListView(Device.Current) { Adapter = adapter });
+            });
+            See("image bitmap");
+            Device.Run(() =>
+            {
+                rows[0] = row(true, new ObvoNo.Messages.PhotoChatMessage { Url = "b.jpg" }, TransState.Transing);
+                rows[1] = row(true, new ObvoNo.Messages.TextChatMessage { Content = "收到" }, TransState.Done);
+                rows[2] = row(false, new ObvoNo.Messages.TextChatMessage { Content = "马上到" }, TransState.Done);
+                adapter.NotifyDataSetChanged();
+            });
+            See("马上到");
+            var screen = Device.Dump();
+            Assert.Contains("收到", screen);
+            Assert.DoesNotContain("image bitmap", screen);
+        }
+
         [Fact]
         public void Helper_opens_a_waiting_room_of_ten_helpers()
         {
