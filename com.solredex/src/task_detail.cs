@@ -118,7 +118,6 @@ namespace com.solredex
             this.headerimgwidth = DisplayUtil.dip2px(104, scale);
 
             InitView();
-            RegEvents();
             LoadData();
         }
 
@@ -708,6 +707,8 @@ namespace com.solredex
                     // The first bind is a full bind, because the views still hold layout defaults
                     // and the compare-and-update path would skip equal fields.
                     this.RebindData(this.nbydetail, true);
+                    // The handlers read nbydetail, so they are attached only once it is set.
+                    RegEvents();
                 });
                 this.LoadDetailFromRemote();
             });

@@ -186,6 +186,22 @@ namespace Obvono.Tests.Jobs
         }
 
         [Fact]
+        public void Task_detail_ignores_a_tap_made_before_its_detail_is_read()
+        {
+            Device.Reset();
+            var taskId = Publish("13810000403", "own0403", ESex.Male, "帮我搬箱子");
+            Device.Reset();
+            AppHost.SignIn("13810000404", "help0404", ESex.Famale);
+            var intent = new Android.Content.Intent();
+            intent.PutExtra("taskid", taskId);
+            // Opened and tapped in one turn of the UI thread, before the worker has read the detail.
+            Device.Run(() => Device.Start(typeof(task_detail), intent).FindViewById(Resource.Id.imgheader).PerformClick());
+            See("帮我搬箱子");
+            Tap(Resource.Id.imgheader);
+            Assert.True(Device.WaitFor(() => Device.Current is look_other_info), Device.Dump());
+        }
+
+        [Fact]
         public void Nearby_people_are_listed_page_by_page()
         {
             Device.Reset();
