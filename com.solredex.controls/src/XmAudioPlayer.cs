@@ -96,7 +96,9 @@ namespace com.solredex.controls
                 _nowMSeconds = 0;
                 if (_player != null)
                 {
-                    _player.Stop();
+                    // Stop is invalid while the player is idle or preparing and throws there;
+                    // Reset is valid in every state, so it must still run.
+                    try { _player.Stop(); } catch (Java.Lang.Throwable) { }
                     _player.Reset();
                 }
 

@@ -91,6 +91,34 @@ namespace Obvono.Tests.Libs
         }
 
         [Fact]
+        public void XmAudioPlayer_plays_a_clip_asked_for_while_another_still_prepares()
+        {
+            AppHost.Boot();
+            foreach (var clip in new[] { "first.amr", "second.amr" })
+                File.WriteAllBytes(ComponentManager.MediaResProvider().TaskLocalVoiceCacheFile(clip, "clips"), new byte[16]);
+            var states = new System.Collections.Concurrent.ConcurrentQueue<AudioState>();
+            Action<string, AudioState, object> heard = (clip, state, value) => states.Enqueue(state);
+            var player = XmAudioPlayer.Instance;
+            player.AudioStateChanged += heard;
+            try
+            {
+                var second = Android.Host.Device.Run(() =>
+                {
+                    player.PlayVoice("first.amr", null, "clips");
+                    player.PlayVoice("second.amr", null, "clips");
+                    return player.GetState("second.amr");
+                });
+                Assert.Equal(AudioState.Preparing, second);
+                Assert.True(WaitFor(() => states.Contains(AudioState.Start)), string.Join(",", states));
+                Assert.DoesNotContain(AudioState.Error, states);
+            }
+            finally
+            {
+                player.AudioStateChanged -= heard;
+            }
+        }
+
+        [Fact]
         public void XmAudioRecorder_records_to_the_provider_file_and_reports_states_in_order()
         {
             AppHost.Boot();

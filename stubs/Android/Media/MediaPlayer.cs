@@ -1,6 +1,7 @@
 // Stand-in for Mono.Android's Android.Media.MediaPlayer: no sound here; a prepared clip "plays" for its length
 // (read from the AMR-NB or WAV file; 0 when unknown), then completes. Callbacks run on the creating thread's
-// SynchronizationContext (the UI thread when made there), else on the thread pool. Starts are recorded.
+// SynchronizationContext (the UI thread when made there), else on the thread pool. Starts are recorded. As on
+// Android, Stop throws while idle, initialized or preparing.
 using System;
 using System.IO;
 using System.Threading;
@@ -160,9 +161,11 @@ namespace Android.Media
         {
             lock (gate)
             {
+                if (state == State.Stopped)
+                    return;
+                Require(State.Prepared, State.Started, State.Completed);
                 generation++;
-                if (state == State.Prepared || state == State.Started || state == State.Completed || state == State.Preparing)
-                    state = State.Stopped;
+                state = State.Stopped;
             }
         }
 
