@@ -138,6 +138,24 @@ namespace Obvono.Tests.Jobs
         }
 
         [Fact]
+        public void Login_cancelled_while_the_server_is_busy_logs_nobody_in()
+        {
+            var me = AppHost.State.AddUser("13800000402", "abc123", "n0402");
+            Device.Start(typeof(Activity_Login_Act));
+            Type(Resource.Id.etphone, "13800000402");
+            Type(Resource.Id.etpwd, "abc123");
+            lock (AppHost.State.Sync)
+            {
+                Tap(Resource.Id.btn_login);
+                Until(() => Device.TopDialog != null);
+                System.Threading.Thread.Sleep(500);
+                Device.Back();
+            }
+            Assert.False(Device.WaitFor(() => ComponentManager.PreferenceProviderInstance().GetInt64("LoginXmUserId", 0) == me.Id, 2000));
+            Assert.IsType<Activity_Login_Act>(Device.Current);
+        }
+
+        [Fact]
         public void Auto_login_uses_the_stored_login_until_the_account_logs_in_elsewhere()
         {
             var me = AppHost.SignIn("13800000501");

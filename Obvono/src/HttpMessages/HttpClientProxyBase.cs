@@ -55,7 +55,7 @@ namespace Obvono.HttpMessages
             else
                 handler = new UnLoginHandler(sessionId);
 
-            var client = new System.Net.Http.HttpClient(handler, false);
+            var client = new System.Net.Http.HttpClient(handler, true);
 
             client.BaseAddress = new Uri(Host);
             client.MaxResponseContentBufferSize = 1048576; //2^20
@@ -174,7 +174,7 @@ namespace Obvono.HttpMessages
                 var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, api);
                 request.Content = c;
 
-                var _response = await client.SendAsync(request);
+                var _response = await client.SendAsync(request, cancelToken);
                 _response.EnsureSuccessStatusCode();
                 var json = await _response.Content.ReadAsStringAsync();
 
